@@ -1,0 +1,10 @@
+namespace com.sytelor
+{
+	public class ChangePasswordResponseModel : ResponseModel
+	{
+		public ChangePasswordResponseModel()
+		{
+			isWriteToCache = false;
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace com.sytelor
+{
+	public class CheckAccountEmailResponseModel : ResponseModel
+	{
+		public CheckAccountEmailResponseModel()
+		{
+			isWriteToCache = false;
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace com.sytelor
+{
+	public class CheckAccountNameResponseModel : ResponseModel
+	{
+		public CheckAccountNameResponseModel()
+		{
+			isWriteToCache = false;
+		}
+	}
+}

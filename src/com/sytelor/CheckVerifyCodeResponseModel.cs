@@ -1,0 +1,10 @@
+namespace com.sytelor
+{
+	public class CheckVerifyCodeResponseModel : ResponseModel
+	{
+		public CheckVerifyCodeResponseModel()
+		{
+			isWriteToCache = false;
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+namespace com.sytelor
+{
+    [Serializable]
+    public class ItemModel
+    {
+
+    }
+}

@@ -1,0 +1,10 @@
+namespace com.sytelor
+{
+	public class MealOrderStatusEditResponseModel : ResponseModel
+	{
+		public MealOrderStatusEditResponseModel()
+		{
+			isWriteToCache = false;
+		}
+	}
+}

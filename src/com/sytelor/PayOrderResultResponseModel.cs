@@ -1,0 +1,10 @@
+namespace com.sytelor
+{
+	public class PayOrderResultResponseModel : ResponseModel
+	{
+		public PayOrderResultResponseModel()
+		{
+			isWriteToCache = false;
+		}
+	}
+}

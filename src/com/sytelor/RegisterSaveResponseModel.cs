@@ -1,0 +1,10 @@
+namespace com.sytelor
+{
+	public class RegisterSaveResponseModel : ResponseModel
+	{
+		public RegisterSaveResponseModel()
+		{
+			isWriteToCache = false;
+		}
+	}
+}

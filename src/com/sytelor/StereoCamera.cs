@@ -1,0 +1,83 @@
+using UnityEngine;
+
+namespace com.sytelor {
+	/// <summary>
+	/// Drives a left and a right eye camera for split-screen stereo, with gyroscope control while
+	/// stereo is on.
+	/// </summary>
+	public class StereoCamera : MonoBehaviour {
+		public Camera cameraR;
+		Camera _cameraL;
+		GyroController _gyro;
+
+		bool _isAutoRotateCamera = true;
+
+		void Start() {
+			if (cameraR == null) {
+				// The right eye is a copy of this camera so it shares its settings; the copy's own
+				// controller scripts and first child are removed so only this object drives
+				// rotation.
+				var go = Transform.Instantiate(transform);
+				go.name = "Camera Right";
+				go.SetParent(transform);
+				cameraR = go.GetComponent<Camera>();
+				Destroy(go.GetComponent<StereoCamera>());
+				Destroy(go.GetComponent<PanoramaCameraController>());
+				Destroy(go.GetChild(0).gameObject);
+			}
+			// The right eye always covers the right half; it only shows while the left camera is
+			// narrowed to the other half.
+			cameraR.rect = new Rect(0.5f, 0, 0.5f, 1);
+			_cameraL = transform.GetComponent<Camera>();
+			_gyro = gameObject.AddComponent<GyroController>();
+			EnableVR(false, true);
+		}
+
+		void LateUpdate() {
+			// Kept equal every frame so zooming changes both halves alike.
+			cameraR.fieldOfView = _cameraL.fieldOfView;
+			// 编辑器环境下使用按键进入VR状态
+			if (Application.isEditor && Input.GetKeyUp(KeyCode.V)) {
+				// cameraL占了一半即为分屏vr
+				if (_cameraL.rect.width == 0.5f) {
+					// 退出vr
+					EnableVR(false, true);
+				} else {
+					EnableVR(true, true);
+				}
+			}
+		}
+
+		public void EnableVR(bool isEnabled, bool splitScreen = true) {
+			if (isEnabled) {
+				_SplitScreen(splitScreen);
+				Screen.sleepTimeout = SleepTimeout.NeverSleep;
+				QualitySettingUtility.SetFPS(60);
+				_isAutoRotateCamera = AppConfig.IsAutoRotateCamera;
+				// The previous value is kept in _isAutoRotateCamera.
+				AppConfig.IsAutoRotateCamera = false;
+				// 延时启动，防止抖动过大
+				Invoke("_InvokeEnabel", 0.2f);
+			} else {
+				_SplitScreen(false);
+				Screen.sleepTimeout = SleepTimeout.SystemSetting;
+				QualitySettingUtility.SetFPS(30);
+			}
+			_gyro.enabled = isEnabled;
+		}
+
+		void _InvokeEnabel() {
+			_gyro.enabled = true;
+		}
+
+		void _SplitScreen(bool split) {
+			if (split) {
+				_cameraL.rect = new Rect(0, 0, 0.5f, 1);
+				cameraR.enabled = true;
+			} else {
+				_cameraL.rect = new Rect(0, 0, 1, 1);
+				cameraR.enabled = false;
+			}
+		}
+	}
+}

@@ -1,0 +1,11 @@
+namespace com.sytelor
+{
+	public class SubAccountResponseModel : ResponseModel
+	{
+		public string number;
+		public SubAccountResponseModel()
+		{
+
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace com.sytelor
+{
+	public class mobilephoneResponseModel : ResponseModel
+	{
+		public mobilephoneResponseModel()
+		{
+			isWriteToCache = false;
+		}
+	}
+}
