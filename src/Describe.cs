@@ -103,7 +103,7 @@ public class Describe : MonoBehaviour
 		{
 			Preview.instance.Open();
 			_obj.SetActive(false);
-			com.sytelor.AutoRotate.instance.SetToAutorotate();
+			AutoRotate.instance.SetToAutorotate();
 		}
 	}
 

@@ -171,7 +171,7 @@ public class GuestViewModel : MonoBehaviour
                     list = list.FindAll(item => item.is_favorited == true);
                 }
                 _InstGuest(list);
-            }, isRefresh: true);
+            }, isUpdate: true);
         };
     }
 
@@ -238,7 +238,7 @@ public class GuestViewModel : MonoBehaviour
                 }
                 _dataList = kv.Value.list;
                 _InstGuest(kv.Value.list);
-            }, isRefresh: true);
+            }, isUpdate: true);
     }
 
     /// <summary>
@@ -270,7 +270,7 @@ public class GuestViewModel : MonoBehaviour
             {
                 callback(() => _refreshPrompt.SetActive(false));
             }
-        }, isRefresh: true);
+        }, isUpdate: true);
     }
 
     private enum ListType

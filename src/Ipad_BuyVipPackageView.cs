@@ -65,7 +65,7 @@ public class Ipad_BuyVipPackageView : MonoBehaviour
     private void _SetPackage()
     {
         OrderType orderType = OrderType.store_grade;
-        if(ModelManager.OnGetAccountType() == AccountType.temp)//如果是试用账户，要查询可升级的套餐项
+        if(ModelManager.OnGetAccountType() == AccountType.Tryout)//如果是试用账户，要查询可升级的套餐项
         {
             orderType = OrderType.upgrade_grade;
         }

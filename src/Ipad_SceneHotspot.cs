@@ -60,7 +60,7 @@ public class Ipad_SceneHotspot : MonoBehaviour
             float z = float.Parse(list[i].world_position_z);
             Vector3 pos = new Vector3(x, y, z);
 
-            if (list[i].GetHotSpotType() == HotSpotListItem.HotSpotType.Navigation)
+            if (list[i].GetHotSpotType() == HotSpotType.Navigation)
             {
                 Ipad_NavigateSpots spot = _NavigateSpot(list[i], pos);
                 // 加入到字典

@@ -71,7 +71,7 @@ public class Ipad_StoreInfoView : MonoBehaviour
                         if (null != logo)
                         {
                             _logo.alpha = 1f;
-                            _logo.SetImage(logo);
+                            _logo.SetImage(logo, _logo.width);
                             _deleteLogo.SetActive(true);
                             _uploadLogo.SetActive(false);
                         }
@@ -80,7 +80,7 @@ public class Ipad_StoreInfoView : MonoBehaviour
                             // With no logo, the gray default is loaded but made invisible, and the
                             // upload button replaces the delete button.
                             _logo.alpha = 0f;
-                            _logo.SetImage(UIManager.defauleGray);
+                            _logo.SetImage(UIManager.defauleGray, _logo.width);
                             _deleteLogo.SetActive(false);
                             _uploadLogo.SetActive(true);
                         }
@@ -163,7 +163,7 @@ public class Ipad_StoreInfoView : MonoBehaviour
         _logo.alpha = 1f;
         _uploadLogo.SetActive(false);
 
-        _logo.SetImage(tex);
+        _logo.SetImage(tex, _logo.width);
 
         AddressManager.Instance.GetPhoto = null;
     }

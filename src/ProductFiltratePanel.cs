@@ -103,7 +103,7 @@ public class ProductFiltratePanel : MonoBehaviour
                 }
                 // The admin hint shows only for the root level. An empty subcategory gives admins
                 // no popup.
-                if(ModelManager.OnGetAccountType() == AccountType.Admin && id == "0") {
+                if(ModelManager.OnGetAccountType() == AccountType.Main && id == "0") {
                     PopupManager.ShowTitleBtn("您的账号还没有产品分类哦，点击按钮“+”开始添加你的产品分类吧","好的");
                 }
                 return;
@@ -340,7 +340,7 @@ public class ProductFiltratePanel : MonoBehaviour
                     {
                         PopupManager.ShowTitleBtn("主账号还没有给您分配产品呢", "知道了");
                     }
-                    if (ModelManager.OnGetAccountType() == AccountType.Admin)
+                    if (ModelManager.OnGetAccountType() == AccountType.Main)
                     {
                         PopupManager.ShowTitleBtn("您的账号还没有产品分类哦，点击按钮“+”开始添加你的产品分类吧", "好的");
                     }

@@ -49,7 +49,7 @@ public class SelectSelfRestGroupBtn : MonoBehaviour {
     /// <summary>
     /// Clears whichever button is selected; does nothing when none is.
     /// </summary>
-    public static void Rest (bool isRestEvent) {
+    public static void Rest (bool isRestEvent = false) {
         if (null != _last) {
             _last._Rest();
             if (null != _last.restEvent) {

@@ -128,7 +128,7 @@ namespace com.sytelor
         /// Fetches the endpoint directory that nearly every other call reads its URL from. It is
         /// cached after the first successful load, and isUpdate forces a reload.
         /// </summary>
-        public static void GetInterfaces(Action<KeyValuePair<bool, InterfacesResponseModel>> callback, bool isUpdate = false)
+        public static void GetInterfaces(Action<KeyValuePair<bool, InterfacesResponseModel>> callback = null, bool isUpdate = false)
         {
             if (_interfaces.Key && !isUpdate)
             {
@@ -773,7 +773,7 @@ namespace com.sytelor
         /// Reads the demo store the account is bound to. Any failure sets the id to "0", meaning no
         /// demo store. This is a no-op if callback is null, because _Get is.
         /// </summary>
-        public static void GetExperiecneStoreId(Action<KeyValuePair<bool, StoreExperienceResponseModel>> callback)
+        public static void GetExperiecneStoreId(Action<KeyValuePair<bool, StoreExperienceResponseModel>> callback = null)
         {
             _Get((InterfacesResponseModel kvpInterfaces, TokenResponseModel token) =>
             {
