@@ -103,6 +103,7 @@ namespace TileServer
                 {
                     try { reply = fn(Begin(name, text)); }
                     catch (ApiError e) { reply = Err(e.Code, e.Message); }
+                    catch (Exception e) { Console.Error.WriteLine(e); status = 500; reply = Err(50000, "server error: " + e.Message); }
                 }
                 body = Encoding.UTF8.GetBytes(reply.ToJson());
                 Console.WriteLine(ctx.Request.HttpMethod + " " + path + " -> " + (reply.IsObject && reply.ContainsKey("errcode") ? reply["errcode"].ToString() : "ok"));
