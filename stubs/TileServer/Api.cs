@@ -329,7 +329,7 @@ namespace TileServer
             Api["scene_card_category"] = c => Catalogue("scene_card_categories");
             Api["scene_card_list"] = c => Catalogue("scene_cards");
             Api["panorama_title"] = c => Catalogue("panorama_titles");
-            Api["set_meal"] = c => Ok(Pick(T("set_meal"), "set_meal"));
+            Api["set_meal"] = c => Pick(T("set_meal"), "set_meal");
             Api["official_contact_info"] = c => Ok(Pick(T("official"), "official"));
             Api["agreement"] = c => Ok(Pick(T("agreement"), "agreement"));
             Api["resources_official"] = c =>

@@ -84,6 +84,11 @@ namespace TileServer
             {
                 body = ServeFile(path.Substring(7), out type);
             }
+            else if (path.StartsWith("/share/quotation/") || path.StartsWith("/pay/"))
+            {
+                type = "text/html; charset=utf-8";
+                body = Encoding.UTF8.GetBytes(Page(path));
+            }
             else if (path.StartsWith("/location/ip") || path.StartsWith("/geocoder/"))
             {
                 body = Encoding.UTF8.GetBytes(Locate(path, ctx.Request.QueryString["location"]).ToJson());
@@ -138,6 +143,36 @@ namespace TileServer
                 throw new ApiError(40303, "缺少access_token");
             }
             return c;
+        }
+
+        // The pages behind share_url (a quotation) and windows_pay_url (an order, which stays unpaid).
+        static string Page(string path)
+        {
+            string id = WebUtility.HtmlEncode(path.Substring(path.LastIndexOf('/') + 1));
+            StringBuilder sb = new StringBuilder("<html><head><meta charset=\"utf-8\"></head><body>");
+            if (path.StartsWith("/pay/"))
+            {
+                JsonData o = Find("orders", "order_number", id);
+                sb.Append(o == null ? "<p>订单不存在</p>" : "<h3>订单 " + id + "</h3><p>" + WebUtility.HtmlEncode(S(o, "product_name")) + " ￥" + WebUtility.HtmlEncode(S(o, "total_price")) + "</p><p>未支付：本服务器不收款。</p>");
+            }
+            else
+            {
+                JsonData q = Find("quotations", "id", id);
+                JsonData store = q == null ? null : Find("stores", "id", S(q, "_store"));
+                sb.Append(q == null ? "<p>报价单不存在</p>" : "<h3>" + WebUtility.HtmlEncode(S(store, "name")) + " 报价单</h3><table>");
+                double total = 0;
+                if (q != null)
+                    foreach (JsonData it in q["product_list"])
+                    {
+                        JsonData g = Find("goods", "id", S(it, "goods_id"));
+                        double.TryParse(S(it, "price"), out double price);
+                        double.TryParse(S(it, "number"), out double n);
+                        total += price * n;
+                        sb.Append("<tr><td>" + WebUtility.HtmlEncode(S(g, "name")) + "</td><td>" + price + "</td><td>" + n + "</td></tr>");
+                    }
+                if (q != null) sb.Append("</table><p>合计 ￥" + total + "</p>");
+            }
+            return sb.Append("</body></html>").ToString();
         }
 
         // ---------- JSON helpers ----------
