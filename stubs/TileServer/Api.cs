@@ -96,6 +96,15 @@ namespace TileServer
             foreach (string k in keys) if (c.Body.ContainsKey(k)) row[k] = c.Body[k] ?? new JsonData("");
         }
 
+        // "1.2" -> "00001.00002.00000.00000", so that versions compare as strings.
+        static string Ver(string v)
+        {
+            string[] p = (v + ".0.0.0").Split('.');
+            string r = "";
+            for (int i = 0; i < 4; i++) r += (int.TryParse(p[i], out int n) ? n : 0).ToString("D5") + ".";
+            return r;
+        }
+
         static JsonData Issue(JsonData user, string store, string kind)
         {
             JsonData t = Obj();
@@ -159,9 +168,7 @@ namespace TileServer
             Api["check_update"] = c =>
             {
                 JsonData u = Copy(T("update"));
-                Version.TryParse(S(u, "version"), out Version latest);
-                Version.TryParse(c.S("app_version"), out Version mine);
-                u["status"] = latest != null && (mine == null || latest > mine) ? 1 : 0;
+                u["status"] = string.Compare(Ver(S(u, "version")), Ver(c.S("app_version")), StringComparison.Ordinal) > 0 ? 1 : 0;
                 return Ok(Pick(u, "update"));
             };
 
