@@ -22,7 +22,7 @@ namespace UnityEngine
     public enum ApplicationInstallMode { Unknown, Store, DeveloperBuild, Adhoc, Enterprise, Editor }
     public enum ThreadPriority { Low, BelowNormal, Normal, High = 4 }
 
-    public sealed partial class Application
+    public static partial class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         public static event LogCallback logMessageReceived;

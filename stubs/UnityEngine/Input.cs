@@ -21,7 +21,7 @@ namespace UnityEngine
         public float radius { get; set; }
     }
 
-    public sealed partial class Input
+    public static partial class Input
     {
         internal static Vector3 s_MousePosition;
         internal static readonly bool[] s_Mouse = new bool[3], s_MouseDown = new bool[3], s_MouseUp = new bool[3];

@@ -5,7 +5,7 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public partial class PlayerPrefs
+    public static partial class PlayerPrefs
     {
         sealed class Store
         {

@@ -1,7 +1,7 @@
 // Stand-in for Unity's Random.
 namespace UnityEngine
 {
-    public sealed partial class Random
+    public static partial class Random
     {
         static System.Random s_Rng = new System.Random();
         public static void InitState(int seed) { s_Rng = new System.Random(seed); }

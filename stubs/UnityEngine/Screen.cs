@@ -17,7 +17,7 @@ namespace UnityEngine
         public int refreshRate { get; set; }
     }
 
-    public sealed partial class Screen
+    public static partial class Screen
     {
         internal static int s_Width = 750, s_Height = 1334;
         public static int width { get { return s_Width; } }

@@ -7,7 +7,7 @@ namespace UnityEngine
     public enum DeviceType { Unknown, Handheld, Console, Desktop }
     public enum OperatingSystemFamily { Other, MacOSX, Windows, Linux }
 
-    public sealed partial class SystemInfo
+    public static partial class SystemInfo
     {
         static string s_Id;
         public static string deviceUniqueIdentifier

@@ -1,7 +1,7 @@
 // Stand-in for Unity's Time: simulated, each frame advances by a fixed step.
 namespace UnityEngine
 {
-    public sealed partial class Time
+    public static partial class Time
     {
         internal static float s_Step = 1f / 30f;
         public static float time { get; private set; }
