@@ -1,0 +1,83 @@
+// Stand-in for Unity's device services: location, gyroscope, compass (a plain machine without them) and the Android bridge (calls recorded, defaults returned).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum LocationServiceStatus { Stopped = 0, Initializing = 1, Running = 2, Failed = 3 }
+
+    public partial struct LocationInfo
+    {
+        public float latitude { get; internal set; }
+        public float longitude { get; internal set; }
+        public float altitude { get; internal set; }
+        public float horizontalAccuracy { get; internal set; }
+        public double timestamp { get; internal set; }
+    }
+
+    // This machine has no GPS: the user has not enabled it and starting it fails.
+    public partial class LocationService
+    {
+        public bool isEnabledByUser { get { return false; } }
+        public LocationServiceStatus status { get; private set; }
+        public LocationInfo lastData { get { return new LocationInfo(); } }
+        public void Start() { Start(10f, 10f); }
+        public void Start(float desiredAccuracyInMeters, float updateDistanceInMeters) { status = LocationServiceStatus.Failed; }
+        public void Stop() { status = LocationServiceStatus.Stopped; }
+    }
+
+    // No gyroscope here: it reports rest.
+    public partial class Gyroscope
+    {
+        public bool enabled { get; set; }
+        public float updateInterval { get; set; } = 0.0167f;
+        public Quaternion attitude { get { return Quaternion.identity; } }
+        public Vector3 rotationRate { get { return Vector3.zero; } }
+        public Vector3 rotationRateUnbiased { get { return Vector3.zero; } }
+        public Vector3 gravity { get { return new Vector3(0, -1, 0); } }
+        public Vector3 userAcceleration { get { return Vector3.zero; } }
+    }
+
+    public partial class Compass
+    {
+        public bool enabled { get; set; }
+        public float trueHeading { get { return 0f; } }
+        public float magneticHeading { get { return 0f; } }
+    }
+
+    public static partial class Input
+    {
+        static readonly LocationService s_Location = new LocationService();
+        static readonly Gyroscope s_Gyro = new Gyroscope();
+        static readonly Compass s_Compass = new Compass();
+        public static LocationService location { get { return s_Location; } }
+        public static Gyroscope gyro { get { return s_Gyro; } }
+        public static Compass compass { get { return s_Compass; } }
+    }
+
+    public partial class AndroidJavaObject : IDisposable
+    {
+        // Every call made through the bridge, as "Class.member", for a reader to check.
+        public static readonly List<string> Calls = new List<string>();
+        readonly string m_ClassName;
+
+        public AndroidJavaObject(string className, params object[] args) { m_ClassName = className; Record("<init>"); }
+
+        void Record(string member) { lock (Calls) Calls.Add(m_ClassName + "." + member); }
+
+        public void Call(string methodName, params object[] args) { Record(methodName); }
+        public T Call<T>(string methodName, params object[] args) { Record(methodName); return default(T); }
+        public void CallStatic(string methodName, params object[] args) { Record(methodName); }
+        public T CallStatic<T>(string methodName, params object[] args) { Record(methodName); return default(T); }
+        public T Get<T>(string fieldName) { Record(fieldName); return default(T); }
+        public void Set<T>(string fieldName, T val) { Record(fieldName); }
+        public T GetStatic<T>(string fieldName) { Record(fieldName); return default(T); }
+        public void SetStatic<T>(string fieldName, T val) { Record(fieldName); }
+        public void Dispose() { }
+    }
+
+    public partial class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className) { }
+    }
+}
