@@ -12,6 +12,11 @@ namespace UnityEngine
         public virtual bool keepWaiting { get { return false; } }
     }
 
+    public partial class AsyncOperation
+    {
+        public override bool keepWaiting { get { return !isDone; } }
+    }
+
     public sealed partial class WaitForSeconds : YieldInstruction
     {
         internal float m_Seconds;
