@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Collections;
 
 /// <summary>
 /// 裁剪面板底部适配：底部留出 UIManager.BottomSpace，设置好后通知其它控件重新锚定
@@ -11,10 +12,14 @@ public class PanelMaskSet : MonoBehaviour
     [SerializeField]
     UIPanel _panel;
 
-    void Start()
+    /// <summary>
+    /// The callback runs a frame later, so listeners added in their own Start are called too.
+    /// </summary>
+    IEnumerator Start()
     {
         _panel.bottomAnchor.absolute += (int)UIManager.BottomSpace;
         _panel.ResetAnchors();
+        yield return null;
         if (null != anchorCallback)
         {
             anchorCallback();

@@ -149,7 +149,7 @@ public class PopupManager : MonoBehaviour
     #endregion
 
     #region 对话框
-    public static void ShowTitleBtn(string title, string btn, Action callback = null, float scale = 1f, Transform parent = null, bool isMask = true, bool isLeft = false)
+    public static void ShowTitleBtn(string title, string btn = "知道了", Action callback = null, float scale = 1f, Transform parent = null, bool isMask = true, bool isLeft = false)
     {
         PopupDialog d = _Inst<PopupDialog>("TitleBtn", parent, scale);
         if (null == d)
