@@ -15,10 +15,15 @@ public class PanelMaskSet : MonoBehaviour
     /// <summary>
     /// The callback runs a frame later, so listeners added in their own Start are called too.
     /// </summary>
-    IEnumerator Start()
+    void Start()
     {
         _panel.bottomAnchor.absolute += (int)UIManager.BottomSpace;
         _panel.ResetAnchors();
+        StartCoroutine(_Callback());
+    }
+
+    IEnumerator _Callback()
+    {
         yield return null;
         if (null != anchorCallback)
         {
