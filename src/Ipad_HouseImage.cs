@@ -60,6 +60,17 @@ public class Ipad_HouseImage : MonoBehaviour
                 }
                 Ipad_ViewManager.Show(Ipad_ViewName.SceneView);
                 Ipad_ViewManager.Hide(Ipad_ViewName.DesignView);
+                Ipad_PreviewPanel.instance.ShowHideBtn();
+                // The preview's back button returns to the design view.
+                Ipad_PreviewPanel.instance.backEvent = callback =>
+                {
+                    Ipad_ViewManager.Show(Ipad_ViewName.DesignView);
+                    Ipad_ViewManager.Hide(Ipad_ViewName.SceneView);
+                    if (callback != null)
+                    {
+                        callback();
+                    }
+                };
             });
         });
     }
