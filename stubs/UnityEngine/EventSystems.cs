@@ -63,6 +63,22 @@ namespace UnityEngine.EventSystems
         public abstract void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList);
     }
 
+    // Hits on the colliders seen by the camera it sits on.
+    public partial class PhysicsRaycaster : BaseRaycaster
+    {
+        public int eventMask { get; set; } = -1;
+        public Camera eventCamera { get { return GetComponent<Camera>(); } }
+        public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
+        {
+            Camera cam = eventCamera;
+            if (cam == null) return;
+            Ray ray = cam.ScreenPointToRay(eventData.position);
+            foreach (RaycastHit h in Physics.RaycastAll(ray, cam.farClipPlane, cam.cullingMask & eventMask))
+                if (h.collider != null)
+                    resultAppendList.Add(new RaycastResult { gameObject = h.collider.gameObject, distance = h.distance, worldPosition = h.point, worldNormal = h.normal, screenPosition = eventData.position });
+        }
+    }
+
     public partial class EventSystem : UIBehaviour
     {
         public static EventSystem current { get; set; }

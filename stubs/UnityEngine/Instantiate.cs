@@ -109,7 +109,7 @@ namespace UnityEngine
 
         internal static bool IsSerialized(FieldInfo f)
         {
-            if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) return false;
+            if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
             if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) return false;
             return IsSerializableType(f.FieldType, 0);
         }
@@ -122,7 +122,7 @@ namespace UnityEngine
             if (t.IsValueType && t.Assembly == typeof(Object).Assembly) return true;
             string asm = t.Assembly.GetName().Name;
             if (asm.StartsWith("System") || asm == "mscorlib" || asm == "netstandard") return false;
-            return t.IsSerializable;
+            return (t.Attributes & TypeAttributes.Serializable) != 0;
         }
 
         static object CopyValue(object v, Type declared, Dictionary<Object, Object> map, int depth)

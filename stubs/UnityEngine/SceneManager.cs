@@ -74,6 +74,13 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { Load("Scene" + sceneBuildIndex, sceneBuildIndex, mode); }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { Load(sceneName, -1, mode); }
 
+        public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single); }
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) { Load("Scene" + sceneBuildIndex, sceneBuildIndex, mode); return new AsyncOperation(); }
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { Load(sceneName, -1, mode); return new AsyncOperation(); }
+        public static AsyncOperation UnloadSceneAsync(string sceneName) { return UnloadSceneAsync(GetSceneByName(sceneName)); }
+        public static AsyncOperation UnloadSceneAsync(Scene scene) { if (!scene.isLoaded) return null; Unload(scene); return new AsyncOperation(); }
+
         internal static Scene Load(string name, int buildIndex, LoadSceneMode mode)
         {
             GetActiveScene();
