@@ -55,14 +55,6 @@ public static partial class NGUIMath
         return b;
     }
 
-    public static Bounds CalculateAbsoluteWidgetBounds(Transform trans)
-    {
-        Bounds rel = CalculateRelativeWidgetBounds(trans);
-        Bounds b = new Bounds(trans.TransformPoint(rel.min), Vector3.zero);
-        b.Encapsulate(trans.TransformPoint(rel.max));
-        return b;
-    }
-
     public static float SpringLerp(float strength, float deltaTime)
     {
         if (deltaTime > 1f) deltaTime = 1f;
@@ -74,8 +66,6 @@ public static partial class NGUIMath
     }
 
     public static Vector3 SpringLerp(Vector3 from, Vector3 to, float strength, float deltaTime) { return Vector3.Lerp(from, to, SpringLerp(strength, deltaTime)); }
-    public static Vector2 SpringLerp(Vector2 from, Vector2 to, float strength, float deltaTime) { return Vector2.Lerp(from, to, SpringLerp(strength, deltaTime)); }
-    public static float SpringLerp(float from, float to, float strength, float deltaTime) { return Mathf.Lerp(from, to, SpringLerp(strength, deltaTime)); }
 
     public static Vector3 SpringDampen(ref Vector3 velocity, float strength, float deltaTime)
     {

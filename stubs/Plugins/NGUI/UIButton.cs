@@ -77,7 +77,6 @@ public partial class UIButton : UIButtonColor
 {
     public static UIButton current;
 
-    public bool dragHighlight;
     public string hoverSprite;
     public string pressedSprite;
     public string disabledSprite;

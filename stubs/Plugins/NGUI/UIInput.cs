@@ -7,7 +7,6 @@ public partial class UIInput : MonoBehaviour
     public enum InputType { Standard, AutoCorrect, Password }
     public enum Validation { None, Integer, Float, Alphanumeric, Username, Name, Filename }
     public enum KeyboardType { Default, ASCIICapable, NumbersAndPunctuation, URL, NumberPad, PhonePad, NamePhonePad, EmailAddress }
-    public enum OnReturnKey { Default, Submit, NewLine }
     public delegate char OnValidate(string text, int charIndex, char addedChar);
 
     public static UIInput current;
@@ -15,14 +14,9 @@ public partial class UIInput : MonoBehaviour
 
     public UILabel label;
     public InputType inputType = InputType.Standard;
-    public OnReturnKey onReturnKey = OnReturnKey.Default;
     public KeyboardType keyboardType = KeyboardType.Default;
-    public bool hideInput;
     public Validation validation = Validation.None;
     public int characterLimit = 0;
-    public Color activeTextColor = Color.white;
-    public Color caretColor = new Color(1f, 1f, 1f, 0.8f);
-    public Color selectionColor = new Color(1f, 223f / 255f, 141f / 255f, 0.5f);
     public List<EventDelegate> onSubmit = new List<EventDelegate>();
     public List<EventDelegate> onChange = new List<EventDelegate>();
     public OnValidate onValidate;

@@ -5,13 +5,11 @@ using UnityEngine;
 
 public partial class UILabel : UIWidget
 {
-    public enum Effect { None, Shadow, Outline, Outline8 }
     public enum Overflow { ShrinkContent, ClampContent, ResizeFreely, ResizeHeight }
 
     [SerializeField] string mText = "";
     [SerializeField] int mFontSize = 16;
     [SerializeField] Overflow mOverflow = Overflow.ShrinkContent;
-    [SerializeField] Effect mEffectStyle = Effect.None;
     [SerializeField] Color mEffectColor = Color.black;
     [SerializeField] int mSpacingX;
     [SerializeField] int mSpacingY;
@@ -35,7 +33,6 @@ public partial class UILabel : UIWidget
     public int fontSize { get { return mFontSize; } set { value = Mathf.Clamp(value, 0, 256); if (mFontSize != value) { mFontSize = value; ProcessText(); } } }
     public int defaultFontSize { get { return mFontSize; } }
     public Overflow overflowMethod { get { return mOverflow; } set { if (mOverflow != value) { mOverflow = value; ProcessText(); } } }
-    public Effect effectStyle { get { return mEffectStyle; } set { mEffectStyle = value; } }
     public Color effectColor { get { return mEffectColor; } set { mEffectColor = value; } }
     public int spacingX { get { return mSpacingX; } set { mSpacingX = value; ProcessText(); } }
     public int spacingY { get { return mSpacingY; } set { mSpacingY = value; ProcessText(); } }

@@ -9,9 +9,6 @@ public partial class UIPanel : UIRect
     public static List<UIPanel> list = new List<UIPanel>();
 
     public OnClippingMoved onClipMove;
-    public bool cullWhileDragging = true;
-    public bool widgetsAreStatic;
-    public int startingRenderQueue = 3000;
     public Vector2 clipSoftness = new Vector2(4f, 4f);
 
     [SerializeField] float mAlpha = 1f;
@@ -35,7 +32,6 @@ public partial class UIPanel : UIRect
     public int sortingOrder { get { return mSortingOrder; } set { mSortingOrder = value; } }
     public UIDrawCall.Clipping clipping { get { return mClipping; } set { mClipping = value; } }
     public bool hasClipping { get { return mClipping == UIDrawCall.Clipping.SoftClip || mClipping == UIDrawCall.Clipping.TextureMask; } }
-    public bool hasCumulativeClipping { get { return hasClipping; } }
 
     public Vector2 clipOffset
     {
@@ -101,13 +97,6 @@ public partial class UIPanel : UIRect
         }
     }
 
-    public Vector3[] GetSides(Transform relativeTo)
-    {
-        Vector3[] c = worldCorners;
-        if (relativeTo != null) for (int i = 0; i < 4; ++i) c[i] = relativeTo.InverseTransformPoint(c[i]);
-        return new Vector3[] { (c[0] + c[1]) * 0.5f, (c[1] + c[2]) * 0.5f, (c[2] + c[3]) * 0.5f, (c[0] + c[3]) * 0.5f };
-    }
-
     /// <summary>How far the rectangle (in panel space) must move to lie within the clip region.</summary>
     public virtual Vector3 CalculateConstrainOffset(Vector2 min, Vector2 max)
     {
@@ -131,9 +120,6 @@ public partial class UIPanel : UIRect
     }
 
     public void Refresh() { }
-    public void RebuildAllDrawCalls() { }
-    public void SetDirty() { }
-    public void SetRect(float x, float y, float width, float height) { mClipRange = new Vector4(x + width * 0.5f, y + height * 0.5f, width, height); }
 
     protected override void OnAnchor()
     {
@@ -154,6 +140,4 @@ public partial class UIPanel : UIRect
 
     void OnEnable() { if (!list.Contains(this)) list.Add(this); }
     void OnDisable() { list.Remove(this); }
-
-    public static UIPanel Find(Transform trans) { return trans != null ? NGUITools.FindInParents<UIPanel>(trans.gameObject) : null; }
 }

@@ -15,7 +15,6 @@ public abstract partial class UIRect : MonoBehaviour
 
         public void Set(float relative, float absolute) { this.relative = relative; this.absolute = Mathf.FloorToInt(absolute + 0.5f); }
         public void Set(Transform target, float relative, float absolute) { this.target = target; Set(relative, absolute); }
-        public void SetToNearest(float abs0, float abs1, float abs2) { relative = 0f; absolute = Mathf.RoundToInt(abs0); }
 
         /// <summary>The sides (left, top, right, bottom) of the target, in the space of the given transform's parent.</summary>
         public Vector3[] GetSides(Transform relativeTo)
@@ -50,24 +49,13 @@ public abstract partial class UIRect : MonoBehaviour
     public virtual Vector3[] localCorners { get { return new Vector3[4]; } }
     public virtual Vector3[] worldCorners { get { return new Vector3[4]; } }
 
-    public GameObject cachedGameObject { get { return gameObject; } }
     public Transform cachedTransform { get { return transform; } }
     public bool isAnchored { get { return leftAnchor.target || rightAnchor.target || topAnchor.target || bottomAnchor.target; } }
-    public bool isFullyAnchored { get { return leftAnchor.target && rightAnchor.target && topAnchor.target && bottomAnchor.target; } }
 
-    public UIRect parent { get { Transform p = transform.parent; return p != null ? NGUITools.FindInParents<UIRect>(p.gameObject) : null; } }
-    public UIRoot root { get { return NGUITools.FindInParents<UIRoot>(gameObject); } }
 
     public virtual void ResetAnchors() { UpdateAnchors(); }
-    public void ResetAndUpdateAnchors() { UpdateAnchors(); }
     public void UpdateAnchors() { if (isAnchored) OnAnchor(); }
     protected virtual void OnAnchor() { }
-
-    public void SetAnchor(Transform t)
-    {
-        leftAnchor.target = t; rightAnchor.target = t; topAnchor.target = t; bottomAnchor.target = t;
-        ResetAnchors();
-    }
 
     protected static float Lerp(float a, float b, float f) { return a * (1f - f) + b * f; }
 

@@ -159,13 +159,6 @@ public partial class UIScrollView : MonoBehaviour
         SetDragAmount(pv.x, 1f - pv.y, true);
     }
 
-    public void UpdatePosition()
-    {
-        if (!NGUITools.GetActive(this)) return;
-        Vector2 pv = NGUIMath.GetPivotOffset(contentPivot);
-        SetDragAmount(pv.x, 1f - pv.y, false);
-    }
-
     public virtual void MoveRelative(Vector3 relative)
     {
         trans.localPosition += relative;
@@ -175,13 +168,6 @@ public partial class UIScrollView : MonoBehaviour
         panel.clipOffset = co;
         moveValue = relative;
         UpdateScrollbars(false);
-    }
-
-    public void MoveAbsolute(Vector3 absolute)
-    {
-        Vector3 a = trans.InverseTransformPoint(absolute);
-        Vector3 b = trans.InverseTransformPoint(Vector3.zero);
-        MoveRelative(a - b);
     }
 
     public void Press(bool pressed)

@@ -7,7 +7,6 @@ public partial class UITexture : UIBasicSprite
     [SerializeField] Texture mTexture;
     [SerializeField] Material mMat;
     [SerializeField] Shader mShader;
-    [SerializeField] Vector4 mBorder = Vector4.zero;
 
     public override Texture mainTexture
     {
@@ -16,8 +15,7 @@ public partial class UITexture : UIBasicSprite
     }
 
     public override Material material { get { return mMat; } set { if (mMat != value) { mMat = value; MarkAsChanged(); } } }
-    public override Shader shader { get { return mMat != null ? mMat.shader : mShader; } set { mShader = value; } }
-    public override Vector4 border { get { return mBorder; } set { mBorder = value; } }
+    public Shader shader { get { return mMat != null ? mMat.shader : mShader; } set { mShader = value; MarkAsChanged(); } }
     public Rect uvRect { get { return mRect; } set { if (mRect != value) { mRect = value; MarkAsChanged(); } } }
 
     public override void MakePixelPerfect()

@@ -99,11 +99,6 @@ public abstract partial class UITweener : MonoBehaviour
     public void SetOnFinished(EventDelegate del) { EventDelegate.Set(onFinished, del); }
     public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
     public void AddOnFinished(EventDelegate del) { EventDelegate.Add(onFinished, del); }
-    public void RemoveOnFinished(EventDelegate del)
-    {
-        if (onFinished != null) onFinished.Remove(del);
-        if (mTemp != null) mTemp.Remove(del);
-    }
 
     protected virtual void OnDisable() { mStarted = false; }
 
@@ -195,9 +190,6 @@ public abstract partial class UITweener : MonoBehaviour
         comp.enabled = true;
         return comp;
     }
-
-    public virtual void SetStartToCurrentValue() { }
-    public virtual void SetEndToCurrentValue() { }
 }
 
 public partial class TweenAlpha : UITweener
@@ -224,9 +216,6 @@ public partial class TweenAlpha : UITweener
         if (duration <= 0f) { comp.Sample(1f, true); comp.enabled = false; }
         return comp;
     }
-
-    public override void SetStartToCurrentValue() { from = value; }
-    public override void SetEndToCurrentValue() { to = value; }
 }
 
 public partial class TweenColor : UITweener
@@ -253,9 +242,6 @@ public partial class TweenColor : UITweener
         if (duration <= 0f) { comp.Sample(1f, true); comp.enabled = false; }
         return comp;
     }
-
-    public override void SetStartToCurrentValue() { from = value; }
-    public override void SetEndToCurrentValue() { to = value; }
 }
 
 public partial class TweenHeight : UITweener
@@ -285,9 +271,6 @@ public partial class TweenHeight : UITweener
         if (duration <= 0f) { comp.Sample(1f, true); comp.enabled = false; }
         return comp;
     }
-
-    public override void SetStartToCurrentValue() { from = value; }
-    public override void SetEndToCurrentValue() { to = value; }
 }
 
 public partial class TweenPosition : UITweener
@@ -315,9 +298,6 @@ public partial class TweenPosition : UITweener
         if (duration <= 0f) { comp.Sample(1f, true); comp.enabled = false; }
         return comp;
     }
-
-    public override void SetStartToCurrentValue() { from = value; }
-    public override void SetEndToCurrentValue() { to = value; }
 }
 
 public partial class TweenRotation : UITweener
@@ -342,9 +322,6 @@ public partial class TweenRotation : UITweener
         if (duration <= 0f) { comp.Sample(1f, true); comp.enabled = false; }
         return comp;
     }
-
-    public override void SetStartToCurrentValue() { from = value.eulerAngles; }
-    public override void SetEndToCurrentValue() { to = value.eulerAngles; }
 }
 
 public partial class TweenScale : UITweener
@@ -371,7 +348,4 @@ public partial class TweenScale : UITweener
         if (duration <= 0f) { comp.Sample(1f, true); comp.enabled = false; }
         return comp;
     }
-
-    public override void SetStartToCurrentValue() { from = value; }
-    public override void SetEndToCurrentValue() { to = value; }
 }

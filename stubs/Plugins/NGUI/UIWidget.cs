@@ -6,7 +6,6 @@ public partial class UIWidget : UIRect
     public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
     public enum AspectRatioSource { Free, BasedOnWidth, BasedOnHeight }
     public delegate void OnDimensionsChanged();
-    public delegate void OnPostFillCallback(UIWidget widget, int bufferOffset, System.Collections.Generic.List<Vector3> verts, System.Collections.Generic.List<Vector2> uvs, System.Collections.Generic.List<Color> cols);
 
     [SerializeField] protected Color mColor = Color.white;
     [SerializeField] protected Pivot mPivot = Pivot.Center;
@@ -19,10 +18,7 @@ public partial class UIWidget : UIRect
     public UIDrawCall.OnRenderCallback onRender;
     public AspectRatioSource keepAspectRatio = AspectRatioSource.Free;
     public float aspectRatio = 1f;
-    public bool autoResizeBoxCollider;
-    public bool hideIfOffScreen;
     public UIPanel panel { get { return NGUITools.FindInParents<UIPanel>(gameObject); } set { } }
-    public UIDrawCall drawCall;
 
     public int width
     {
@@ -52,7 +48,6 @@ public partial class UIWidget : UIRect
     public float finalAlpha { get { UIPanel p = panel; return p != null ? mColor.a * p.finalAlpha : mColor.a; } }
     public bool isVisible { get { return enabled && gameObject.activeInHierarchy && finalAlpha > 0.001f; } }
     public int depth { get { return mDepth; } set { mDepth = value; } }
-    public int raycastDepth { get { return mDepth; } }
 
     public Pivot pivot
     {
@@ -67,11 +62,9 @@ public partial class UIWidget : UIRect
             MarkAsChanged();
         }
     }
-    public Pivot rawPivot { get { return mPivot; } set { mPivot = value; } }
 
     public Vector2 pivotOffset { get { return NGUIMath.GetPivotOffset(mPivot); } }
     public Vector2 localSize { get { return new Vector2(mWidth, mHeight); } }
-    public Vector3 localCenter { get { Vector3[] c = localCorners; return Vector3.Lerp(c[0], c[2], 0.5f); } }
 
     public Vector4 drawingDimensions
     {
@@ -105,11 +98,8 @@ public partial class UIWidget : UIRect
 
     public virtual Texture mainTexture { get { return null; } set { } }
     public virtual Material material { get { return null; } set { } }
-    public virtual Shader shader { get { return null; } set { } }
-    public virtual Vector4 border { get { return Vector4.zero; } set { } }
 
     public virtual void MarkAsChanged() { }
-    public void SetDirty() { MarkAsChanged(); }
     public virtual void MakePixelPerfect()
     {
         Vector3 p = transform.localPosition;
