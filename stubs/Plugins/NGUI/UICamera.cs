@@ -80,13 +80,13 @@ public partial class UICamera : MonoBehaviour
 
     static readonly BindingFlags kFlags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-    /// <summary>Calls the method of that name on every enabled script of the object, as SendMessage does.</summary>
+    /// <summary>Calls the method of that name on every script of the object, as SendMessage does.</summary>
     public static void Notify(GameObject go, string funcName, object obj)
     {
         if (go == null || !go.activeInHierarchy) return;
         foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
         {
-            if (mb == null || !mb.enabled) continue;
+            if (mb == null) continue;
             for (System.Type t = mb.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
             {
                 MethodInfo found = null;
