@@ -35,7 +35,7 @@ public class PopupDialog : MonoBehaviour
     public void SetTitle(string title, bool isLeft = false)
     {
         _title.text = title;
-        _title.alignment = isLeft ? NGUIText.Alignment.Left : NGUIText.Alignment.Center;
+        _title.pivot = isLeft ? UIWidget.Pivot.Left : UIWidget.Pivot.Center;
     }
 
     public void SetContent(string content)
