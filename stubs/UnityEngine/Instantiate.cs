@@ -122,7 +122,7 @@ namespace UnityEngine
             if (t.IsValueType && t.Assembly == typeof(Object).Assembly) return true;
             string asm = t.Assembly.GetName().Name;
             if (asm.StartsWith("System") || asm == "mscorlib" || asm == "netstandard") return false;
-            return (t.Attributes & TypeAttributes.Serializable) != 0;
+            return t.IsDefined(typeof(SerializableAttribute), false);
         }
 
         static object CopyValue(object v, Type declared, Dictionary<Object, Object> map, int depth)
