@@ -121,10 +121,10 @@ namespace UnityEngine
             return c;
         }
 
-        static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> s_Methods = new Dictionary<(Type, string, int), MethodInfo>();
         internal static MethodInfo FindMethod(Type type, string name, int maxParams = 0)
         {
-            var key = (type, name + maxParams);
+            var key = (type, name, maxParams);
             if (s_Methods.TryGetValue(key, out MethodInfo m)) return m;
             m = null;
             for (Type t = type; t != null && t != typeof(MonoBehaviour) && m == null; t = t.BaseType)
@@ -241,16 +241,6 @@ namespace UnityEngine
                 if (b.m_Started && b.m_OnEnableCalled && !b.m_Destroyed && FindMethod(b.GetType(), name) != null)
                     Message(b, name);
         }
-        internal static void SendToAll(string name, object arg)
-        {
-            foreach (MonoBehaviour b in s_Behaviours.ToArray())
-            {
-                if (b.m_Destroyed || !b.m_Awoken) continue;
-                MethodInfo m = FindMethod(b.GetType(), name, 1);
-                if (m != null) Call(b, m, arg);
-            }
-        }
-
         // ---- hierarchy ----
         internal static void Reparent(Transform t, Transform parent, bool worldPositionStays, int index)
         {
@@ -276,9 +266,6 @@ namespace UnityEngine
             bool nowActive = go.activeInHierarchy;
             if (wasActive && !nowActive) Deactivate(go);
             else if (!wasActive && nowActive) Activate(go);
-            foreach (GameObject o in new List<GameObject>(Walk(go, true))) Send(o, "OnTransformParentChanged", null);
-            if (old != null && !old.m_Destroyed) Send(old.gameObject, "OnTransformChildrenChanged", null);
-            if (parent != null) Send(parent.gameObject, "OnTransformChildrenChanged", null);
         }
         static float Div(float a, float b) { return b == 0f ? a : a / b; }
         static void SetScene(GameObject go, Scene s) { foreach (GameObject o in Walk(go, true)) o.m_Scene = s; }
@@ -288,7 +275,6 @@ namespace UnityEngine
             List<Transform> list = t.m_Parent != null ? t.m_Parent.m_Children : s_Roots;
             if (!list.Remove(t)) return;
             list.Insert(Math.Max(0, Math.Min(index, list.Count)), t);
-            if (t.m_Parent != null) Send(t.m_Parent.gameObject, "OnTransformChildrenChanged", null);
         }
 
         // ---- destruction ----
@@ -320,7 +306,7 @@ namespace UnityEngine
                     foreach (Component c in o.m_Components.ToArray())
                         if (c is MonoBehaviour b) { StopCoroutines(b, x => true); CancelInvoke(b, null); if (b.m_Awoken) Message(b, "OnDestroy"); }
                 Transform t = go.transform;
-                if (t.m_Parent != null) { t.m_Parent.m_Children.Remove(t); Send(t.m_Parent.gameObject, "OnTransformChildrenChanged", null); }
+                if (t.m_Parent != null) t.m_Parent.m_Children.Remove(t);
                 else s_Roots.Remove(t);
                 foreach (GameObject o in all)
                 {

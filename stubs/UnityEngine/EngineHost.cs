@@ -42,10 +42,8 @@ namespace UnityEngine
             Application.s_OpenedUrls.Clear();
         }
 
-        // Application.Quit was called; the host sends OnApplicationQuit with Quit() and stops.
+        // Application.Quit was called.
         public static bool QuitRequested { get { return Application.s_QuitRequested; } }
-        public static void Quit() { Engine.SendToAll("OnApplicationQuit", null); }
-        public static void Pause(bool paused) { Engine.SendToAll("OnApplicationPause", paused); Engine.SendToAll("OnApplicationFocus", !paused); }
         public static IList<string> OpenedUrls { get { return Application.s_OpenedUrls; } }
 
         public static void SetScreen(int width, int height, float dpi = 326f)
@@ -54,6 +52,8 @@ namespace UnityEngine
             Screen.s_Height = height;
             Screen.dpi = dpi;
             Screen.orientation = width > height ? ScreenOrientation.LandscapeLeft : ScreenOrientation.Portrait;
+            Screen.s_Width = width;
+            Screen.s_Height = height;
         }
         public static void SetPlatform(RuntimePlatform platform) { Application.platform = platform; }
         public static void SetDevice(string model, string operatingSystem) { SystemInfo.deviceModel = model; SystemInfo.operatingSystem = operatingSystem; }
@@ -65,7 +65,15 @@ namespace UnityEngine
         public static void SetMouseButton(int button, bool pressed) { Input.SetMouseButton(button, pressed); }
         public static void SetKey(KeyCode key, bool pressed) { Input.SetKey(key, pressed); }
         public static void SetAxis(string axisName, float value) { Input.s_Axes[axisName] = value; }
-        public static void SetTouches(params Touch[] touches) { Input.s_Touches = touches ?? new Touch[0]; }
+        // Touches; as on a device, the first one also drives the mouse position and button 0.
+        public static void SetTouches(params Touch[] touches)
+        {
+            Input.s_Touches = touches ?? new Touch[0];
+            if (Input.s_Touches.Length == 0) { Input.SetMouseButton(0, false); return; }
+            Touch t = Input.s_Touches[0];
+            Input.s_MousePosition = t.position;
+            Input.SetMouseButton(0, t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled);
+        }
         public static void SetInputString(string text) { Input.inputString = text ?? ""; }
     }
 }

@@ -23,7 +23,19 @@ namespace UnityEngine
         public static int width { get { return s_Width; } }
         public static int height { get { return s_Height; } }
         public static float dpi { get; internal set; } = 326f;
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
+        // Turning the device swaps width and height, as the screen rotates.
+        static ScreenOrientation s_Orientation = ScreenOrientation.Portrait;
+        public static ScreenOrientation orientation
+        {
+            get { return s_Orientation; }
+            set
+            {
+                s_Orientation = value;
+                bool landscape = value == ScreenOrientation.LandscapeLeft || value == ScreenOrientation.LandscapeRight;
+                bool portrait = value == ScreenOrientation.Portrait || value == ScreenOrientation.PortraitUpsideDown;
+                if (landscape && s_Width < s_Height || portrait && s_Width > s_Height) { int w = s_Width; s_Width = s_Height; s_Height = w; }
+            }
+        }
         public static bool autorotateToPortrait { get; set; } = true;
         public static bool autorotateToPortraitUpsideDown { get; set; } = true;
         public static bool autorotateToLandscapeLeft { get; set; } = true;
