@@ -1,12 +1,9 @@
 // Stand-in for NGUI's UIPanel: alpha, depth and the clipping region that scroll views move.
-using System.Collections.Generic;
 using UnityEngine;
 
 public partial class UIPanel : UIRect
 {
     public delegate void OnClippingMoved(UIPanel panel);
-
-    public static List<UIPanel> list = new List<UIPanel>();
 
     public OnClippingMoved onClipMove;
     public Vector2 clipSoftness = new Vector2(4f, 4f);
@@ -108,17 +105,6 @@ public partial class UIPanel : UIRect
         return NGUIMath.ConstrainRect(minRect, maxRect, minArea, maxArea);
     }
 
-    public bool IsVisible(UIWidget w)
-    {
-        if (w == null || !w.isVisible) return false;
-        if (mClipping == UIDrawCall.Clipping.None) return true;
-        Vector3[] c = w.worldCorners;
-        Vector4 cr = finalClipRegion;
-        float x0 = cr.x - cr.z * 0.5f, x1 = cr.x + cr.z * 0.5f, y0 = cr.y - cr.w * 0.5f, y1 = cr.y + cr.w * 0.5f;
-        for (int i = 0; i < 4; ++i) c[i] = transform.InverseTransformPoint(c[i]);
-        return !(c[2].x < x0 || c[0].x > x1 || c[2].y < y0 || c[0].y > y1);
-    }
-
     public void Refresh() { }
 
     protected override void OnAnchor()
@@ -137,7 +123,4 @@ public partial class UIPanel : UIRect
         Vector4 nr = new Vector4(Mathf.Round((lt + rt) * 0.5f - pos.x - mClipOffset.x), Mathf.Round((bt + tt) * 0.5f - pos.y - mClipOffset.y), Mathf.Round(rt - lt), Mathf.Round(tt - bt));
         if (nr != mClipRange) baseClipRegion = nr;
     }
-
-    void OnEnable() { if (!list.Contains(this)) list.Add(this); }
-    void OnDisable() { list.Remove(this); }
 }

@@ -1,5 +1,4 @@
 // Stand-in for NGUI's UIScrollView: drags and momentum move the panel and its clip offset.
-using System.Collections.Generic;
 using UnityEngine;
 
 public partial class UIScrollView : MonoBehaviour
@@ -7,8 +6,6 @@ public partial class UIScrollView : MonoBehaviour
     public enum Movement { Horizontal, Vertical, Unrestricted, Custom }
     public enum DragEffect { None, Momentum, MomentumAndSpring }
     public delegate void OnDragNotification();
-
-    public static List<UIScrollView> list = new List<UIScrollView>();
 
     public Movement movement = Movement.Horizontal;
     public DragEffect dragEffect = DragEffect.MomentumAndSpring;
@@ -76,9 +73,6 @@ public partial class UIScrollView : MonoBehaviour
             return (canMoveHorizontally && shouldMoveHorizontally) || (canMoveVertically && shouldMoveVertically);
         }
     }
-
-    void OnEnable() { if (!list.Contains(this)) list.Add(this); }
-    void OnDisable() { list.Remove(this); }
 
     public void InvalidateBounds() { }
 

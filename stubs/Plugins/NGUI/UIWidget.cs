@@ -46,7 +46,6 @@ public partial class UIWidget : UIRect
     public Color color { get { return mColor; } set { if (mColor != value) { mColor = value; MarkAsChanged(); } } }
     public override float alpha { get { return mColor.a; } set { if (mColor.a != value) { mColor.a = value; MarkAsChanged(); } } }
     public float finalAlpha { get { UIPanel p = panel; return p != null ? mColor.a * p.finalAlpha : mColor.a; } }
-    public bool isVisible { get { return enabled && gameObject.activeInHierarchy && finalAlpha > 0.001f; } }
     public int depth { get { return mDepth; } set { mDepth = value; } }
 
     public Pivot pivot
