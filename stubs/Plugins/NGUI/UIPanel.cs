@@ -1,17 +1,11 @@
 // Stand-in for NGUI's UIPanel: alpha, depth and the clipping region that scroll views move.
-using System.Collections.Generic;
 using UnityEngine;
 
 public partial class UIPanel : UIRect
 {
     public delegate void OnClippingMoved(UIPanel panel);
 
-    public static List<UIPanel> list = new List<UIPanel>();
-
     public OnClippingMoved onClipMove;
-    public bool cullWhileDragging = true;
-    public bool widgetsAreStatic;
-    public int startingRenderQueue = 3000;
     public Vector2 clipSoftness = new Vector2(4f, 4f);
 
     [SerializeField] float mAlpha = 1f;
@@ -35,7 +29,6 @@ public partial class UIPanel : UIRect
     public int sortingOrder { get { return mSortingOrder; } set { mSortingOrder = value; } }
     public UIDrawCall.Clipping clipping { get { return mClipping; } set { mClipping = value; } }
     public bool hasClipping { get { return mClipping == UIDrawCall.Clipping.SoftClip || mClipping == UIDrawCall.Clipping.TextureMask; } }
-    public bool hasCumulativeClipping { get { return hasClipping; } }
 
     public Vector2 clipOffset
     {
@@ -101,13 +94,6 @@ public partial class UIPanel : UIRect
         }
     }
 
-    public Vector3[] GetSides(Transform relativeTo)
-    {
-        Vector3[] c = worldCorners;
-        if (relativeTo != null) for (int i = 0; i < 4; ++i) c[i] = relativeTo.InverseTransformPoint(c[i]);
-        return new Vector3[] { (c[0] + c[1]) * 0.5f, (c[1] + c[2]) * 0.5f, (c[2] + c[3]) * 0.5f, (c[0] + c[3]) * 0.5f };
-    }
-
     /// <summary>How far the rectangle (in panel space) must move to lie within the clip region.</summary>
     public virtual Vector3 CalculateConstrainOffset(Vector2 min, Vector2 max)
     {
@@ -119,21 +105,7 @@ public partial class UIPanel : UIRect
         return NGUIMath.ConstrainRect(minRect, maxRect, minArea, maxArea);
     }
 
-    public bool IsVisible(UIWidget w)
-    {
-        if (w == null || !w.isVisible) return false;
-        if (mClipping == UIDrawCall.Clipping.None) return true;
-        Vector3[] c = w.worldCorners;
-        Vector4 cr = finalClipRegion;
-        float x0 = cr.x - cr.z * 0.5f, x1 = cr.x + cr.z * 0.5f, y0 = cr.y - cr.w * 0.5f, y1 = cr.y + cr.w * 0.5f;
-        for (int i = 0; i < 4; ++i) c[i] = transform.InverseTransformPoint(c[i]);
-        return !(c[2].x < x0 || c[0].x > x1 || c[2].y < y0 || c[0].y > y1);
-    }
-
     public void Refresh() { }
-    public void RebuildAllDrawCalls() { }
-    public void SetDirty() { }
-    public void SetRect(float x, float y, float width, float height) { mClipRange = new Vector4(x + width * 0.5f, y + height * 0.5f, width, height); }
 
     protected override void OnAnchor()
     {
@@ -151,9 +123,4 @@ public partial class UIPanel : UIRect
         Vector4 nr = new Vector4(Mathf.Round((lt + rt) * 0.5f - pos.x - mClipOffset.x), Mathf.Round((bt + tt) * 0.5f - pos.y - mClipOffset.y), Mathf.Round(rt - lt), Mathf.Round(tt - bt));
         if (nr != mClipRange) baseClipRegion = nr;
     }
-
-    void OnEnable() { if (!list.Contains(this)) list.Add(this); }
-    void OnDisable() { list.Remove(this); }
-
-    public static UIPanel Find(Transform trans) { return trans != null ? NGUITools.FindInParents<UIPanel>(trans.gameObject) : null; }
 }
