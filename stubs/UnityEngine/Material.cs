@@ -72,6 +72,8 @@ namespace UnityEngine
             CopyPropertiesFromMaterial(source);
         }
 
+        internal override Object CloneAsset() { return new Material(this); }
+
         public void CopyPropertiesFromMaterial(Material mat)
         {
             Copy(mat.m_Floats, m_Floats); Copy(mat.m_Vectors, m_Vectors); Copy(mat.m_Textures, m_Textures);

@@ -74,7 +74,7 @@ namespace UnityEngine.Networking
             if (m_Task != null) throw new InvalidOperationException("UnityWebRequest has already been sent");
             var headers = new Dictionary<string, string>(m_Headers);
             if (uploadHandler != null && uploadHandler.contentType != null && !headers.ContainsKey("Content-Type")) headers["Content-Type"] = uploadHandler.contentType;
-            m_Task = WebTransport.Send(method, url, uploadHandler != null ? uploadHandler.data : null, headers, timeout, m_Cancel.Token);
+            m_Task = WebTransport.Send(method, url, uploadHandler != null ? uploadHandler.data : null, headers, timeout > 0 ? timeout : WebTransport.DefaultTimeout, m_Cancel.Token);
             var op = new UnityWebRequestAsyncOperation { webRequest = this };
             op.Poll(() => isDone);
             return op;
@@ -84,8 +84,9 @@ namespace UnityEngine.Networking
         {
             get
             {
-                if (m_Task == null || !m_Task.IsCompleted) return null;
-                var r = m_Task.Result;
+                // Once sent, the request completes within the frame that first asks (game time is simulated).
+                if (m_Task == null) return null;
+                var r = m_Task.GetAwaiter().GetResult();
                 if (downloadHandler != null && downloadHandler.m_Data == null) downloadHandler.m_Data = r.data;
                 return r;
             }

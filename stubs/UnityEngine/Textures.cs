@@ -59,6 +59,13 @@ namespace UnityEngine
             return c;
         }
 
+        internal override Object CloneAsset()
+        {
+            var t = (Texture2D)base.CloneAsset();
+            t.m_Pixels = (Color32[])m_Pixels.Clone();
+            return t;
+        }
+
         // Raw row-major pixels, row 0 at the bottom as in Unity.
         internal Color32[] RawPixels { get { return m_Pixels; } }
 

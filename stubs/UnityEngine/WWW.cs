@@ -11,14 +11,13 @@ namespace UnityEngine
     {
         readonly Task<WebResponse> m_Task;
         readonly CancellationTokenSource m_Cancel = new CancellationTokenSource();
-        Texture2D m_Texture;
 
         public WWW(string url) : this(url, null, null) { }
         public WWW(string url, byte[] postData) : this(url, postData, null) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.url = url;
-            m_Task = WebTransport.Send(postData == null ? "GET" : "POST", url, postData, headers, 0, m_Cancel.Token);
+            m_Task = WebTransport.Send(postData == null ? "GET" : "POST", url, postData, headers, WebTransport.DefaultTimeout, m_Cancel.Token);
         }
 
         public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
@@ -26,7 +25,8 @@ namespace UnityEngine
         WebResponse Response { get { return m_Task.GetAwaiter().GetResult(); } }
 
         public string url { get; private set; }
-        public bool isDone { get { return m_Task.IsCompleted; } }
+        // Game time is simulated, so a request completes within the frame that first asks: the loop waits for it.
+        public bool isDone { get { return Response != null; } }
         public float progress { get { return isDone ? 1f : 0f; } }
         public float uploadProgress { get { return isDone ? 1f : 0f; } }
         public int bytesDownloaded { get { return isDone ? Response.data.Length : 0; } }

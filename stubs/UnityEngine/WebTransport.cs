@@ -19,6 +19,7 @@ namespace UnityEngine
 
     internal static class WebTransport
     {
+        internal const int DefaultTimeout = 100;
         static readonly HttpClient s_Client = new HttpClient(new HttpClientHandler { UseProxy = false }) { Timeout = Timeout.InfiniteTimeSpan };
 
         // TILEAPP_SERVER replaces scheme, host and port of every http(s) URL, keeping path and query.
