@@ -4,9 +4,6 @@ namespace UnityEngine
     public partial class AudioClip : Object
     {
         public float length { get; internal set; }
-        public int frequency { get; internal set; } = 44100;
-        public int channels { get; internal set; } = 2;
-        public int samples { get { return (int)(length * frequency); } }
     }
 
     public partial class AudioSource : Behaviour

@@ -1,4 +1,4 @@
-// Stand-in for Unity's device services: location, gyroscope, compass (a plain machine without them) and the Android bridge (calls recorded, defaults returned).
+// Stand-in for Unity's device services: location and gyroscope (a plain machine without them) and the Android bridge (calls recorded, defaults returned).
 using System;
 using System.Collections.Generic;
 
@@ -34,25 +34,14 @@ namespace UnityEngine
         public Quaternion attitude { get { return Quaternion.identity; } }
         public Vector3 rotationRate { get { return Vector3.zero; } }
         public Vector3 rotationRateUnbiased { get { return Vector3.zero; } }
-        public Vector3 gravity { get { return new Vector3(0, -1, 0); } }
-        public Vector3 userAcceleration { get { return Vector3.zero; } }
-    }
-
-    public partial class Compass
-    {
-        public bool enabled { get; set; }
-        public float trueHeading { get { return 0f; } }
-        public float magneticHeading { get { return 0f; } }
     }
 
     public static partial class Input
     {
         static readonly LocationService s_Location = new LocationService();
         static readonly Gyroscope s_Gyro = new Gyroscope();
-        static readonly Compass s_Compass = new Compass();
         public static LocationService location { get { return s_Location; } }
         public static Gyroscope gyro { get { return s_Gyro; } }
-        public static Compass compass { get { return s_Compass; } }
     }
 
     public partial class AndroidJavaObject : IDisposable

@@ -94,7 +94,6 @@ namespace UnityEngine.Networking
 
         public bool isDone { get { return Response != null; } }
         public float downloadProgress { get { return isDone ? 1f : 0f; } }
-        public float uploadProgress { get { return isDone ? 1f : 0f; } }
         public long responseCode { get { var r = Response; return r == null ? 0 : r.code; } }
         public string error { get { var r = Response; return r == null ? null : r.error; } }
         public bool isNetworkError { get { var r = Response; return r != null && r.networkError; } }

@@ -41,16 +41,6 @@ namespace UnityEngine
             m_Pixels = new Color32[m_Width * m_Height];
         }
 
-        static Texture2D s_White, s_Black;
-        public static Texture2D whiteTexture { get { return s_White ?? (s_White = Filled(new Color32(255, 255, 255, 255))); } }
-        public static Texture2D blackTexture { get { return s_Black ?? (s_Black = Filled(new Color32(0, 0, 0, 255))); } }
-        static Texture2D Filled(Color32 c)
-        {
-            var t = new Texture2D(4, 4, TextureFormat.RGBA32, false);
-            for (int i = 0; i < t.m_Pixels.Length; i++) t.m_Pixels[i] = c;
-            return t;
-        }
-
         bool HasAlpha { get { return format != TextureFormat.RGB24 && format != TextureFormat.RGB565 && format != TextureFormat.DXT1 && format != TextureFormat.ETC_RGB4; } }
 
         Color32 Store(Color32 c)

@@ -28,8 +28,6 @@ namespace UnityEngine
         // Game time is simulated, so a request completes within the frame that first asks: the loop waits for it.
         public bool isDone { get { return Response != null; } }
         public float progress { get { return isDone ? 1f : 0f; } }
-        public float uploadProgress { get { return isDone ? 1f : 0f; } }
-        public int bytesDownloaded { get { return isDone ? Response.data.Length : 0; } }
         public override bool keepWaiting { get { return !isDone; } }
 
         public string error { get { return Response.error; } }
@@ -47,7 +45,6 @@ namespace UnityEngine
                 return t;
             }
         }
-        public Texture2D textureNonReadable { get { return texture; } }
 
         public void LoadImageIntoTexture(Texture2D tex)
         {
