@@ -15,6 +15,7 @@ public partial class UILabel : UIWidget
     [SerializeField] int mSpacingY;
     [SerializeField] int mMaxLineCount;
     [SerializeField] bool mMultiline = true;
+    [SerializeField] NGUIText.Alignment mAlignment = NGUIText.Alignment.Automatic;
     string mProcessedText = "";
     Vector2 mPrintedSize;
 
@@ -38,6 +39,7 @@ public partial class UILabel : UIWidget
     public int spacingY { get { return mSpacingY; } set { mSpacingY = value; ProcessText(); } }
     public int maxLineCount { get { return mMaxLineCount; } set { mMaxLineCount = value; ProcessText(); } }
     public bool multiLine { get { return mMultiline; } set { mMultiline = value; ProcessText(); } }
+    public NGUIText.Alignment alignment { get { return mAlignment; } set { if (mAlignment != value) { mAlignment = value; MarkAsChanged(); } } }
     public string processedText { get { return mProcessedText; } }
     public Vector2 printedSize { get { return mPrintedSize; } }
 
@@ -49,7 +51,7 @@ public partial class UILabel : UIWidget
     List<string> WrapLines(string s, float maxWidth)
     {
         var lines = new List<string>();
-        foreach (string para in s.Replace("\r", "").Split('\n'))
+        foreach (string para in NGUIText.StripSymbols(s).Replace("\r", "").Split('\n'))
         {
             var sb = new StringBuilder();
             float w = 0f;
@@ -101,4 +103,15 @@ public partial class UILabel : UIWidget
         base.MakePixelPerfect();
         if (mOverflow == Overflow.ResizeFreely || mOverflow == Overflow.ResizeHeight) ProcessText();
     }
+}
+
+public static partial class NGUIText
+{
+    public enum Alignment { Automatic, Left, Center, Right, Justified }
+
+    static readonly System.Text.RegularExpressions.Regex kSymbols =
+        new System.Text.RegularExpressions.Regex(@"\[(?:[0-9a-fA-F]{6}(?:[0-9a-fA-F]{2})?|-|/?[bisu]|/?sub|/?sup|/?url(?:=[^\]]*)?|c|/c)\]");
+
+    /// <summary>The text without its colour and style markup ([rrggbb], [-], [b], ...).</summary>
+    public static string StripSymbols(string text) { return text == null ? "" : kSymbols.Replace(text, ""); }
 }
