@@ -9,7 +9,7 @@ using UnityEngine;
 
 public static class Program
 {
-    // Usage: Example [ipad]; then lines on standard input: tap PATH | type PATH TEXT | wait SECONDS | screen | quit.
+    // Usage: Example [ipad]; then lines on standard input: tap PATH | type PATH TEXT | enter PATH TEXT (typed and submitted) | wait SECONDS | screen | quit.
     public static int Main(string[] args)
     {
         Host.Start(args.Length > 0 && args[0] == "ipad");
@@ -28,13 +28,13 @@ public static class Program
                     case "": break;
                     case "quit": return 0;
                     case "tap": if (!Host.Tap(rest)) Console.WriteLine("no active object " + rest); break;
-                    case "type":
+                    case "type": case "enter":
                         string path = Host.SplitPath(rest, out string text);
-                        if (!Host.Type(path, text)) Console.WriteLine("no active input " + path);
+                        if (!Host.Type(path, text, w[0] == "enter")) Console.WriteLine("no active input " + path);
                         break;
                     case "wait": Host.Wait(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture)); break;
                     case "screen": foreach (string s in Host.Screen()) Console.WriteLine(s); Console.WriteLine("."); break;
-                    default: Console.WriteLine("commands: tap PATH | type PATH TEXT | wait SECONDS | screen | quit"); break;
+                    default: Console.WriteLine("commands: tap PATH | type PATH TEXT | enter PATH TEXT | wait SECONDS | screen | quit"); break;
                 }
             }
             catch (Exception e) { Console.Error.WriteLine("Exception: " + (e.InnerException ?? e)); }
