@@ -127,7 +127,7 @@ public static class Host
             foreach (Transform t in r.GetComponentsInChildren<Transform>())
             {
                 if (t == r) continue;
-                if (t.parent == r && t.GetComponentInChildren<UIWidget>() != null) lines.Add("view " + PathOf(t));
+                if (t.parent == r && t.GetComponent<Camera>() == null) lines.Add("view " + PathOf(t));
                 UIInput input = t.GetComponent<UIInput>();
                 UILabel label = t.GetComponent<UILabel>();
                 if (input != null) lines.Add("input " + PathOf(t) + ": " + input.value);
