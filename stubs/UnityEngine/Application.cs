@@ -18,16 +18,9 @@ namespace UnityEngine
         Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish,
         Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown, Hungarian = 18
     }
-    public enum LogType { Error, Assert, Warning, Log, Exception }
-    public enum ApplicationInstallMode { Unknown, Store, DeveloperBuild, Adhoc, Enterprise, Editor }
-    public enum ThreadPriority { Low, BelowNormal, Normal, High = 4 }
 
     public static partial class Application
     {
-        public delegate void LogCallback(string condition, string stackTrace, LogType type);
-        public static event LogCallback logMessageReceived;
-        internal static void RaiseLog(string condition, string stackTrace, LogType type) { logMessageReceived?.Invoke(condition, stackTrace, type); }
-
         internal static string DataFolder
         {
             get
@@ -41,25 +34,19 @@ namespace UnityEngine
         static string Sub(string name) { string d = Path.Combine(DataFolder, name); Directory.CreateDirectory(d); return d; }
         public static string persistentDataPath { get { return DataFolder; } }
         public static string streamingAssetsPath { get { return Sub("StreamingAssets"); } }
-        public static string temporaryCachePath { get { return Sub("Cache"); } }
-        public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
 
         public static RuntimePlatform platform { get; internal set; } = RuntimePlatform.Android;
         public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
         public static bool isEditor { get { return platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.LinuxEditor; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isFocused { get; internal set; } = true;
         public static NetworkReachability internetReachability { get; internal set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static SystemLanguage systemLanguage { get; internal set; } = SystemLanguage.ChineseSimplified;
         public static string version { get; internal set; } = "1.0.0";
         public static string productName { get; internal set; } = "TileApp";
         public static string companyName { get; internal set; } = "TileApp";
         public static string identifier { get; internal set; } = "com.tileapp.app";
-        public static string unityVersion { get { return "2018.4.0f1"; } }
         public static int targetFrameRate { get; set; } = -1;
         public static bool runInBackground { get; set; }
-        public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
-        public static ApplicationInstallMode installMode { get { return ApplicationInstallMode.Store; } }
 
         internal static readonly List<string> s_OpenedUrls = new List<string>();
         internal static bool s_QuitRequested;

@@ -23,34 +23,14 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { m_Seconds = seconds; }
     }
     public sealed partial class WaitForEndOfFrame : YieldInstruction { }
-    public sealed partial class WaitForFixedUpdate : YieldInstruction { }
 
-    // Anything that waits while keepWaiting is true (WWW, WaitUntil, ...). Yielding it runs it as a nested enumerator.
+    // Anything that waits while keepWaiting is true (WWW). Yielding it runs it as a nested enumerator.
     public abstract partial class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
         public object Current { get { return null; } }
         public bool MoveNext() { return keepWaiting; }
         public virtual void Reset() { }
-    }
-    public partial class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        float m_Until;
-        public WaitForSecondsRealtime(float time) { waitTime = time; m_Until = Time.realtimeSinceStartup + time; }
-        public float waitTime { get; set; }
-        public override bool keepWaiting { get { return Time.realtimeSinceStartup < m_Until; } }
-    }
-    public sealed partial class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return !m_Predicate(); } }
-    }
-    public sealed partial class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return m_Predicate(); } }
     }
 
     public sealed partial class Coroutine : YieldInstruction
@@ -116,7 +96,7 @@ namespace UnityEngine
         static bool Ready(Coroutine c)
         {
             object w = c.m_Wait;
-            if (w is WaitForEndOfFrame || w is WaitForFixedUpdate) return false;
+            if (w is WaitForEndOfFrame) return false;
             if (Time.frameCount <= c.m_YieldFrame) return false;
             if (w is WaitForSeconds) return Time.time >= c.m_Until;
             if (w is Coroutine other) return other.m_Done;
@@ -163,13 +143,6 @@ namespace UnityEngine
         internal static void Frame()
         {
             Time.Advance();
-            while (Time.fixedTime + Time.fixedDeltaTime <= Time.time)
-            {
-                Time.fixedTime += Time.fixedDeltaTime;
-                RunStarts();
-                RunMessage("FixedUpdate");
-                RunCoroutines(c => c.m_Wait is WaitForFixedUpdate);
-            }
             RunStarts();
             RunMessage("Update");
             RunInvokes();

@@ -86,7 +86,6 @@ namespace UnityEngine
             if (!s_Layers.TryGetValue(name, out int i)) { i = 8 + s_Layers.Count; if (i > 31) return -1; s_Layers[name] = i; }
             return i;
         }
-        internal static string LayerName(int layer) { foreach (var kv in s_Layers) if (kv.Value == layer) return kv.Key; return ""; }
 
         // ---- components and life cycle ----
         internal static Component AddComponent(GameObject go, Type type)

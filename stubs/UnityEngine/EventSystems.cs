@@ -1,15 +1,9 @@
-// Stand-in for Unity's EventSystems: pointer events raised from Input on the objects hit by raycasters.
-using System;
+// Stand-in for Unity's EventSystems: drags of the first finger (or the mouse) go to the handlers on the collider hit.
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
 {
     public interface IEventSystemHandler { }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
@@ -18,152 +12,89 @@ namespace UnityEngine.EventSystems
     {
         public BaseEventData(EventSystem eventSystem) { currentEventSystem = eventSystem; }
         public EventSystem currentEventSystem { get; }
-        public bool used { get; private set; }
-        public void Use() { used = true; }
-        public GameObject selectedObject { get; set; }
-    }
-
-    public partial struct RaycastResult
-    {
-        public GameObject gameObject { get; set; }
-        public float distance;
-        public Vector3 worldPosition, worldNormal;
-        public Vector2 screenPosition;
-        public bool isValid { get { return gameObject != null; } }
     }
 
     public partial class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public int pointerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
         public Vector2 pressPosition { get; set; }
-        public float clickTime { get; set; }
-        public int clickCount { get; set; }
         public bool dragging { get; set; }
-        public bool eligibleForClick { get; set; }
-        public InputButton button { get; set; }
-        public GameObject pointerEnter { get; set; }
-        public GameObject pointerPress { get; set; }
         public GameObject pointerDrag { get; set; }
-        public RaycastResult pointerCurrentRaycast { get; set; }
-        public RaycastResult pointerPressRaycast { get; set; }
     }
 
-    public abstract partial class UIBehaviour : MonoBehaviour
-    {
-        public virtual bool IsActive() { return isActiveAndEnabled; }
-    }
-    public abstract partial class BaseInputModule : UIBehaviour { }
-    public partial class StandaloneInputModule : BaseInputModule { }
-    public abstract partial class BaseRaycaster : UIBehaviour
-    {
-        public abstract void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList);
-    }
+    public partial class StandaloneInputModule : MonoBehaviour { }
 
     // Hits on the colliders seen by the camera it sits on.
-    public partial class PhysicsRaycaster : BaseRaycaster
+    public partial class PhysicsRaycaster : MonoBehaviour
     {
-        public int eventMask { get; set; } = -1;
-        public Camera eventCamera { get { return GetComponent<Camera>(); } }
-        public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
+        internal GameObject Raycast(Vector2 position, out float distance)
         {
-            Camera cam = eventCamera;
-            if (cam == null) return;
-            Ray ray = cam.ScreenPointToRay(eventData.position);
-            foreach (RaycastHit h in Physics.RaycastAll(ray, cam.farClipPlane, cam.cullingMask & eventMask))
-                if (h.collider != null)
-                    resultAppendList.Add(new RaycastResult { gameObject = h.collider.gameObject, distance = h.distance, worldPosition = h.point, worldNormal = h.normal, screenPosition = eventData.position });
+            distance = float.PositiveInfinity;
+            Camera cam = GetComponent<Camera>();
+            if (cam == null || !isActiveAndEnabled) return null;
+            RaycastHit hit;
+            if (!Physics.Raycast(cam.ScreenPointToRay(position), out hit, cam.farClipPlane, cam.cullingMask) || hit.collider == null) return null;
+            distance = hit.distance;
+            return hit.collider.gameObject;
         }
     }
 
-    public partial class EventSystem : UIBehaviour
+    public partial class EventSystem : MonoBehaviour
     {
-        public static EventSystem current { get; set; }
-        public GameObject currentSelectedGameObject { get; private set; }
-        public GameObject firstSelectedGameObject { get; set; }
-        public int pixelDragThreshold { get; set; } = 10;
-        public bool sendNavigationEvents { get; set; } = true;
-        public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
-        public void SetSelectedGameObject(GameObject selected, BaseEventData pointer) { currentSelectedGameObject = selected; }
-        public bool IsPointerOverGameObject() { return IsPointerOverGameObject(-1); }
-        public bool IsPointerOverGameObject(int pointerId) { return m_Pointer != null && m_Pointer.pointerEnter != null; }
-
-        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
-        {
-            raycastResults.Clear();
-            foreach (BaseRaycaster r in FindObjectsOfType<BaseRaycaster>()) if (r.IsActive()) r.Raycast(eventData, raycastResults);
-            raycastResults.Sort((a, b) => a.distance.CompareTo(b.distance));
-        }
-
-        protected virtual void OnEnable() { if (current == null) current = this; }
-        protected virtual void OnDisable() { if (current == this) current = null; }
-
+        const float DragThreshold = 10f;
+        static readonly List<EventSystem> s_Systems = new List<EventSystem>();
         PointerEventData m_Pointer;
-        readonly List<RaycastResult> m_Hits = new List<RaycastResult>();
 
-        // The first finger (or the left mouse button) as a pointer: down, drag and up go to the handlers on the object hit.
-        protected virtual void Update()
+        void OnEnable() { s_Systems.Add(this); }
+        void OnDisable() { s_Systems.Remove(this); m_Pointer = null; }
+
+        void Update()
         {
-            if (current != this) return;
+            if (s_Systems.Count == 0 || s_Systems[0] != this) return;
             bool touch = Input.touchCount > 0;
             Vector2 pos = touch ? Input.GetTouch(0).position : (Vector2)Input.mousePosition;
             bool pressed = touch ? Input.GetTouch(0).phase != TouchPhase.Ended && Input.GetTouch(0).phase != TouchPhase.Canceled : Input.GetMouseButton(0);
-            if (m_Pointer == null && pressed)
+            if (m_Pointer == null)
             {
-                m_Pointer = new PointerEventData(this) { position = pos, pressPosition = pos, eligibleForClick = true, clickTime = Time.unscaledTime };
-                RaycastAll(m_Pointer, m_Hits);
-                GameObject hit = m_Hits.Count > 0 ? m_Hits[0].gameObject : null;
-                if (m_Hits.Count > 0) { m_Pointer.pointerCurrentRaycast = m_Hits[0]; m_Pointer.pointerPressRaycast = m_Hits[0]; }
-                m_Pointer.pointerEnter = hit;
-                m_Pointer.pointerPress = ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(hit, m_Pointer, (h, d) => h.OnPointerDown(d)) ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(hit);
-                m_Pointer.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(hit);
+                if (pressed) m_Pointer = new PointerEventData(this) { position = pos, pressPosition = pos, pointerDrag = Handler<IDragHandler>(Hit(pos)) };
                 return;
             }
-            if (m_Pointer == null) return;
             m_Pointer.delta = pos - m_Pointer.position;
             m_Pointer.position = pos;
-            if (pressed)
+            GameObject target = m_Pointer.pointerDrag;
+            if (target == null) { if (!pressed) m_Pointer = null; return; }
+            if (pressed && !m_Pointer.dragging && (pos - m_Pointer.pressPosition).sqrMagnitude >= DragThreshold * DragThreshold)
             {
-                if (m_Pointer.pointerDrag == null) return;
-                if (!m_Pointer.dragging && (pos - m_Pointer.pressPosition).sqrMagnitude >= pixelDragThreshold * pixelDragThreshold)
-                {
-                    m_Pointer.dragging = true;
-                    m_Pointer.eligibleForClick = false;
-                    ExecuteEvents.Execute<IBeginDragHandler>(m_Pointer.pointerDrag, m_Pointer, (h, d) => h.OnBeginDrag(d));
-                }
-                if (m_Pointer.dragging && m_Pointer.delta != Vector2.zero) ExecuteEvents.Execute<IDragHandler>(m_Pointer.pointerDrag, m_Pointer, (h, d) => h.OnDrag(d));
-                return;
+                m_Pointer.dragging = true;
+                foreach (IBeginDragHandler h in target.GetComponents<IBeginDragHandler>()) h.OnBeginDrag(m_Pointer);
             }
-            ExecuteEvents.Execute<IPointerUpHandler>(m_Pointer.pointerPress, m_Pointer, (h, d) => h.OnPointerUp(d));
-            if (m_Pointer.eligibleForClick) { m_Pointer.clickCount = 1; ExecuteEvents.Execute<IPointerClickHandler>(m_Pointer.pointerPress, m_Pointer, (h, d) => h.OnPointerClick(d)); }
-            if (m_Pointer.dragging) ExecuteEvents.Execute<IEndDragHandler>(m_Pointer.pointerDrag, m_Pointer, (h, d) => h.OnEndDrag(d));
-            m_Pointer = null;
+            if (pressed && m_Pointer.dragging && m_Pointer.delta != Vector2.zero)
+                foreach (IDragHandler h in target.GetComponents<IDragHandler>()) h.OnDrag(m_Pointer);
+            if (!pressed)
+            {
+                if (m_Pointer.dragging) foreach (IEndDragHandler h in target.GetComponents<IEndDragHandler>()) h.OnEndDrag(m_Pointer);
+                m_Pointer = null;
+            }
         }
-    }
 
-    public static partial class ExecuteEvents
-    {
-        public static bool Execute<T>(GameObject target, BaseEventData eventData, Action<T, PointerEventData> functor) where T : IEventSystemHandler
+        static GameObject Hit(Vector2 pos)
         {
-            if (target == null || !target.activeInHierarchy) return false;
-            bool any = false;
-            foreach (Component c in target.GetComponents<Component>())
-                if (c is T h && (!(c is Behaviour b) || b.isActiveAndEnabled)) { functor(h, (PointerEventData)eventData); any = true; }
-            return any;
+            GameObject best = null;
+            float bestDistance = float.PositiveInfinity;
+            foreach (PhysicsRaycaster r in FindObjectsOfType<PhysicsRaycaster>())
+            {
+                GameObject g = r.Raycast(pos, out float d);
+                if (g != null && d < bestDistance) { best = g; bestDistance = d; }
+            }
+            return best;
         }
-        public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
+
+        static GameObject Handler<T>(GameObject hit)
         {
-            for (Transform t = root != null ? root.transform : null; t != null; t = t.parent)
+            for (Transform t = hit != null ? hit.transform : null; t != null; t = t.parent)
                 if (t.GetComponent<T>() != null) return t.gameObject;
-            return null;
-        }
-        public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, Action<T, PointerEventData> functor) where T : IEventSystemHandler
-        {
-            for (Transform t = root != null ? root.transform : null; t != null; t = t.parent)
-                if (Execute(t.gameObject, eventData, functor)) return t.gameObject;
             return null;
         }
     }

@@ -4,20 +4,13 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public enum TouchType { Direct, Indirect, Stylus }
 
     public partial struct Touch
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 rawPosition { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
-        public float pressure { get; set; }
-        public float maximumPossiblePressure { get; set; }
-        public TouchType type { get; set; }
         public float radius { get; set; }
     }
 
@@ -28,10 +21,8 @@ namespace UnityEngine
         internal static readonly HashSet<KeyCode> s_Keys = new HashSet<KeyCode>(), s_KeysDown = new HashSet<KeyCode>(), s_KeysUp = new HashSet<KeyCode>();
         internal static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
         internal static Touch[] s_Touches = new Touch[0];
-        internal static Vector2 s_ScrollDelta;
 
         public static Vector3 mousePosition { get { return s_MousePosition; } }
-        public static Vector2 mouseScrollDelta { get { return s_ScrollDelta; } }
         public static bool GetMouseButton(int button) { return button >= 0 && button < 3 && s_Mouse[button]; }
         public static bool GetMouseButtonDown(int button) { return button >= 0 && button < 3 && s_MouseDown[button]; }
         public static bool GetMouseButtonUp(int button) { return button >= 0 && button < 3 && s_MouseUp[button]; }
@@ -45,28 +36,14 @@ namespace UnityEngine
         {
             return System.Enum.TryParse(name.Replace(" ", ""), true, out KeyCode k) ? k : KeyCode.None;
         }
-        public static bool anyKey { get { return s_Keys.Count > 0 || s_Mouse[0] || s_Mouse[1] || s_Mouse[2]; } }
-        public static bool anyKeyDown { get { return s_KeysDown.Count > 0 || s_MouseDown[0] || s_MouseDown[1] || s_MouseDown[2]; } }
         public static float GetAxis(string axisName) { return s_Axes.TryGetValue(axisName, out float v) ? v : 0f; }
-        public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
-        public static bool GetButton(string buttonName) { return GetAxis(buttonName) != 0f; }
-        public static bool GetButtonDown(string buttonName) { return false; }
-        public static bool GetButtonUp(string buttonName) { return false; }
 
         public static int touchCount { get { return s_Touches.Length; } }
         public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
         public static Touch GetTouch(int index) { return s_Touches[index]; }
         public static bool touchSupported { get; internal set; } = true;
         public static bool multiTouchEnabled { get; set; } = true;
-        public static bool mousePresent { get; internal set; }
-        public static bool simulateMouseWithTouches { get; set; } = true;
         public static string inputString { get; internal set; } = "";
-        public static IMECompositionMode imeCompositionMode { get; set; }
-        public static string compositionString { get { return ""; } }
-        public static Vector2 compositionCursorPos { get; set; }
-        public static DeviceOrientation deviceOrientation { get; internal set; } = DeviceOrientation.Portrait;
-        public static Vector3 acceleration { get; internal set; } = new Vector3(0f, -1f, 0f);
-        public static bool backButtonLeavesApp { get; set; }
 
         internal static void SetMouseButton(int button, bool pressed)
         {
@@ -83,7 +60,6 @@ namespace UnityEngine
             for (int i = 0; i < 3; i++) s_MouseDown[i] = s_MouseUp[i] = false;
             s_KeysDown.Clear();
             s_KeysUp.Clear();
-            s_ScrollDelta = Vector2.zero;
             inputString = "";
         }
         internal static void Reset()
@@ -96,5 +72,4 @@ namespace UnityEngine
         }
     }
 
-    public enum IMECompositionMode { Auto, On, Off }
 }

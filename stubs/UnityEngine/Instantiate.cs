@@ -57,8 +57,6 @@ namespace UnityEngine
             dst.m_ActiveSelf = src.m_ActiveSelf;
             dst.layer = src.layer;
             dst.tag = src.tag;
-            dst.isStatic = src.isStatic;
-            dst.hideFlags = src.hideFlags;
             Transform st = src.transform, dt = dst.transform;
             dt.SetLocal(st.localPosition, st.localRotation, st.localScale);
             map[src] = dst;
@@ -84,7 +82,6 @@ namespace UnityEngine
         static void CopyFields(Component src, Component dst, Dictionary<Object, Object> map)
         {
             if (src is Behaviour sb) ((Behaviour)dst).m_Enabled = sb.m_Enabled;
-            dst.hideFlags = src.hideFlags;
             bool engine = src.GetType().Assembly == typeof(Object).Assembly;
             for (Type t = src.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != null; t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))

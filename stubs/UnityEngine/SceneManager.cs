@@ -11,11 +11,8 @@ namespace UnityEngine.SceneManagement
         internal int m_Handle;
         public int handle { get { return m_Handle; } }
         public string name { get { return SceneManager.Record(m_Handle)?.name; } }
-        public string path { get { return name == null ? null : "Assets/Scenes/" + name + ".unity"; } }
-        public int buildIndex { get { return SceneManager.Record(m_Handle)?.buildIndex ?? -1; } }
-        public bool isLoaded { get { return SceneManager.Record(m_Handle) != null; } }
+        internal bool isLoaded { get { return SceneManager.Record(m_Handle) != null; } }
         public bool IsValid() { return m_Handle != 0; }
-        public int rootCount { get { return GetRootGameObjects().Length; } }
         public GameObject[] GetRootGameObjects()
         {
             List<GameObject> r = new List<GameObject>();
@@ -35,31 +32,16 @@ namespace UnityEngine.SceneManagement
         static readonly List<SceneRecord> s_Scenes = new List<SceneRecord>();
         static int s_NextHandle, s_Active;
 
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
-        public static event Action<Scene> sceneUnloaded;
-        public static event Action<Scene, Scene> activeSceneChanged;
 
         internal static SceneRecord Record(int handle) { return s_Scenes.Find(s => s.handle == handle); }
         static Scene Make(SceneRecord r) { return new Scene { m_Handle = r == null ? 0 : r.handle }; }
 
-        public static int sceneCount { get { return s_Scenes.Count; } }
-        public static int sceneCountInBuildSettings { get { return s_Scenes.Count; } }
         public static Scene GetActiveScene()
         {
             if (s_Scenes.Count == 0) Open("Main", 0);
             return Make(Record(s_Active));
         }
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!scene.isLoaded) return false;
-            Scene old = GetActiveScene();
-            s_Active = scene.m_Handle;
-            activeSceneChanged?.Invoke(old, scene);
-            return true;
-        }
-        public static Scene GetSceneAt(int index) { return Make(s_Scenes[index]); }
         public static Scene GetSceneByName(string name) { return Make(s_Scenes.Find(s => s.name == name)); }
-        public static Scene GetSceneByBuildIndex(int buildIndex) { return Make(s_Scenes.Find(s => s.buildIndex == buildIndex)); }
 
         static SceneRecord Open(string name, int buildIndex)
         {
@@ -89,17 +71,14 @@ namespace UnityEngine.SceneManagement
                 // Everything that isn't kept across loads goes; the kept objects move to the new scene.
                 foreach (Transform t in Engine.s_Roots.ToArray())
                     if (!t.gameObject.m_DontDestroy) Object.Destroy(t.gameObject);
-                foreach (SceneRecord old in s_Scenes.ToArray()) { s_Scenes.Remove(old); sceneUnloaded?.Invoke(Make(old)); }
                 s_Active = 0;
             }
             SceneRecord r = Open(name, buildIndex);
             if (mode == LoadSceneMode.Single)
             {
-                Time.s_LevelLoadTime = Time.time;
                 foreach (Transform t in Engine.s_Roots) if (t.gameObject.m_DontDestroy) foreach (GameObject o in Engine.Walk(t.gameObject, true)) o.m_Scene = Make(r);
             }
             Scene s = Make(r);
-            sceneLoaded?.Invoke(s, mode);
             return s;
         }
 
@@ -110,9 +89,7 @@ namespace UnityEngine.SceneManagement
             foreach (GameObject go in scene.GetRootGameObjects()) Object.Destroy(go);
             s_Scenes.Remove(r);
             if (s_Active == r.handle) s_Active = s_Scenes.Count > 0 ? s_Scenes[0].handle : 0;
-            sceneUnloaded?.Invoke(scene);
         }
-        public static bool UnloadScene(string sceneName) { Scene s = GetSceneByName(sceneName); Unload(s); return s.IsValid(); }
 
         internal static void Reset() { s_Scenes.Clear(); s_Active = 0; }
     }

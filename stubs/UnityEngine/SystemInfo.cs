@@ -4,7 +4,6 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum DeviceType { Unknown, Handheld, Console, Desktop }
     public enum OperatingSystemFamily { Other, MacOSX, Windows, Linux }
 
     public static partial class SystemInfo
@@ -23,18 +22,9 @@ namespace UnityEngine
         }
         public static string deviceModel { get; internal set; } = "TileApp Device";
         public static string deviceName { get; internal set; } = "TileApp Device";
-        public static DeviceType deviceType { get { return DeviceType.Handheld; } }
         public static string operatingSystem { get; internal set; } = "Android OS 9 / API-28";
         public static OperatingSystemFamily operatingSystemFamily { get { return OperatingSystemFamily.Other; } }
         public static int systemMemorySize { get { return 4096; } }
-        public static int graphicsMemorySize { get { return 1024; } }
-        public static string graphicsDeviceName { get { return "Stand-in GPU"; } }
-        public static int processorCount { get { return Environment.ProcessorCount; } }
-        public static string processorType { get { return "ARM64"; } }
-        public static int maxTextureSize { get { return 8192; } }
         public static bool supportsGyroscope { get; internal set; } = true;
-        public static bool supportsAccelerometer { get { return true; } }
-        public static bool supportsLocationService { get { return true; } }
-        public static bool supportsVibration { get { return true; } }
     }
 }
