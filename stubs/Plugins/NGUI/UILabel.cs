@@ -5,18 +5,17 @@ using UnityEngine;
 
 public partial class UILabel : UIWidget
 {
-    public enum Effect { None, Shadow, Outline, Outline8 }
     public enum Overflow { ShrinkContent, ClampContent, ResizeFreely, ResizeHeight }
 
     [SerializeField] string mText = "";
     [SerializeField] int mFontSize = 16;
     [SerializeField] Overflow mOverflow = Overflow.ShrinkContent;
-    [SerializeField] Effect mEffectStyle = Effect.None;
     [SerializeField] Color mEffectColor = Color.black;
     [SerializeField] int mSpacingX;
     [SerializeField] int mSpacingY;
     [SerializeField] int mMaxLineCount;
     [SerializeField] bool mMultiline = true;
+    [SerializeField] NGUIText.Alignment mAlignment = NGUIText.Alignment.Automatic;
     string mProcessedText = "";
     Vector2 mPrintedSize;
 
@@ -35,12 +34,12 @@ public partial class UILabel : UIWidget
     public int fontSize { get { return mFontSize; } set { value = Mathf.Clamp(value, 0, 256); if (mFontSize != value) { mFontSize = value; ProcessText(); } } }
     public int defaultFontSize { get { return mFontSize; } }
     public Overflow overflowMethod { get { return mOverflow; } set { if (mOverflow != value) { mOverflow = value; ProcessText(); } } }
-    public Effect effectStyle { get { return mEffectStyle; } set { mEffectStyle = value; } }
     public Color effectColor { get { return mEffectColor; } set { mEffectColor = value; } }
     public int spacingX { get { return mSpacingX; } set { mSpacingX = value; ProcessText(); } }
     public int spacingY { get { return mSpacingY; } set { mSpacingY = value; ProcessText(); } }
     public int maxLineCount { get { return mMaxLineCount; } set { mMaxLineCount = value; ProcessText(); } }
     public bool multiLine { get { return mMultiline; } set { mMultiline = value; ProcessText(); } }
+    public NGUIText.Alignment alignment { get { return mAlignment; } set { if (mAlignment != value) { mAlignment = value; MarkAsChanged(); } } }
     public string processedText { get { return mProcessedText; } }
     public Vector2 printedSize { get { return mPrintedSize; } }
 
@@ -52,7 +51,7 @@ public partial class UILabel : UIWidget
     List<string> WrapLines(string s, float maxWidth)
     {
         var lines = new List<string>();
-        foreach (string para in s.Replace("\r", "").Split('\n'))
+        foreach (string para in NGUIText.StripSymbols(s).Replace("\r", "").Split('\n'))
         {
             var sb = new StringBuilder();
             float w = 0f;
@@ -104,4 +103,15 @@ public partial class UILabel : UIWidget
         base.MakePixelPerfect();
         if (mOverflow == Overflow.ResizeFreely || mOverflow == Overflow.ResizeHeight) ProcessText();
     }
+}
+
+public static partial class NGUIText
+{
+    public enum Alignment { Automatic, Left, Center, Right, Justified }
+
+    static readonly System.Text.RegularExpressions.Regex kSymbols =
+        new System.Text.RegularExpressions.Regex(@"\[(?:[0-9a-fA-F]{6}(?:[0-9a-fA-F]{2})?|-|/?[bisu]|/?sub|/?sup|/?url(?:=[^\]]*)?|c|/c)\]");
+
+    /// <summary>The text without its colour and style markup ([rrggbb], [-], [b], ...).</summary>
+    public static string StripSymbols(string text) { return text == null ? "" : kSymbols.Replace(text, ""); }
 }
