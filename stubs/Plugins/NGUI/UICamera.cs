@@ -195,7 +195,7 @@ public partial class UICamera : MonoBehaviour
         UIInput input = go.GetComponent<UIInput>();
         if (input == null) input = go.GetComponentInChildren<UIInput>();
         if (input == null || !Tap(input.gameObject)) return false;
-        input.value = input.Validate(text);
+        input.value = text;
         if (submit) input.Submit();
         if (selectedObject == input.gameObject) selectedObject = null;
         return true;

@@ -46,9 +46,7 @@ public partial class UIInput : MonoBehaviour
         set
         {
             Init();
-            if (value == null) value = "";
-            value = value.Replace("\\b", "\b");
-            if (characterLimit > 0 && value.Length > characterLimit) value = value.Substring(0, characterLimit);
+            value = Validate(value);
             if (value == (mValue ?? "")) { UpdateLabel(); return; }
             mValue = value;
             UpdateLabel();
@@ -94,7 +92,7 @@ public partial class UIInput : MonoBehaviour
         UICamera.Notify(gameObject, "OnSubmit", null);
     }
 
-    /// <summary>What typing the text would leave in the field: each character validated, up to the limit.</summary>
+    /// <summary>The text as the field keeps it: each character validated, up to the limit.</summary>
     public string Validate(string text)
     {
         var sb = new System.Text.StringBuilder();
