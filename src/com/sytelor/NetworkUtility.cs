@@ -7,11 +7,6 @@ namespace com.sytelor
     public sealed class NetworkUtility
     {
         /// <summary>
-        /// 连接主服务器的超时时间（秒）
-        /// </summary>
-        private const float _timeout = 10f;
-
-        /// <summary>
         /// 是否有网络连接
         /// </summary>
         public static bool HasNetworkConnection
@@ -20,9 +15,9 @@ namespace com.sytelor
         }
 
         /// <summary>
-        /// 检查能否连上主服务器，超时视为不能连接，结果通过回调返回
+        /// 检查能否连上主服务器，超过 timeout 秒视为不能连接，结果通过回调返回
         /// </summary>
-        public static IEnumerator CheckConnectionToMasterServer(Action<bool> callback)
+        public static IEnumerator CheckConnectionToMasterServer(Action<bool> callback, float timeout)
         {
             if (!HasNetworkConnection)
             {
@@ -38,7 +33,7 @@ namespace com.sytelor
             ModelInfo.GetInterfaces(kvp => hasConnection = kvp.Key, true);
 
             float startTime = Time.realtimeSinceStartup;
-            while (hasConnection == null && Time.realtimeSinceStartup - startTime < _timeout)
+            while (hasConnection == null && Time.realtimeSinceStartup - startTime < timeout)
             {
                 yield return null;
             }

@@ -60,18 +60,28 @@ namespace com.sytelor
         private static void _DrawLogo(Color32[] pixels, int width, int height, Texture2D logo)
         {
             int size = (int)(Mathf.Min(width, height) * _logoRatio);
+            if (size <= 0)
+            {
+                return;
+            }
+
+            // 复制一份再缩放，不改动原图标
+            Texture2D scaled = new Texture2D(logo.width, logo.height, TextureFormat.RGBA32, false);
+            scaled.SetPixels(logo.GetPixels());
+            TextureScale.Bilinear(scaled, size, size);
+            Color[] logoPixels = scaled.GetPixels();
+
             int startX = (width - size) / 2;
             int startY = (height - size) / 2;
             for (int y = 0; y < size; y++)
             {
                 for (int x = 0; x < size; x++)
                 {
-                    Color color = logo.GetPixelBilinear((x + 0.5f) / size, (y + 0.5f) / size);
-                    int index = (startY + y) * width + startX + x;
+                    Color color = logoPixels[y * size + x];
                     // 透明部分叠在白底上
                     Color blended = Color.Lerp(Color.white, color, color.a);
                     blended.a = 1f;
-                    pixels[index] = blended;
+                    pixels[(startY + y) * width + startX + x] = blended;
                 }
             }
         }
