@@ -8,6 +8,12 @@ namespace UnityEngine
         public const int SystemSetting = -2;
     }
 
+    public partial struct Resolution
+    {
+        public int width { get; set; }
+        public int height { get; set; }
+    }
+
     public static partial class Screen
     {
         internal static int s_Width = 750, s_Height = 1334;
@@ -33,7 +39,7 @@ namespace UnityEngine
         public static bool autorotateToLandscapeRight { get; set; } = true;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
         public static bool fullScreen { get; set; } = true;
+        public static Resolution currentResolution { get { return new Resolution { width = s_Width, height = s_Height }; } }
         public static void SetResolution(int width, int height, bool fullscreen) { s_Width = width; s_Height = height; fullScreen = fullscreen; }
-        public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate) { SetResolution(width, height, fullscreen); }
     }
 }

@@ -4,6 +4,7 @@ using System.IO;
 
 namespace UnityEngine
 {
+    public enum DeviceType { Unknown, Handheld, Console, Desktop }
     public enum OperatingSystemFamily { Other, MacOSX, Windows, Linux }
 
     public static partial class SystemInfo
@@ -22,6 +23,7 @@ namespace UnityEngine
         }
         public static string deviceModel { get; internal set; } = "TileApp Device";
         public static string deviceName { get; internal set; } = "TileApp Device";
+        public static DeviceType deviceType { get { return DeviceType.Handheld; } }
         public static string operatingSystem { get; internal set; } = "Android OS 9 / API-28";
         public static OperatingSystemFamily operatingSystemFamily { get { return OperatingSystemFamily.Other; } }
         public static int systemMemorySize { get { return 4096; } }
