@@ -7,9 +7,10 @@
 // prefab, "." for the node itself; or plain text for a string field), a number, bool, [x,y,z(,w)] for vectors and
 // colours, an array of such values for an array/List field, or null to leave the field empty.
 // Every other serialized field of a script on the prefab is filled as Unity's deserializer would leave it: strings "",
-// empty arrays and lists, fresh serializable classes, a fresh object named after the field for GameObject, Transform
-// and component fields (two levels deep), a blank placeholder for textures. Images are <path>.png/.jpg; a texture
-// with no file is a blank 4x4 white image. Types are looked up by name in every loaded assembly.
+// empty arrays and lists, fresh serializable classes, a blank placeholder for textures, and (except NGUI's own, UI*
+// classes) a fresh child named after the field for GameObject, Transform and component fields (two levels deep).
+// Images are <path>.png/.jpg; a texture with no file is a blank 4x4 white image. Types are found by name in every
+// loaded assembly. A loaded prefab is an asset (outside the scene, no life cycle); Instantiate wakes its copy.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -202,7 +203,7 @@ namespace UnityEngine
                         Type ft = f.FieldType;
                         if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
                         {
-                            if (depth >= AutoDepth || ft.IsAbstract) continue;
+                            if (depth >= AutoDepth || ft.IsAbstract || IsNgui(t)) continue;
                             GameObject child = new GameObject(f.Name, true);
                             child.transform.m_Parent = go.transform;
                             go.transform.m_Children.Add(child.transform);
@@ -213,6 +214,12 @@ namespace UnityEngine
                         else f.SetValue(comp, Default(ft, 0));
                     }
             }
+        }
+
+        // NGUI's own optional references (tweenTarget, centerOnChild...) stay empty, as in its prefabs.
+        static bool IsNgui(Type t)
+        {
+            return t.Namespace == null && t.Name.Length > 2 && (t.Name.StartsWith("UI") && char.IsUpper(t.Name[2]) || t.Name.StartsWith("NGUI"));
         }
 
         static Object Blank(Type t, string name)
