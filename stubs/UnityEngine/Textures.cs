@@ -87,6 +87,16 @@ namespace UnityEngine
             m_Pixels[y * m_Width + x] = Store(color);
         }
 
+        public Color GetPixelBilinear(float u, float v)
+        {
+            float fx = u * m_Width - 0.5f, fy = v * m_Height - 0.5f;
+            int x0 = (int)Math.Floor(fx), y0 = (int)Math.Floor(fy);
+            float tx = fx - x0, ty = fy - y0;
+            Color a = Color.Lerp(GetPixel(x0, y0), GetPixel(x0 + 1, y0), tx);
+            Color b = Color.Lerp(GetPixel(x0, y0 + 1), GetPixel(x0 + 1, y0 + 1), tx);
+            return Color.Lerp(a, b, ty);
+        }
+
         public Color[] GetPixels() { return GetPixels(0, 0, m_Width, m_Height); }
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
         {
