@@ -64,6 +64,8 @@ namespace UnityEngine
 
         public Shader shader { get; set; }
 
+        // For a serialized Material field that a prefab leaves unset (filled as a fresh object).
+        public Material() { }
         public Material(Shader shader) { this.shader = shader; }
         public Material(Material source)
         {

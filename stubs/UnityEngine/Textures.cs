@@ -3,10 +3,9 @@ using System;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14, ETC_RGB4 = 34, ETC2_RGBA8 = 47, ASTC_4x4 = 48 }
+    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7 }
     public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
     public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-    public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Default = 7, ARGBFloat = 11 }
 
     public partial class Texture : Object
     {
@@ -41,7 +40,7 @@ namespace UnityEngine
             m_Pixels = new Color32[m_Width * m_Height];
         }
 
-        bool HasAlpha { get { return format != TextureFormat.RGB24 && format != TextureFormat.RGB565 && format != TextureFormat.DXT1 && format != TextureFormat.ETC_RGB4; } }
+        bool HasAlpha { get { return format != TextureFormat.RGB24 && format != TextureFormat.RGB565; } }
 
         Color32 Store(Color32 c)
         {
@@ -160,31 +159,16 @@ namespace UnityEngine
     {
         public static RenderTexture active { get; set; }
         public int depth { get; set; }
-        public RenderTextureFormat format { get; set; }
         public bool useMipMap { get; set; }
         public int antiAliasing { get; set; } = 1;
-        bool m_Created;
-
-        public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
-        public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
+        public RenderTexture(int width, int height, int depth)
         {
-            m_Width = width; m_Height = height; this.depth = depth; this.format = format;
+            m_Width = width; m_Height = height; this.depth = depth;
         }
 
-        public bool Create() { m_Created = true; return true; }
-        public void Release() { m_Created = false; }
-        public bool IsCreated() { return m_Created; }
-
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0, RenderTextureFormat format = RenderTextureFormat.Default)
-        {
-            return new RenderTexture(width, height, depthBuffer, format);
-        }
-        public static void ReleaseTemporary(RenderTexture temp) { if (temp != null) temp.Release(); }
+        public bool Create() { return true; }
+        public void Release() { }
     }
 
-    public partial class Cubemap : Texture
-    {
-        public TextureFormat format { get; private set; }
-        public Cubemap(int width, TextureFormat format, bool mipmap) { m_Width = m_Height = width; this.format = format; }
-    }
+    public partial class Cubemap : Texture { }
 }
