@@ -9,8 +9,8 @@ public partial class EventDelegate
 
     public bool oneShot;
     Callback mCachedCallback;
-    MonoBehaviour mTarget;
-    string mMethodName;
+    [SerializeField] MonoBehaviour mTarget;
+    [SerializeField] string mMethodName;
 
     public EventDelegate() { }
     public EventDelegate(Callback call) { Set(call); }

@@ -16,12 +16,13 @@ public partial class UIButtonColor : MonoBehaviour
     [System.NonSerialized] protected State mState = State.Normal;
     [System.NonSerialized] protected bool mInitDone;
 
-    UIWidget TargetWidget
+    /// <summary>The widget on the target; the button's own when the target holds none.</summary>
+    protected UIWidget TargetWidget
     {
         get
         {
-            GameObject go = tweenTarget != null ? tweenTarget : gameObject;
-            return go.GetComponent<UIWidget>();
+            UIWidget w = tweenTarget != null ? tweenTarget.GetComponent<UIWidget>() : null;
+            return w != null ? w : GetComponent<UIWidget>();
         }
     }
 
@@ -109,7 +110,7 @@ public partial class UIButton : UIButtonColor
         set
         {
             mNormalSprite = value;
-            UISprite sp = (tweenTarget != null ? tweenTarget : gameObject).GetComponent<UISprite>();
+            UISprite sp = TargetWidget as UISprite;
             if (sp != null && mState == State.Normal) sp.spriteName = value;
         }
     }
@@ -117,7 +118,7 @@ public partial class UIButton : UIButtonColor
     public override void SetState(State state, bool instant)
     {
         base.SetState(state, instant);
-        UISprite sp = (tweenTarget != null ? tweenTarget : gameObject).GetComponent<UISprite>();
+        UISprite sp = TargetWidget as UISprite;
         if (sp == null) return;
         string name = normalSprite;
         if (state == State.Hover && !string.IsNullOrEmpty(hoverSprite)) name = hoverSprite;

@@ -15,7 +15,7 @@ public partial class UIScrollView : MonoBehaviour
     public float dampenStrength = 9f;
     public Vector2 customMovement = new Vector2(1f, 0f);
     public UIWidget.Pivot contentPivot = UIWidget.Pivot.TopLeft;
-    public UICenterOnChild centerOnChild;
+    [System.NonSerialized] public UICenterOnChild centerOnChild;
 
     public OnDragNotification onDragStarted;
     public OnDragNotification onDragFinished;
@@ -246,7 +246,8 @@ public partial class UIDragScrollView : MonoBehaviour
     /// <summary>While set, no drag reaches any scroll view.</summary>
     public static bool disable;
 
-    public UIScrollView scrollView;
+    /// <summary>Found among the parents when first needed, as NGUI does when it is left empty.</summary>
+    [System.NonSerialized] public UIScrollView scrollView;
 
     UIScrollView Find()
     {
