@@ -57,8 +57,6 @@ namespace UnityEngine
             dst.m_ActiveSelf = src.m_ActiveSelf;
             dst.layer = src.layer;
             dst.tag = src.tag;
-            dst.isStatic = src.isStatic;
-            dst.hideFlags = src.hideFlags;
             Transform st = src.transform, dt = dst.transform;
             dt.SetLocal(st.localPosition, st.localRotation, st.localScale);
             map[src] = dst;
@@ -84,7 +82,6 @@ namespace UnityEngine
         static void CopyFields(Component src, Component dst, Dictionary<Object, Object> map)
         {
             if (src is Behaviour sb) ((Behaviour)dst).m_Enabled = sb.m_Enabled;
-            dst.hideFlags = src.hideFlags;
             bool engine = src.GetType().Assembly == typeof(Object).Assembly;
             for (Type t = src.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != null; t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -122,7 +119,7 @@ namespace UnityEngine
             if (t.IsValueType && t.Assembly == typeof(Object).Assembly) return true;
             string asm = t.Assembly.GetName().Name;
             if (asm.StartsWith("System") || asm == "mscorlib" || asm == "netstandard") return false;
-            return (t.Attributes & TypeAttributes.Serializable) != 0;
+            return t.IsDefined(typeof(SerializableAttribute), false);
         }
 
         static object CopyValue(object v, Type declared, Dictionary<Object, Object> map, int depth)

@@ -74,7 +74,7 @@ namespace UnityEngine.Networking
             if (m_Task != null) throw new InvalidOperationException("UnityWebRequest has already been sent");
             var headers = new Dictionary<string, string>(m_Headers);
             if (uploadHandler != null && uploadHandler.contentType != null && !headers.ContainsKey("Content-Type")) headers["Content-Type"] = uploadHandler.contentType;
-            m_Task = WebTransport.Send(method, url, uploadHandler != null ? uploadHandler.data : null, headers, timeout, m_Cancel.Token);
+            m_Task = WebTransport.Send(method, url, uploadHandler != null ? uploadHandler.data : null, headers, timeout > 0 ? timeout : WebTransport.DefaultTimeout, m_Cancel.Token);
             var op = new UnityWebRequestAsyncOperation { webRequest = this };
             op.Poll(() => isDone);
             return op;
@@ -84,8 +84,9 @@ namespace UnityEngine.Networking
         {
             get
             {
-                if (m_Task == null || !m_Task.IsCompleted) return null;
-                var r = m_Task.Result;
+                // Once sent, the request completes within the frame that first asks (game time is simulated).
+                if (m_Task == null) return null;
+                var r = m_Task.GetAwaiter().GetResult();
                 if (downloadHandler != null && downloadHandler.m_Data == null) downloadHandler.m_Data = r.data;
                 return r;
             }
@@ -93,7 +94,6 @@ namespace UnityEngine.Networking
 
         public bool isDone { get { return Response != null; } }
         public float downloadProgress { get { return isDone ? 1f : 0f; } }
-        public float uploadProgress { get { return isDone ? 1f : 0f; } }
         public long responseCode { get { var r = Response; return r == null ? 0 : r.code; } }
         public string error { get { var r = Response; return r == null ? null : r.error; } }
         public bool isNetworkError { get { var r = Response; return r != null && r.networkError; } }
