@@ -151,6 +151,12 @@ namespace UnityEngine
             RunCoroutines(c => c.m_Wait is WaitForEndOfFrame);
             FlushDestroyed();
             Input.EndFrame();
+            if (Application.s_QuitRequested && !s_QuitSent)
+            {
+                s_QuitSent = true;
+                foreach (MonoBehaviour b in s_Behaviours.ToArray()) if (!b.m_Destroyed && b.m_Awoken) Message(b, "OnApplicationQuit");
+            }
         }
+        internal static bool s_QuitSent;
     }
 }

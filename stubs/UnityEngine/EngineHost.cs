@@ -38,11 +38,11 @@ namespace UnityEngine
             SceneManager.Reset();
             Time.Reset();
             Input.Reset();
-            Application.s_QuitRequested = false;
+            Application.s_QuitRequested = Engine.s_QuitSent = false;
             Application.s_OpenedUrls.Clear();
         }
 
-        // Application.Quit was called.
+        // Application.Quit was called (OnApplicationQuit went out at the end of that frame).
         public static bool QuitRequested { get { return Application.s_QuitRequested; } }
         public static IList<string> OpenedUrls { get { return Application.s_OpenedUrls; } }
 
