@@ -310,13 +310,10 @@ namespace UnityEngine
                 foreach (GameObject o in all)
                 {
                     o.m_Destroyed = true;
-                    s_Objects.Remove(o);
-                    foreach (Component c in o.m_Components)
-                    {
-                        c.m_Destroyed = true;
-                        if (c is MonoBehaviour b) s_Behaviours.Remove(b);
-                    }
+                    foreach (Component c in o.m_Components) c.m_Destroyed = true;
                 }
+                s_Objects.RemoveAll(o => o.m_Destroyed);
+                s_Behaviours.RemoveAll(b => b.m_Destroyed);
             }
             else if (obj is Transform)
             {

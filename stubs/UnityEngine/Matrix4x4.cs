@@ -71,31 +71,6 @@ namespace UnityEngine
         {
             return new Vector3(m00 * p.x + m01 * p.y + m02 * p.z + m03, m10 * p.x + m11 * p.y + m12 * p.z + m13, m20 * p.x + m21 * p.y + m22 * p.z + m23);
         }
-        public Matrix4x4 inverse { get { return Inverse(this); } }
-        public static Matrix4x4 Inverse(Matrix4x4 m)
-        {
-            // Gauss-Jordan with partial pivoting.
-            float[,] g = new float[4, 8];
-            for (int r = 0; r < 4; r++) { for (int c = 0; c < 4; c++) g[r, c] = m[r, c]; g[r, r + 4] = 1f; }
-            for (int c = 0; c < 4; c++)
-            {
-                int p = c;
-                for (int r = c + 1; r < 4; r++) if (Math.Abs(g[r, c]) > Math.Abs(g[p, c])) p = r;
-                if (Math.Abs(g[p, c]) < 1E-12f) return zero;
-                for (int k = 0; k < 8; k++) { float t = g[c, k]; g[c, k] = g[p, k]; g[p, k] = t; }
-                float d = g[c, c];
-                for (int k = 0; k < 8; k++) g[c, k] /= d;
-                for (int r = 0; r < 4; r++)
-                {
-                    if (r == c) continue;
-                    float f = g[r, c];
-                    for (int k = 0; k < 8; k++) g[r, k] -= f * g[c, k];
-                }
-            }
-            Matrix4x4 o = new Matrix4x4();
-            for (int r = 0; r < 4; r++) for (int c = 0; c < 4; c++) o[r, c] = g[r, c + 4];
-            return o;
-        }
         public bool Equals(Matrix4x4 o) { for (int i = 0; i < 16; i++) if (this[i] != o[i]) return false; return true; }
         public override bool Equals(object o) { return o is Matrix4x4 m && Equals(m); }
         public static bool operator ==(Matrix4x4 a, Matrix4x4 b) { return a.Equals(b); }

@@ -46,7 +46,16 @@ namespace UnityEngine
                 return m_Parent == null ? m : m_Parent.localToWorldMatrix * m;
             }
         }
-        public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
+        public Matrix4x4 worldToLocalMatrix
+        {
+            get
+            {
+                Vector3 s = m_LocalScale;
+                Matrix4x4 m = Matrix4x4.Scale(new Vector3(Inv(s.x), Inv(s.y), Inv(s.z))) * Matrix4x4.Rotate(Quaternion.Inverse(m_LocalRotation)) * Matrix4x4.Translate(-m_LocalPosition);
+                return m_Parent == null ? m : m * m_Parent.worldToLocalMatrix;
+            }
+        }
+        static float Inv(float f) { return f == 0f ? 0f : 1f / f; }
 
         public Vector3 right { get { return rotation * Vector3.right; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
