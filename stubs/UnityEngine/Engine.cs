@@ -241,7 +241,7 @@ namespace UnityEngine
                     Message(b, name);
         }
         // ---- hierarchy ----
-        internal static void Reparent(Transform t, Transform parent, bool worldPositionStays, int index)
+        internal static void Reparent(Transform t, Transform parent, bool worldPositionStays)
         {
             if (parent == t.m_Parent) return;
             if (parent != null && parent.IsChildOf(t)) { Debug.LogError("Can't parent a transform to its own child"); return; }

@@ -50,9 +50,9 @@ namespace UnityEngine
         {
             if (m_ActiveSelf == value || m_Destroyed) return;
             bool parentActive = transform.m_Parent == null ? !m_IsAsset : transform.m_Parent.gameObject.activeInHierarchy;
-            if (!value && parentActive) Engine.Deactivate(this);
             m_ActiveSelf = value;
-            if (value && parentActive) Engine.Activate(this);
+            if (!parentActive) return;
+            if (value) Engine.Activate(this); else Engine.Deactivate(this);
         }
 
         // ---- components ----

@@ -107,7 +107,7 @@ namespace UnityEngine
         // ---- hierarchy ----
         public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
         public void SetParent(Transform p) { SetParent(p, true); }
-        public void SetParent(Transform p, bool worldPositionStays) { Engine.Reparent(this, p, worldPositionStays, -1); }
+        public void SetParent(Transform p, bool worldPositionStays) { Engine.Reparent(this, p, worldPositionStays); }
         internal void SetLocal(Vector3 pos, Quaternion rot, Vector3 scale) { m_LocalPosition = pos; m_LocalRotation = rot; m_LocalScale = scale; Changed(); }
 
         public Transform root { get { Transform t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
