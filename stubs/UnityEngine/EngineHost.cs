@@ -74,6 +74,5 @@ namespace UnityEngine
             Input.s_MousePosition = t.position;
             Input.SetMouseButton(0, t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled);
         }
-        public static void SetInputString(string text) { Input.inputString = text ?? ""; }
     }
 }

@@ -9,9 +9,7 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public float deltaTime { get; set; }
         public TouchPhase phase { get; set; }
-        public float radius { get; set; }
     }
 
     public static partial class Input
@@ -29,13 +27,6 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) { return s_Keys.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_KeysDown.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return s_KeysUp.Contains(key); }
-        public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
-        public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
-        public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
-        static KeyCode KeyFromName(string name)
-        {
-            return System.Enum.TryParse(name.Replace(" ", ""), true, out KeyCode k) ? k : KeyCode.None;
-        }
         public static float GetAxis(string axisName) { return s_Axes.TryGetValue(axisName, out float v) ? v : 0f; }
 
         public static int touchCount { get { return s_Touches.Length; } }
@@ -43,7 +34,6 @@ namespace UnityEngine
         public static Touch GetTouch(int index) { return s_Touches[index]; }
         public static bool touchSupported { get; internal set; } = true;
         public static bool multiTouchEnabled { get; set; } = true;
-        public static string inputString { get; internal set; } = "";
 
         internal static void SetMouseButton(int button, bool pressed)
         {
@@ -60,7 +50,6 @@ namespace UnityEngine
             for (int i = 0; i < 3; i++) s_MouseDown[i] = s_MouseUp[i] = false;
             s_KeysDown.Clear();
             s_KeysUp.Clear();
-            inputString = "";
         }
         internal static void Reset()
         {
@@ -71,5 +60,4 @@ namespace UnityEngine
             s_MousePosition = Vector3.zero;
         }
     }
-
 }

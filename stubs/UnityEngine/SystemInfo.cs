@@ -9,20 +9,17 @@ namespace UnityEngine
 
     public static partial class SystemInfo
     {
-        static string s_Id;
         public static string deviceUniqueIdentifier
         {
             get
             {
-                if (s_Id != null) return s_Id;
                 string path = Path.Combine(Application.persistentDataPath, "device-id.txt");
-                if (File.Exists(path)) s_Id = File.ReadAllText(path).Trim();
-                if (string.IsNullOrEmpty(s_Id)) { s_Id = Guid.NewGuid().ToString("N"); File.WriteAllText(path, s_Id); }
-                return s_Id;
+                string id = File.Exists(path) ? File.ReadAllText(path).Trim() : "";
+                if (id == "") { id = Guid.NewGuid().ToString("N"); File.WriteAllText(path, id); }
+                return id;
             }
         }
         public static string deviceModel { get; internal set; } = "TileApp Device";
-        public static string deviceName { get; internal set; } = "TileApp Device";
         public static DeviceType deviceType { get { return DeviceType.Handheld; } }
         public static string operatingSystem { get; internal set; } = "Android OS 9 / API-28";
         public static OperatingSystemFamily operatingSystemFamily { get { return OperatingSystemFamily.Other; } }
