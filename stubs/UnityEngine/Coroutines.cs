@@ -6,7 +6,7 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     // Base of what a coroutine can wait on. keepWaiting is the hook: the coroutine resumes once it is false
-    // (AsyncOperation and the like override it; WaitForSeconds/EndOfFrame/FixedUpdate are handled by the loop).
+    // (AsyncOperation and the like override it; WaitForSeconds and WaitForEndOfFrame are handled by the loop).
     public partial class YieldInstruction
     {
         public virtual bool keepWaiting { get { return false; } }

@@ -45,9 +45,6 @@ namespace UnityEngine
             foreach (string ext in new[] { ".png", ".jpg", ".jpeg" })
                 if (File.Exists(file + ext) && (texture || systemTypeInstance == typeof(Object)))
                     return Cached(path + ".tex", () => { Texture2D t = new Texture2D(2, 2); t.LoadImage(File.ReadAllBytes(file + ext)); return t; }, Path.GetFileName(path));
-            foreach (string ext in new[] { ".txt", ".json", ".bytes", ".xml", ".csv" })
-                if (File.Exists(file + ext) && systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
-                    return Cached(path + ".text", () => new TextAsset(File.ReadAllBytes(file + ext)), Path.GetFileName(path));
             return texture ? Cached(path + ".tex", BlankTexture, Path.GetFileName(path)) : null;
         }
 
