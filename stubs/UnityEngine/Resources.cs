@@ -246,6 +246,7 @@ namespace UnityEngine
         internal static Type FindType(string name)
         {
             if (s_Types.TryGetValue(name, out Type t)) return t;
+            try { Assembly.Load("Assembly-CSharp"); } catch (IOException) { }
             foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
             {
                 Type[] types;
