@@ -13,9 +13,7 @@ namespace UnityEngine
         public float orthographicSize { get; set; } = 5f;
         public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
-        public int eventMask { get; set; } = -1;
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
         public RenderTexture targetTexture { get; set; }
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
         public float nearClipPlane { get; set; } = 0.3f;
@@ -40,72 +38,48 @@ namespace UnityEngine
             }
         }
 
-        float TargetWidth { get { return targetTexture != null ? targetTexture.width : Screen.width; } }
-        float TargetHeight { get { return targetTexture != null ? targetTexture.height : Screen.height; } }
-
-        public Rect pixelRect
+        // Screen point (pixels, z = distance in front) to world and back, through the camera's view.
+        Rect PixelRect
         {
-            get { var r = rect; return new Rect(r.x * TargetWidth, r.y * TargetHeight, r.width * TargetWidth, r.height * TargetHeight); }
-            set { rect = new Rect(value.x / TargetWidth, value.y / TargetHeight, value.width / TargetWidth, value.height / TargetHeight); }
+            get
+            {
+                float w = targetTexture != null ? targetTexture.width : Screen.width, h = targetTexture != null ? targetTexture.height : Screen.height;
+                var r = rect;
+                return new Rect(r.x * w, r.y * h, r.width * w, r.height * h);
+            }
         }
-        public int pixelWidth { get { return (int)pixelRect.width; } }
-        public int pixelHeight { get { return (int)pixelRect.height; } }
 
-        float m_Aspect = -1f;
-        public float aspect
+        Vector2 HalfExtents(float z)
         {
-            get { return m_Aspect > 0 ? m_Aspect : (pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f); }
-            set { m_Aspect = value; }
+            var r = PixelRect;
+            float h = orthographic ? orthographicSize : z * (float)Math.Tan(fieldOfView * Math.PI / 360.0);
+            return new Vector2(r.height > 0 ? h * r.width / r.height : h, h);
         }
-        public void ResetAspect() { m_Aspect = -1f; }
 
         public void Render() { }
 
-        // Half extents of the view at a distance z in front of the camera.
-        Vector2 HalfExtents(float z)
+        public Vector3 ScreenToWorldPoint(Vector3 position)
         {
-            float h = orthographic ? orthographicSize : z * (float)Math.Tan(fieldOfView * Math.PI / 360.0);
-            return new Vector2(h * aspect, h);
-        }
-
-        public Vector3 ViewportToWorldPoint(Vector3 position)
-        {
+            var r = PixelRect;
             var half = HalfExtents(position.z);
-            var local = new Vector3((position.x * 2 - 1) * half.x, (position.y * 2 - 1) * half.y, position.z);
+            var local = new Vector3(((position.x - r.x) / r.width * 2 - 1) * half.x, ((position.y - r.y) / r.height * 2 - 1) * half.y, position.z);
             return transform.position + transform.rotation * local;
         }
 
-        public Vector3 WorldToViewportPoint(Vector3 position)
+        public Vector3 WorldToScreenPoint(Vector3 position)
         {
+            var r = PixelRect;
             var local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
             var half = HalfExtents(local.z);
-            if (half.x == 0 || half.y == 0) return new Vector3(0.5f, 0.5f, local.z);
-            return new Vector3((local.x / half.x + 1) * 0.5f, (local.y / half.y + 1) * 0.5f, local.z);
+            if (half.x == 0 || half.y == 0) return new Vector3(r.center.x, r.center.y, local.z);
+            return new Vector3(r.x + (local.x / half.x + 1) * 0.5f * r.width, r.y + (local.y / half.y + 1) * 0.5f * r.height, local.z);
         }
 
-        public Vector3 ScreenToViewportPoint(Vector3 position)
+        public Ray ScreenPointToRay(Vector3 position)
         {
-            var r = pixelRect;
-            return new Vector3((position.x - r.x) / r.width, (position.y - r.y) / r.height, position.z);
+            var origin = ScreenToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
+            return new Ray(origin, orthographic ? transform.forward : (origin - transform.position).normalized);
         }
-
-        public Vector3 ViewportToScreenPoint(Vector3 position)
-        {
-            var r = pixelRect;
-            return new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z);
-        }
-
-        public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
-        public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
-
-        public Ray ViewportPointToRay(Vector3 position)
-        {
-            var origin = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
-            var dir = orthographic ? transform.forward : (origin - transform.position).normalized;
-            return new Ray(origin, dir);
-        }
-
-        public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
     }
 
     public partial class Skybox : Behaviour
@@ -116,8 +90,5 @@ namespace UnityEngine
     public partial class TextMesh : Component
     {
         public string text { get; set; }
-        public Color color { get; set; } = Color.white;
-        public int fontSize { get; set; }
-        public float characterSize { get; set; } = 1f;
     }
 }

@@ -10,9 +10,6 @@ namespace UnityEngine
     {
         public float latitude { get; internal set; }
         public float longitude { get; internal set; }
-        public float altitude { get; internal set; }
-        public float horizontalAccuracy { get; internal set; }
-        public double timestamp { get; internal set; }
     }
 
     // This machine has no GPS: the user has not enabled it and starting it fails.
@@ -30,10 +27,7 @@ namespace UnityEngine
     public partial class Gyroscope
     {
         public bool enabled { get; set; }
-        public float updateInterval { get; set; } = 0.0167f;
         public Quaternion attitude { get { return Quaternion.identity; } }
-        public Vector3 rotationRate { get { return Vector3.zero; } }
-        public Vector3 rotationRateUnbiased { get { return Vector3.zero; } }
     }
 
     public static partial class Input
@@ -56,8 +50,6 @@ namespace UnityEngine
 
         public void Call(string methodName, params object[] args) { Record(methodName); }
         public T Call<T>(string methodName, params object[] args) { Record(methodName); return default(T); }
-        public void CallStatic(string methodName, params object[] args) { Record(methodName); }
-        public T CallStatic<T>(string methodName, params object[] args) { Record(methodName); return default(T); }
         public T Get<T>(string fieldName) { Record(fieldName); return default(T); }
         public void Set<T>(string fieldName, T val) { Record(fieldName); }
         public T GetStatic<T>(string fieldName) { Record(fieldName); return default(T); }

@@ -7,8 +7,7 @@ namespace UnityEngine
 {
     public static partial class ImageConversion
     {
-        public static bool LoadImage(this Texture2D tex, byte[] data) { return LoadImage(tex, data, false); }
-        public static bool LoadImage(this Texture2D tex, byte[] data, bool markNonReadable)
+        public static bool LoadImage(this Texture2D tex, byte[] data)
         {
             if (tex == null || data == null || data.Length == 0) return false;
             ImageResult img;

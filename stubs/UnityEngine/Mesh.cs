@@ -8,7 +8,7 @@ namespace UnityEngine
     {
         Vector3[] m_Vertices = new Vector3[0];
         Vector3[] m_Normals = new Vector3[0];
-        Vector2[] m_UV = new Vector2[0], m_UV2 = new Vector2[0];
+        Vector2[] m_UV = new Vector2[0];
         Color[] m_Colors = new Color[0];
         int[] m_Triangles = new int[0];
 
@@ -19,9 +19,7 @@ namespace UnityEngine
         public Vector3[] vertices { get { return Copy(m_Vertices); } set { m_Vertices = Copy(value); } }
         public Vector3[] normals { get { return Copy(m_Normals); } set { m_Normals = Copy(value); } }
         public Vector2[] uv { get { return Copy(m_UV); } set { m_UV = Copy(value); } }
-        public Vector2[] uv2 { get { return Copy(m_UV2); } set { m_UV2 = Copy(value); } }
         public Color[] colors { get { return Copy(m_Colors); } set { m_Colors = Copy(value); } }
-        public int vertexCount { get { return m_Vertices.Length; } }
         public int subMeshCount { get; set; } = 1;
         public Bounds bounds { get; set; }
 
@@ -53,7 +51,7 @@ namespace UnityEngine
         public void Clear() { Clear(true); }
         public void Clear(bool keepVertexLayout)
         {
-            m_Vertices = new Vector3[0]; m_Normals = new Vector3[0]; m_UV = new Vector2[0]; m_UV2 = new Vector2[0];
+            m_Vertices = new Vector3[0]; m_Normals = new Vector3[0]; m_UV = new Vector2[0];
             m_Colors = new Color[0]; m_Triangles = new int[0];
             bounds = new Bounds();
         }
@@ -103,7 +101,6 @@ namespace UnityEngine
         bool m_Instanced;
 
         public bool enabled { get; set; } = true;
-        public int sortingOrder { get; set; }
 
         public Material sharedMaterial
         {

@@ -17,7 +17,6 @@ namespace UnityEngine
     public partial class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
 
         public Bounds bounds { get { return WorldBounds(transform, LocalBounds); } }
         internal virtual Bounds LocalBounds { get { return new Bounds(); } }
@@ -98,7 +97,6 @@ namespace UnityEngine
     {
         Mesh m_Mesh;
         bool m_MeshSet;
-        public bool convex { get; set; }
 
         // A collider added in code takes the mesh of the object's MeshFilter, as Unity does.
         public Mesh sharedMesh
@@ -150,18 +148,15 @@ namespace UnityEngine
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers); }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers); }
+
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             var hits = RaycastAll(ray, maxDistance, layerMask);
             hitInfo = hits.Length > 0 ? hits[0] : new RaycastHit();
             return hits.Length > 0;
         }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
-        {
-            return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
-        }
 
-        // All hits, nearest first.
+        // Hits on the enabled colliders of active objects on the masked layers, nearest first.
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
         {
             var hits = new List<RaycastHit>();
@@ -170,7 +165,7 @@ namespace UnityEngine
                 RaycastHit h;
                 if ((layerMask & (1 << c.gameObject.layer)) != 0 && c.Raycast(ray, out h, maxDistance)) hits.Add(h);
             }
-            hits.Sort((a, b) => a.distance.CompareTo(b.distance));
+            hits.Sort((x, y) => x.distance.CompareTo(y.distance));
             return hits.ToArray();
         }
     }

@@ -46,7 +46,7 @@ namespace UnityEngine
             }
         }
 
-        public void LoadImageIntoTexture(Texture2D tex)
+        void LoadImageIntoTexture(Texture2D tex)
         {
             if (!tex.LoadImage(Response.data))
             {

@@ -20,7 +20,7 @@ namespace UnityEngine
     internal static class WebTransport
     {
         internal const int DefaultTimeout = 100;
-        static readonly HttpClient s_Client = new HttpClient(new HttpClientHandler { UseProxy = false }) { Timeout = Timeout.InfiniteTimeSpan };
+        static readonly HttpClient s_Client = new HttpClient(new HttpClientHandler { UseProxy = false, AutomaticDecompression = System.Net.DecompressionMethods.All }) { Timeout = Timeout.InfiniteTimeSpan };
 
         // TILEAPP_SERVER replaces scheme, host and port of every http(s) URL, keeping path and query.
         internal static string Resolve(string url)
