@@ -12,14 +12,7 @@ namespace UnityEngine
         float m_Start, m_PausedAt;
 
         public AudioClip clip { get; set; }
-        public float volume { get; set; } = 1f;
         public bool loop { get; set; }
-
-        public float time
-        {
-            get { return !m_Playing ? 0f : (m_Paused ? m_PausedAt : Time.time) - m_Start; }
-            set { m_Start = (m_Paused ? m_PausedAt : Time.time) - value; }
-        }
 
         // A clip of unknown length (0) plays until stopped.
         public bool isPlaying
@@ -38,9 +31,5 @@ namespace UnityEngine
         public void UnPause() { if (m_Paused) { m_Paused = false; m_Start += Time.time - m_PausedAt; } }
     }
 
-    public partial class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
-    }
+    public partial class AudioListener : Behaviour { }
 }

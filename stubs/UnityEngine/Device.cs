@@ -18,7 +18,6 @@ namespace UnityEngine
         public bool isEnabledByUser { get { return false; } }
         public LocationServiceStatus status { get; private set; }
         public LocationInfo lastData { get { return new LocationInfo(); } }
-        public void Start() { Start(10f, 10f); }
         public void Start(float desiredAccuracyInMeters, float updateDistanceInMeters) { status = LocationServiceStatus.Failed; }
         public void Stop() { status = LocationServiceStatus.Stopped; }
     }
@@ -50,8 +49,6 @@ namespace UnityEngine
 
         public void Call(string methodName, params object[] args) { Record(methodName); }
         public T Call<T>(string methodName, params object[] args) { Record(methodName); return default(T); }
-        public T Get<T>(string fieldName) { Record(fieldName); return default(T); }
-        public void Set<T>(string fieldName, T val) { Record(fieldName); }
         public T GetStatic<T>(string fieldName) { Record(fieldName); return default(T); }
         public void SetStatic<T>(string fieldName, T val) { Record(fieldName); }
         public void Dispose() { }

@@ -18,21 +18,7 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
 
-        public Bounds bounds { get { return WorldBounds(transform, LocalBounds); } }
         internal virtual Bounds LocalBounds { get { return new Bounds(); } }
-
-        internal static Bounds WorldBounds(Transform t, Bounds local)
-        {
-            Vector3 min = local.min, max = local.max;
-            Vector3 wmin = Vector3.zero, wmax = Vector3.zero;
-            for (int i = 0; i < 8; i++)
-            {
-                var p = t.TransformPoint(new Vector3((i & 1) == 0 ? min.x : max.x, (i & 2) == 0 ? min.y : max.y, (i & 4) == 0 ? min.z : max.z));
-                if (i == 0) wmin = wmax = p;
-                else { wmin = Vector3.Min(wmin, p); wmax = Vector3.Max(wmax, p); }
-            }
-            return new Bounds((wmin + wmax) * 0.5f, wmax - wmin);
-        }
 
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
