@@ -54,6 +54,8 @@ public abstract partial class UIRect : MonoBehaviour
 
 
     public virtual void ResetAnchors() { UpdateAnchors(); }
+    /// <summary>Resets the anchors, then calls back once the rectangle has its new size.</summary>
+    public void ResetAnchors(System.Action onReset) { ResetAnchors(); if (onReset != null) onReset(); }
     public void UpdateAnchors() { if (isAnchored) OnAnchor(); }
     protected virtual void OnAnchor() { }
 
