@@ -29,6 +29,7 @@ public partial class UIInput : MonoBehaviour
     {
         if (mLoaded) return;
         mLoaded = true;
+        if (label == null) label = GetComponentInChildren<UILabel>();
         if (label != null) mDefaultText = label.text;
     }
 
