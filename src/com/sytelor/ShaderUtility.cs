@@ -3,10 +3,10 @@ using UnityEngine;
 namespace com.sytelor
 {
     /// <summary>
-    /// 铺贴着色器的属性读写（也可作为材质、渲染器的扩展方法调用）：全局光照、反射为所有材质共用的着色器全局值；
+    /// 铺贴着色器的属性读写：全局光照、反射为所有材质共用的着色器全局值；
     /// 整体缩放、旋转、偏移，分割图、砖缝图及红绿蓝通道贴图为各材质自己的属性。
     /// </summary>
-    public static class ShaderUtility
+    public sealed class ShaderUtility
     {
         private const string _GLOBAL_LIGHT_INTENSITY = "_GlobalLightIntensity";
         private const string _GLOBAL_REFLECTION = "_GlobalReflection";
@@ -62,12 +62,12 @@ namespace com.sytelor
 
         #region 整体缩放、旋转、偏移
 
-        public static float GetGlobalScale(this Material mat)
+        public static float GetGlobalScale(Material mat)
         {
             return _GetFloat(mat, _GLOBAL_SCALE, 1f);
         }
 
-        public static void SetGlobalScale(this Material mat, float scale)
+        public static void SetGlobalScale(Material mat, float scale)
         {
             mat.SetFloat(_GLOBAL_SCALE, scale);
         }
@@ -75,22 +75,22 @@ namespace com.sytelor
         /// <summary>
         /// 双指缩放时直接读写缩放值
         /// </summary>
-        public static float GetGlobalScaleWithoutLerp(this Material mat)
+        public static float GetGlobalScaleWithoutLerp(Material mat)
         {
             return GetGlobalScale(mat);
         }
 
-        public static void SetGlobalScaleWithoutLerp(this Material mat, float scale)
+        public static void SetGlobalScaleWithoutLerp(Material mat, float scale)
         {
             SetGlobalScale(mat, scale);
         }
 
-        public static float GetGlobalRotation(this Material mat)
+        public static float GetGlobalRotation(Material mat)
         {
             return _GetFloat(mat, _GLOBAL_ROTATION, 0f);
         }
 
-        public static void SetGlobalRotation(this Material mat, float rotation)
+        public static void SetGlobalRotation(Material mat, float rotation)
         {
             mat.SetFloat(_GLOBAL_ROTATION, rotation);
         }
@@ -98,18 +98,18 @@ namespace com.sytelor
         /// <summary>
         /// 在当前旋转角上累加，结果保持在 0 到 360 度之间
         /// </summary>
-        public static void AddToGlobalRotation(this Material mat, float delta)
+        public static void AddToGlobalRotation(Material mat, float delta)
         {
             SetGlobalRotation(mat, Mathf.Repeat(GetGlobalRotation(mat) + delta, 360f));
         }
 
-        public static Vector2 GetGlobalOffset(this Material mat)
+        public static Vector2 GetGlobalOffset(Material mat)
         {
             Vector4 offset = mat.GetVector(_GLOBAL_OFFSET);
             return new Vector2(offset.x, offset.y);
         }
 
-        public static void SetGlobalOffset(this Material mat, Vector2 offset)
+        public static void SetGlobalOffset(Material mat, Vector2 offset)
         {
             mat.SetVector(_GLOBAL_OFFSET, new Vector4(offset.x, offset.y, 0f, 0f));
         }
@@ -118,32 +118,32 @@ namespace com.sytelor
 
         #region 分割图
 
-        public static void SetMaskTexture(this Material mat, Texture tex)
+        public static void SetMaskTexture(Material mat, Texture tex)
         {
             mat.SetTexture(_MASK_TEX, tex);
         }
 
-        public static Vector2 GetMaskScale(this Material mat)
+        public static Vector2 GetMaskScale(Material mat)
         {
             return mat.GetTextureScale(_MASK_TEX);
         }
 
-        public static void SetMaskScale(this Material mat, Vector2 scale)
+        public static void SetMaskScale(Material mat, Vector2 scale)
         {
             mat.SetTextureScale(_MASK_TEX, scale);
         }
 
-        public static Vector2 GetMaskOffset(this Material mat)
+        public static Vector2 GetMaskOffset(Material mat)
         {
             return mat.GetTextureOffset(_MASK_TEX);
         }
 
-        public static void SetMaskOffset(this Material mat, Vector2 offset)
+        public static void SetMaskOffset(Material mat, Vector2 offset)
         {
             mat.SetTextureOffset(_MASK_TEX, offset);
         }
 
-        public static void SetMaskRotation(this Material mat, float rotation)
+        public static void SetMaskRotation(Material mat, float rotation)
         {
             mat.SetFloat(_MASK_TEX + "Rotation", rotation);
         }
@@ -152,47 +152,47 @@ namespace com.sytelor
 
         #region 砖缝
 
-        public static Texture GetGapTexture(this Material mat)
+        public static Texture GetGapTexture(Material mat)
         {
             return mat.GetTexture(_GAP_TEX);
         }
 
-        public static void SetGapTexture(this Material mat, Texture tex)
+        public static void SetGapTexture(Material mat, Texture tex)
         {
             mat.SetTexture(_GAP_TEX, tex);
         }
 
-        public static void SetGapScale(this Material mat, Vector2 scale)
+        public static void SetGapScale(Material mat, Vector2 scale)
         {
             mat.SetTextureScale(_GAP_TEX, scale);
         }
 
-        public static void SetGapOffset(this Material mat, Vector2 offset)
+        public static void SetGapOffset(Material mat, Vector2 offset)
         {
             mat.SetTextureOffset(_GAP_TEX, offset);
         }
 
-        public static void SetGapRotation(this Material mat, float rotation)
+        public static void SetGapRotation(Material mat, float rotation)
         {
             mat.SetFloat(_GAP_TEX + "Rotation", rotation);
         }
 
-        public static Color GetGapColor(this Material mat)
+        public static Color GetGapColor(Material mat)
         {
             return mat.GetColor(_GAP_COLOR);
         }
 
-        public static void SetGapColor(this Material mat, Color color)
+        public static void SetGapColor(Material mat, Color color)
         {
             mat.SetColor(_GAP_COLOR, color);
         }
 
-        public static float GetGapWidth(this Material mat)
+        public static float GetGapWidth(Material mat)
         {
             return _GetFloat(mat, _GAP_WIDTH, 0f);
         }
 
-        public static void SetGapWidth(this Material mat, float width)
+        public static void SetGapWidth(Material mat, float width)
         {
             mat.SetFloat(_GAP_WIDTH, width);
         }
@@ -200,12 +200,12 @@ namespace com.sytelor
         /// <summary>
         /// 砖缝类型，默认 1
         /// </summary>
-        public static int GetGapType(this Material mat)
+        public static int GetGapType(Material mat)
         {
             return (int)_GetFloat(mat, _GAP_TYPE, 1f);
         }
 
-        public static void SetGapType(this Material mat, int type)
+        public static void SetGapType(Material mat, int type)
         {
             mat.SetFloat(_GAP_TYPE, type);
         }
@@ -213,12 +213,12 @@ namespace com.sytelor
         /// <summary>
         /// 砖缝图方向，默认 3（竖缝）
         /// </summary>
-        public static int GetGapImageType(this Material mat)
+        public static int GetGapImageType(Material mat)
         {
             return (int)_GetFloat(mat, _GAP_IMAGE_TYPE, 3f);
         }
 
-        public static void SetGapImageType(this Material mat, int type)
+        public static void SetGapImageType(Material mat, int type)
         {
             mat.SetFloat(_GAP_IMAGE_TYPE, type);
         }
@@ -226,110 +226,71 @@ namespace com.sytelor
         /// <summary>
         /// 是否按铺贴结果重新绘制砖缝
         /// </summary>
-        public static void RepaintGap(this Material mat, bool repaint)
+        public static void RepaintGap(Material mat, bool repaint)
         {
             mat.SetFloat(_REPAINT_GAP, repaint ? 1f : 0f);
         }
 
         #endregion
 
-        #region 渲染器上的砖缝（作用于其共享材质）
-
-        public static float GetGapWidth(this Renderer renderer)
-        {
-            return renderer.sharedMaterial.GetGapWidth();
-        }
-
-        public static void SetGapWidth(this Renderer renderer, float width)
-        {
-            renderer.sharedMaterial.SetGapWidth(width);
-        }
-
-        public static Color GetGapColor(this Renderer renderer)
-        {
-            return renderer.sharedMaterial.GetGapColor();
-        }
-
-        public static void SetGapColor(this Renderer renderer, Color color)
-        {
-            renderer.sharedMaterial.SetGapColor(color);
-        }
-
-        public static void SetGapType(this Renderer renderer, int type)
-        {
-            renderer.sharedMaterial.SetGapType(type);
-        }
-
-        public static void SetGapImageType(this Renderer renderer, int type)
-        {
-            renderer.sharedMaterial.SetGapImageType(type);
-        }
-
-        public static void SetGapTexture(this Renderer renderer, Texture tex)
-        {
-            renderer.sharedMaterial.SetGapTexture(tex);
-        }
-
-        #endregion
-
         #region 红绿蓝通道
 
-        public static void SetRedTexture(this Material mat, Texture tex)
+        public static void SetRedTexture(Material mat, Texture tex)
         {
             mat.SetTexture(_RED_TEX, tex);
         }
 
-        public static void SetRedScale(this Material mat, Vector2 scale)
+        public static void SetRedScale(Material mat, Vector2 scale)
         {
             mat.SetTextureScale(_RED_TEX, scale);
         }
 
-        public static void SetRedOffset(this Material mat, Vector2 offset)
+        public static void SetRedOffset(Material mat, Vector2 offset)
         {
             mat.SetTextureOffset(_RED_TEX, offset);
         }
 
-        public static void SetRedRotation(this Material mat, float rotation)
+        public static void SetRedRotation(Material mat, float rotation)
         {
             mat.SetFloat(_RED_TEX + "Rotation", rotation);
         }
 
-        public static void SetGreenTexture(this Material mat, Texture tex)
+        public static void SetGreenTexture(Material mat, Texture tex)
         {
             mat.SetTexture(_GREEN_TEX, tex);
         }
 
-        public static void SetGreenScale(this Material mat, Vector2 scale)
+        public static void SetGreenScale(Material mat, Vector2 scale)
         {
             mat.SetTextureScale(_GREEN_TEX, scale);
         }
 
-        public static void SetGreenOffset(this Material mat, Vector2 offset)
+        public static void SetGreenOffset(Material mat, Vector2 offset)
         {
             mat.SetTextureOffset(_GREEN_TEX, offset);
         }
 
-        public static void SetGreenRotation(this Material mat, float rotation)
+        public static void SetGreenRotation(Material mat, float rotation)
         {
             mat.SetFloat(_GREEN_TEX + "Rotation", rotation);
         }
 
-        public static void SetBlueTexture(this Material mat, Texture tex)
+        public static void SetBlueTexture(Material mat, Texture tex)
         {
             mat.SetTexture(_BLUE_TEX, tex);
         }
 
-        public static void SetBlueScale(this Material mat, Vector2 scale)
+        public static void SetBlueScale(Material mat, Vector2 scale)
         {
             mat.SetTextureScale(_BLUE_TEX, scale);
         }
 
-        public static void SetBlueOffset(this Material mat, Vector2 offset)
+        public static void SetBlueOffset(Material mat, Vector2 offset)
         {
             mat.SetTextureOffset(_BLUE_TEX, offset);
         }
 
-        public static void SetBlueRotation(this Material mat, float rotation)
+        public static void SetBlueRotation(Material mat, float rotation)
         {
             mat.SetFloat(_BLUE_TEX + "Rotation", rotation);
         }
