@@ -29,7 +29,7 @@ namespace com.sytelor
             AndroidJavaObject activity = _CurrentActivity;
             if (activity == null)
             {
-                Debug.LogError("无法调用安卓方法: " + methodName);
+                Debug.LogWarning("无法调用安卓方法: " + methodName);
                 return false;
             }
             activity.Call(methodName, args);
