@@ -332,11 +332,7 @@ namespace UnityEngine
                 comp.m_GameObject?.m_Components.Remove(comp);
                 comp.m_Destroyed = true;
             }
-            else
-            {
-                obj.OnDestroyAsset();
-                obj.m_Destroyed = true;
-            }
+            else obj.m_Destroyed = true;
         }
 
         // Destroys everything, for a fresh start (tests).

@@ -16,7 +16,6 @@ namespace UnityEngine
         public string name { get { return GetName(); } set { SetName(value); } }
         internal virtual string GetName() { return m_Name; }
         internal virtual void SetName(string value) { m_Name = value ?? ""; }
-        internal virtual void OnDestroyAsset() { }
         // Copy made by Instantiate of an asset (texture, material...): a member-wise copy by default.
         internal virtual Object CloneAsset() { Object o = (Object)MemberwiseClone(); o.m_InstanceID = System.Threading.Interlocked.Increment(ref s_NextId); return o; }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
