@@ -10,9 +10,10 @@ namespace UnityEngine
         // Seconds of game time per frame (default 1/30).
         public static float FrameStep { get { return Time.s_Step; } set { Time.s_Step = value; } }
 
-        // One frame: FixedUpdate, Start, Update, Invoke, coroutines, LateUpdate, end of frame, destruction.
+        // One frame: Start, Update, Invoke, coroutines, LateUpdate, end of frame, destruction, then OnApplicationQuit if asked.
         public static void Frame() { Engine.Frame(); }
 
+        // Runs frames for that much game time.
         public static void Run(float seconds)
         {
             float end = Time.unscaledTime + seconds;
@@ -52,8 +53,6 @@ namespace UnityEngine
             Screen.s_Height = height;
             Screen.dpi = dpi;
             Screen.orientation = width > height ? ScreenOrientation.LandscapeLeft : ScreenOrientation.Portrait;
-            Screen.s_Width = width;
-            Screen.s_Height = height;
         }
         public static void SetPlatform(RuntimePlatform platform) { Application.platform = platform; }
         public static void SetDevice(string model, string operatingSystem) { SystemInfo.deviceModel = model; SystemInfo.operatingSystem = operatingSystem; }
