@@ -6,15 +6,7 @@ namespace UnityEngine.Rendering
     public enum AmbientMode { Skybox = 0, Trilight = 1, Flat = 3, Custom = 4 }
     public enum DefaultReflectionMode { Skybox = 0, Custom = 1 }
 
-    public partial struct SphericalHarmonicsL2
-    {
-        float[] m_Coefficients;
-        public float this[int rgb, int coefficient]
-        {
-            get { return m_Coefficients == null ? 0f : m_Coefficients[rgb * 9 + coefficient]; }
-            set { if (m_Coefficients == null) m_Coefficients = new float[27]; m_Coefficients[rgb * 9 + coefficient] = value; }
-        }
-    }
+    public partial struct SphericalHarmonicsL2 { }
 }
 
 namespace UnityEngine
@@ -44,7 +36,6 @@ namespace UnityEngine
         public static float haloStrength { get; set; } = 0.5f;
         public static int reflectionBounces { get; set; } = 1;
         public static float reflectionIntensity { get; set; } = 1f;
-        public static Material skybox { get; set; }
     }
 
     public static partial class QualitySettings
@@ -54,17 +45,12 @@ namespace UnityEngine
 
     public static partial class ScreenCapture
     {
-        // Nothing is drawn, so a capture is a blank image of the screen's size.
-        public static Texture2D CaptureScreenshotAsTexture(int superSize = 1)
-        {
-            int s = superSize > 1 ? superSize : 1;
-            return new Texture2D(Screen.width * s, Screen.height * s, TextureFormat.RGBA32, false);
-        }
-
+        // Nothing is drawn, so a capture is a blank PNG of the screen's size.
         public static void CaptureScreenshot(string filename, int superSize = 1)
         {
+            int s = superSize > 1 ? superSize : 1;
             string path = Path.IsPathRooted(filename) ? filename : Path.Combine(Application.persistentDataPath, filename);
-            File.WriteAllBytes(path, CaptureScreenshotAsTexture(superSize).EncodeToPNG());
+            File.WriteAllBytes(path, new Texture2D(Screen.width * s, Screen.height * s, TextureFormat.RGBA32, false).EncodeToPNG());
         }
     }
 }
