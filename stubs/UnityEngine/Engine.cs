@@ -86,7 +86,6 @@ namespace UnityEngine
             if (!s_Layers.TryGetValue(name, out int i)) { i = 8 + s_Layers.Count; if (i > 31) return -1; s_Layers[name] = i; }
             return i;
         }
-        internal static string LayerName(int layer) { foreach (var kv in s_Layers) if (kv.Value == layer) return kv.Key; return ""; }
 
         // ---- components and life cycle ----
         internal static Component AddComponent(GameObject go, Type type)
@@ -242,7 +241,7 @@ namespace UnityEngine
                     Message(b, name);
         }
         // ---- hierarchy ----
-        internal static void Reparent(Transform t, Transform parent, bool worldPositionStays, int index)
+        internal static void Reparent(Transform t, Transform parent, bool worldPositionStays)
         {
             if (parent == t.m_Parent) return;
             if (parent != null && parent.IsChildOf(t)) { Debug.LogError("Can't parent a transform to its own child"); return; }
@@ -311,13 +310,10 @@ namespace UnityEngine
                 foreach (GameObject o in all)
                 {
                     o.m_Destroyed = true;
-                    s_Objects.Remove(o);
-                    foreach (Component c in o.m_Components)
-                    {
-                        c.m_Destroyed = true;
-                        if (c is MonoBehaviour b) s_Behaviours.Remove(b);
-                    }
+                    foreach (Component c in o.m_Components) c.m_Destroyed = true;
                 }
+                s_Objects.RemoveAll(o => o.m_Destroyed);
+                s_Behaviours.RemoveAll(b => b.m_Destroyed);
             }
             else if (obj is Transform)
             {

@@ -38,11 +38,11 @@ namespace UnityEngine
             SceneManager.Reset();
             Time.Reset();
             Input.Reset();
-            Application.s_QuitRequested = false;
+            Application.s_QuitRequested = Engine.s_QuitSent = false;
             Application.s_OpenedUrls.Clear();
         }
 
-        // Application.Quit was called.
+        // Application.Quit was called (OnApplicationQuit went out at the end of that frame).
         public static bool QuitRequested { get { return Application.s_QuitRequested; } }
         public static IList<string> OpenedUrls { get { return Application.s_OpenedUrls; } }
 
@@ -74,6 +74,5 @@ namespace UnityEngine
             Input.s_MousePosition = t.position;
             Input.SetMouseButton(0, t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled);
         }
-        public static void SetInputString(string text) { Input.inputString = text ?? ""; }
     }
 }
