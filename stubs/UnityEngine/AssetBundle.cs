@@ -33,10 +33,8 @@ namespace UnityEngine
         readonly byte[] m_Bytes;
         public TextAsset() : this(string.Empty) { }
         public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? string.Empty); }
-        public TextAsset(byte[] bytes) { m_Bytes = bytes ?? new byte[0]; }
         public string text { get { return Encoding.UTF8.GetString(m_Bytes); } }
         public byte[] bytes { get { return (byte[])m_Bytes.Clone(); } }
-        public override string ToString() { return text; }
     }
 
     public partial class AssetBundle : Object
