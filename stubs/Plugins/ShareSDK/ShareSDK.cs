@@ -5,9 +5,9 @@ using UnityEngine;
 
 namespace cn.sharesdk.unity3d
 {
-    public enum PlatformType { Unknown = 0, SinaWeibo = 1, QZone = 6, WeChat = 22, WeChatMoments = 23, QQ = 24 }
+    public enum PlatformType { WeChat = 22, WeChatMoments = 23, QQ = 24 }
     public enum ResponseState { Begin = 0, Success = 1, Fail = 2, Cancel = 3 }
-    public enum ContentType { Auto = 0, Text = 1, Image = 2, Webpage = 4 }
+    public enum ContentType { Image = 2, Webpage = 4 }
 
     public partial class ShareContent
     {
