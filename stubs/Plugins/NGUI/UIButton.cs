@@ -65,8 +65,6 @@ public partial class UIButtonColor : MonoBehaviour
         }
     }
 
-    public void ResetDefaultColor() { defaultColor = mStartingColor; }
-
     protected virtual void OnPress(bool isPressed)
     {
         if (!isEnabled) return;

@@ -8,25 +8,19 @@ public partial class UICamera : MonoBehaviour
     public partial class MouseOrTouch
     {
         public Vector2 pos;
-        public Vector2 lastPos;
         public Vector2 delta;
         public Vector2 totalDelta;
         public GameObject current;
         public GameObject pressed;
         public GameObject dragged;
-        public float clickTime;
-        public bool touchBegan = true;
         public bool dragStarted;
     }
-
-    public delegate void OnCustomInput();
 
     public static List<UICamera> list = new List<UICamera>();
     public static UICamera current;
     public static MouseOrTouch currentTouch;
     public static int currentTouchID = -100;
     public static Vector2 lastEventPosition;
-    public static Vector2 lastTouchPosition { get { return lastEventPosition; } set { lastEventPosition = value; } }
     public static GameObject hoveredObject;
     public static GameObject genericEventHandler;
     public static bool inputHasFocus;
@@ -37,7 +31,6 @@ public partial class UICamera : MonoBehaviour
     public static Camera currentCamera { get { return mCurrentCamera != null ? mCurrentCamera : mainCamera; } set { mCurrentCamera = value; } }
     public static int touchCount { get { return mTouches; } }
     public static bool isOverUI { get { return hoveredObject != null || (currentTouch != null && currentTouch.pressed != null); } }
-    public static bool isDragging { get { return currentTouch != null && currentTouch.dragged != null && currentTouch.dragStarted; } }
 
     public static Camera mainCamera
     {
@@ -146,7 +139,6 @@ public partial class UICamera : MonoBehaviour
         selectedObject = go;
         Notify(go, "OnPress", false);
         Notify(go, "OnClick", null);
-        currentTouch.clickTime = Time.unscaledTime;
         End();
         return true;
     }
@@ -177,7 +169,6 @@ public partial class UICamera : MonoBehaviour
         {
             currentTouch.delta = delta / steps;
             currentTouch.totalDelta += currentTouch.delta;
-            currentTouch.lastPos = currentTouch.pos;
             currentTouch.pos += currentTouch.delta;
             lastEventPosition = currentTouch.pos;
             Notify(go, "OnDrag", currentTouch.delta);

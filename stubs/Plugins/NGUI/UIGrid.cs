@@ -14,7 +14,6 @@ public partial class UIGrid : MonoBehaviour
     public int maxPerLine = 0;
     public float cellWidth = 200f;
     public float cellHeight = 200f;
-    public bool animateSmoothly = false;
     public bool hideInactive = true;
     public bool keepWithinPanel = false;
     public OnReposition onReposition;

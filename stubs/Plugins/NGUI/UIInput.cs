@@ -65,8 +65,6 @@ public partial class UIInput : MonoBehaviour
         }
     }
 
-    public bool isEmpty { get { return string.IsNullOrEmpty(mValue); } }
-
     protected void ExecuteOnChange()
     {
         if (current != null || !EventDelegate.IsValid(onChange)) return;
@@ -81,8 +79,6 @@ public partial class UIInput : MonoBehaviour
         else if (selection == this) { selection = null; UICamera.inputHasFocus = false; }
         UpdateLabel();
     }
-
-    public void RemoveFocus() { isSelected = false; }
 
     public void Submit()
     {

@@ -28,7 +28,6 @@ public partial class UIPanel : UIRect
     public int depth { get { return mDepth; } set { mDepth = value; } }
     public int sortingOrder { get { return mSortingOrder; } set { mSortingOrder = value; } }
     public UIDrawCall.Clipping clipping { get { return mClipping; } set { mClipping = value; } }
-    public bool hasClipping { get { return mClipping == UIDrawCall.Clipping.SoftClip || mClipping == UIDrawCall.Clipping.TextureMask; } }
 
     public Vector2 clipOffset
     {

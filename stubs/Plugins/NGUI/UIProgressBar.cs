@@ -13,14 +13,9 @@ public partial class UIProgressBar : MonoBehaviour
 
     [SerializeField] protected UIWidget mFG;
     [SerializeField] protected UIWidget mBG;
-    [SerializeField] protected Transform mThumb;
     [SerializeField] protected FillDirection mFill = FillDirection.LeftToRight;
     [SerializeField] protected float mValue = 1f;
 
-    public UIWidget foregroundWidget { get { return mFG; } set { mFG = value; ForceUpdate(); } }
-    public UIWidget backgroundWidget { get { return mBG; } set { mBG = value; } }
-    public Transform thumb { get { return mThumb; } set { mThumb = value; } }
-    public FillDirection fillDirection { get { return mFill; } set { mFill = value; ForceUpdate(); } }
 
     public float value
     {

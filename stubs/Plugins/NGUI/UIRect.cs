@@ -49,7 +49,6 @@ public abstract partial class UIRect : MonoBehaviour
     public virtual Vector3[] localCorners { get { return new Vector3[4]; } }
     public virtual Vector3[] worldCorners { get { return new Vector3[4]; } }
 
-    public Transform cachedTransform { get { return transform; } }
     public bool isAnchored { get { return leftAnchor.target || rightAnchor.target || topAnchor.target || bottomAnchor.target; } }
 
 

@@ -48,7 +48,6 @@ public partial class UIScrollView : MonoBehaviour
     }
 
     public UIPanel panel { get { if (mPanel == null) mPanel = GetComponent<UIPanel>(); return mPanel; } }
-    public bool isDragging { get { return mPressed && mDragStarted; } }
     public Vector3 currentMomentum { get { return mMomentum; } set { mMomentum = value; } }
     Transform trans { get { if (mTrans == null) mTrans = transform; return mTrans; } }
 

@@ -16,7 +16,6 @@ public partial class UITexture : UIBasicSprite
 
     public override Material material { get { return mMat; } set { if (mMat != value) { mMat = value; MarkAsChanged(); } } }
     public Shader shader { get { return mMat != null ? mMat.shader : mShader; } set { mShader = value; MarkAsChanged(); } }
-    public Rect uvRect { get { return mRect; } set { if (mRect != value) { mRect = value; MarkAsChanged(); } } }
 
     public override void MakePixelPerfect()
     {

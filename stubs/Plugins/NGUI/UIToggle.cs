@@ -22,12 +22,6 @@ public partial class UIToggle : MonoBehaviour
         set { if (!mStarted) startsActive = value; else if (group == 0 || value || optionCanBeNone || !mStarted) Set(value); }
     }
 
-    public static UIToggle GetActiveToggle(int group)
-    {
-        foreach (UIToggle t in list) if (t != null && t.group == group && t.mIsActive) return t;
-        return null;
-    }
-
     void OnEnable() { list.Add(this); }
     void OnDisable() { list.Remove(this); }
 

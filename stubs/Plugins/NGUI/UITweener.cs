@@ -42,7 +42,6 @@ public abstract partial class UITweener : MonoBehaviour
         }
     }
 
-    public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
     public Direction direction { get { return amountPerDelta < 0f ? Direction.Reverse : Direction.Forward; } }
 
     protected virtual void Start() { Update(); }
@@ -95,10 +94,6 @@ public abstract partial class UITweener : MonoBehaviour
         else Sample(mFactor, false);
     }
 
-    public void SetOnFinished(EventDelegate.Callback del) { EventDelegate.Set(onFinished, del); }
-    public void SetOnFinished(EventDelegate del) { EventDelegate.Set(onFinished, del); }
-    public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
-    public void AddOnFinished(EventDelegate del) { EventDelegate.Add(onFinished, del); }
 
     protected virtual void OnDisable() { mStarted = false; }
 
@@ -135,8 +130,6 @@ public abstract partial class UITweener : MonoBehaviour
         return val;
     }
 
-    public void Play() { Play(true); }
-    public void PlayForward() { Play(true); }
     public void PlayReverse() { Play(false); }
 
     public virtual void Play(bool forward)

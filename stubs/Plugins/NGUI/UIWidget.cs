@@ -63,7 +63,6 @@ public partial class UIWidget : UIRect
     }
 
     public Vector2 pivotOffset { get { return NGUIMath.GetPivotOffset(mPivot); } }
-    public Vector2 localSize { get { return new Vector2(mWidth, mHeight); } }
 
     public Vector4 drawingDimensions
     {
@@ -115,29 +114,6 @@ public partial class UIWidget : UIRect
         else if (mHeight > 0) aspectRatio = mWidth / (float)mHeight;
         MarkAsChanged();
         if (onChange != null) onChange();
-    }
-
-    /// <summary>Places the widget so its rectangle spans the given one (in parent space).</summary>
-    public void SetRect(float x, float y, float w, float h)
-    {
-        Vector2 po = pivotOffset;
-        float fx = Mathf.Round(x + po.x * w), fy = Mathf.Round(y + po.y * h);
-        int finalWidth = Mathf.FloorToInt(w + 0.5f), finalHeight = Mathf.FloorToInt(h + 0.5f);
-        if (po.x == 0.5f) finalWidth = ((finalWidth >> 1) << 1);
-        if (po.y == 0.5f) finalHeight = ((finalHeight >> 1) << 1);
-        Vector3 lp = transform.localPosition;
-        transform.localPosition = new Vector3(fx, fy, lp.z);
-        SetDimensions(Mathf.Max(finalWidth, minWidth), Mathf.Max(finalHeight, minHeight));
-    }
-
-    public Bounds CalculateBounds() { return CalculateBounds(null); }
-    public Bounds CalculateBounds(Transform relativeParent)
-    {
-        Vector3[] c = relativeParent == null ? localCorners : worldCorners;
-        if (relativeParent != null) for (int i = 0; i < 4; ++i) c[i] = relativeParent.InverseTransformPoint(c[i]);
-        Bounds b = new Bounds(c[0], Vector3.zero);
-        for (int i = 1; i < 4; ++i) b.Encapsulate(c[i]);
-        return b;
     }
 
     protected override void OnAnchor()
