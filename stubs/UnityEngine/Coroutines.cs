@@ -6,7 +6,7 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     // Base of what a coroutine can wait on. keepWaiting is the hook: the coroutine resumes once it is false
-    // (AsyncOperation and the like override it; WaitForSeconds/EndOfFrame/FixedUpdate are handled by the loop).
+    // (AsyncOperation and the like override it; WaitForSeconds and WaitForEndOfFrame are handled by the loop).
     public partial class YieldInstruction
     {
         public virtual bool keepWaiting { get { return false; } }
@@ -151,6 +151,12 @@ namespace UnityEngine
             RunCoroutines(c => c.m_Wait is WaitForEndOfFrame);
             FlushDestroyed();
             Input.EndFrame();
+            if (Application.s_QuitRequested && !s_QuitSent)
+            {
+                s_QuitSent = true;
+                foreach (MonoBehaviour b in s_Behaviours.ToArray()) if (!b.m_Destroyed && b.m_Awoken) Message(b, "OnApplicationQuit");
+            }
         }
+        internal static bool s_QuitSent;
     }
 }

@@ -33,7 +33,6 @@ namespace UnityEngine
         public int layer { get; set; }
         public string tag { get { return m_Tag; } set { m_Tag = value ?? "Untagged"; } }
         public bool CompareTag(string tag) { return m_Tag == tag; }
-        public Scene scene { get { return m_Scene; } }
 
         public bool activeSelf { get { return m_ActiveSelf; } }
         public bool activeInHierarchy
@@ -45,14 +44,13 @@ namespace UnityEngine
                 return true;
             }
         }
-        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
         public void SetActive(bool value)
         {
             if (m_ActiveSelf == value || m_Destroyed) return;
             bool parentActive = transform.m_Parent == null ? !m_IsAsset : transform.m_Parent.gameObject.activeInHierarchy;
-            if (!value && parentActive) Engine.Deactivate(this);
             m_ActiveSelf = value;
-            if (value && parentActive) Engine.Activate(this);
+            if (!parentActive) return;
+            if (value) Engine.Activate(this); else Engine.Deactivate(this);
         }
 
         // ---- components ----
