@@ -143,10 +143,10 @@ public class Ipad_StoreInfoView : MonoBehaviour
                 else
                     PopupManager.ShowTitleBtn(kv.Value.errmsg, "知道了");
             },
-            logo: (Texture2D)_logo.mainTexture, name: _name.text,
-            qr: null, phone: _phone.text,
-            title: string.Empty, label: string.Empty,
-            color: string.Empty, address: _address.value, describe: _describe.value);
+            logoImage: (Texture2D)_logo.mainTexture, name: _name.text,
+            QRImage: null, contact: _phone.text,
+            province: string.Empty, city: string.Empty,
+            area: string.Empty, address: _address.value, description: _describe.value);
     }
 
     private void _OnUploadLogo(GameObject g)
