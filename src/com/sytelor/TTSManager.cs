@@ -5,59 +5,57 @@ using Crosstales.RTVoice.Model;
 namespace com.sytelor
 {
     /// <summary>
-    /// 场景描述的语音朗读
+    /// 场景介绍的语音朗读
     /// </summary>
     public static class TTSManager
     {
-        public static Action<bool> play;                                    /// 朗读状态回调：开始朗读为false，朗读结束为true
-        private static string _uid;                                         /// 正在朗读的语句
-        private static bool _isRegistered;
+        /// <summary>
+        /// 朗读状态变化的回调：开始朗读时为 false，朗读结束或被停止时为 true
+        /// </summary>
+        public static Action<bool> play;
+
+        static TTSManager()
+        {
+            Speaker.OnSpeakStart += _OnSpeakStart;
+            Speaker.OnSpeakComplete += _OnSpeakComplete;
+        }
 
         public static bool IsPlaying
         {
-            get { return !String.IsNullOrEmpty(_uid); }
+            get { return Speaker.isSpeaking; }
         }
 
         /// <summary>
-        /// 朗读文本，先停止正在朗读的内容
+        /// 朗读文本，正在朗读的内容先停止
         /// </summary>
         public static void Speak(string text)
         {
-            if (String.IsNullOrEmpty(text))
+            if (string.IsNullOrEmpty(text))
             {
                 return;
             }
-            if (!_isRegistered)
-            {
-                _isRegistered = true;
-                Speaker.OnSpeakComplete += _OnSpeakComplete;
-            }
             Silence();
-            _uid = Speaker.Speak(text);
+            Speaker.Speak(text);
+        }
+
+        public static void Silence()
+        {
+            if (Speaker.isSpeaking)
+            {
+                Speaker.Silence();
+            }
+        }
+
+        private static void _OnSpeakStart(Wrapper wrapper)
+        {
             if (play != null)
             {
                 play(false);
             }
         }
 
-        /// <summary>
-        /// 停止朗读
-        /// </summary>
-        public static void Silence()
-        {
-            if (IsPlaying)
-            {
-                Speaker.Silence(_uid);
-            }
-        }
-
         private static void _OnSpeakComplete(Wrapper wrapper)
         {
-            if (wrapper.Uid != _uid)
-            {
-                return;
-            }
-            _uid = null;
             if (play != null)
             {
                 play(true);
