@@ -172,7 +172,7 @@ public class Ipad_InputVerificationCodePanel : MonoBehaviour
             {
                 // phoneCheckType, not getCodeType, chooses the next panel. This panel is hidden,
                 // not deleted.
-                if (Ipad_MyView.instance.phoneCheckType == PhoneCheckType.Registered)//是注册
+                if (Ipad_MyView.instance.phoneCheckType == MobilephoneCheckType.register)//是注册
                 {
                     Ipad_ViewManager.Show(Ipad_ViewName.FinishRegisteredPanel, 1f);
                     Ipad_ViewManager.Hide(Ipad_ViewName.InputVerificationCodePanel);

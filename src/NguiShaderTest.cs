@@ -201,7 +201,7 @@ public class NguiShaderTest : MonoBehaviour
     //获取路径
     private string GetPath()
     {
-        string directoryName = Details.instance.Model.id;
+        string directoryName = ProductDetails.instance.Model.id;
         string dirPath = com.sytelor.AppConfig.User_GoodsCullDirectory + directoryName + "/";
         if (!System.IO.Directory.Exists(dirPath))
         {

@@ -32,6 +32,7 @@ public class ProductDetails : MonoBehaviour
     private UILabel _price;
 
     private GoodsListItem _model;
+    public GoodsListItem Model { get { return _model; } }
 
     [SerializeField]
     private UISprite _imageBg;

@@ -130,6 +130,6 @@ public class ProductForExperience : MonoBehaviour {
 	}
 
 	private void _OpenProductInfo(GameObject g) {
-		Details.instance.InfoSet(_model, null);
+		ProductDetails.instance.InfoSet(_model, null);
 	}
 }

@@ -101,7 +101,7 @@ public class SceneHotspot : MonoBehaviour
                 float py = float.Parse(list[i].world_position_y);
                 float pz = float.Parse(list[i].world_position_z);             
                 Vector3 pos = new Vector3(px, py, pz);
-                if ((int)list[i].GetHotSpotType() == (int)SpotType.Navigate)
+                if (list[i].GetHotSpotType() == HotSpotType.Navigation)
                 {
                     // 导航
                     var spot = _NavigateSpot(list[i], pos);
