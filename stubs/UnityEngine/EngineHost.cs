@@ -10,9 +10,10 @@ namespace UnityEngine
         // Seconds of game time per frame (default 1/30).
         public static float FrameStep { get { return Time.s_Step; } set { Time.s_Step = value; } }
 
-        // One frame: FixedUpdate, Start, Update, Invoke, coroutines, LateUpdate, end of frame, destruction.
+        // One frame: Start, Update, Invoke, coroutines, LateUpdate, end of frame, destruction, then OnApplicationQuit if asked.
         public static void Frame() { Engine.Frame(); }
 
+        // Runs frames for that much game time.
         public static void Run(float seconds)
         {
             float end = Time.unscaledTime + seconds;
@@ -38,11 +39,11 @@ namespace UnityEngine
             SceneManager.Reset();
             Time.Reset();
             Input.Reset();
-            Application.s_QuitRequested = false;
+            Application.s_QuitRequested = Engine.s_QuitSent = false;
             Application.s_OpenedUrls.Clear();
         }
 
-        // Application.Quit was called.
+        // Application.Quit was called (OnApplicationQuit went out at the end of that frame).
         public static bool QuitRequested { get { return Application.s_QuitRequested; } }
         public static IList<string> OpenedUrls { get { return Application.s_OpenedUrls; } }
 
@@ -52,8 +53,6 @@ namespace UnityEngine
             Screen.s_Height = height;
             Screen.dpi = dpi;
             Screen.orientation = width > height ? ScreenOrientation.LandscapeLeft : ScreenOrientation.Portrait;
-            Screen.s_Width = width;
-            Screen.s_Height = height;
         }
         public static void SetPlatform(RuntimePlatform platform) { Application.platform = platform; }
         public static void SetDevice(string model, string operatingSystem) { SystemInfo.deviceModel = model; SystemInfo.operatingSystem = operatingSystem; }
@@ -74,6 +73,5 @@ namespace UnityEngine
             Input.s_MousePosition = t.position;
             Input.SetMouseButton(0, t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled);
         }
-        public static void SetInputString(string text) { Input.inputString = text ?? ""; }
     }
 }

@@ -29,6 +29,7 @@ public partial class UIInput : MonoBehaviour
     {
         if (mLoaded) return;
         mLoaded = true;
+        if (label == null) label = GetComponentInChildren<UILabel>();
         if (label != null) mDefaultText = label.text;
     }
 
@@ -46,9 +47,7 @@ public partial class UIInput : MonoBehaviour
         set
         {
             Init();
-            if (value == null) value = "";
-            value = value.Replace("\\b", "\b");
-            if (characterLimit > 0 && value.Length > characterLimit) value = value.Substring(0, characterLimit);
+            value = Validate(value);
             if (value == (mValue ?? "")) { UpdateLabel(); return; }
             mValue = value;
             UpdateLabel();
@@ -66,8 +65,6 @@ public partial class UIInput : MonoBehaviour
         }
     }
 
-    public bool isEmpty { get { return string.IsNullOrEmpty(mValue); } }
-
     protected void ExecuteOnChange()
     {
         if (current != null || !EventDelegate.IsValid(onChange)) return;
@@ -83,8 +80,6 @@ public partial class UIInput : MonoBehaviour
         UpdateLabel();
     }
 
-    public void RemoveFocus() { isSelected = false; }
-
     public void Submit()
     {
         if (!NGUITools.GetActive(this)) return;
@@ -94,7 +89,7 @@ public partial class UIInput : MonoBehaviour
         UICamera.Notify(gameObject, "OnSubmit", null);
     }
 
-    /// <summary>What typing the text would leave in the field: each character validated, up to the limit.</summary>
+    /// <summary>The text as the field keeps it: each character validated, up to the limit.</summary>
     public string Validate(string text)
     {
         var sb = new System.Text.StringBuilder();

@@ -49,11 +49,12 @@ public abstract partial class UIRect : MonoBehaviour
     public virtual Vector3[] localCorners { get { return new Vector3[4]; } }
     public virtual Vector3[] worldCorners { get { return new Vector3[4]; } }
 
-    public Transform cachedTransform { get { return transform; } }
     public bool isAnchored { get { return leftAnchor.target || rightAnchor.target || topAnchor.target || bottomAnchor.target; } }
 
 
     public virtual void ResetAnchors() { UpdateAnchors(); }
+    /// <summary>Resets the anchors, then calls back once the rectangle has its new size.</summary>
+    public void ResetAnchors(System.Action onReset) { ResetAnchors(); if (onReset != null) onReset(); }
     public void UpdateAnchors() { if (isAnchored) OnAnchor(); }
     protected virtual void OnAnchor() { }
 
