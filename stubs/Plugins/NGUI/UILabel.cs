@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UILabel: holds its text and sizes itself by an estimate of the glyphs.
+// Stand-in for NGUI's UILabel (and NGUIText's markup stripping): holds its text and sizes itself by an estimate of the glyphs.
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;

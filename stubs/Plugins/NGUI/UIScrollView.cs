@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIScrollView: drags and momentum move the panel and its clip offset.
+// Stand-in for NGUI's UIScrollView and UIDragScrollView: drags and momentum move the panel and its clip offset.
 using UnityEngine;
 
 public partial class UIScrollView : MonoBehaviour

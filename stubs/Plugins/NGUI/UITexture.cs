@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UITexture: holds its texture and uv rectangle (nothing is drawn).
+// Stand-in for NGUI's UITexture: holds its texture, material and shader (nothing is drawn).
 using UnityEngine;
 
 public partial class UITexture : UIBasicSprite
