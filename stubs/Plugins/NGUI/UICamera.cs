@@ -154,7 +154,7 @@ public partial class UICamera : MonoBehaviour
         return true;
     }
 
-    /// <summary>The host's drag that starts on an object and moves it by delta (in UI pixels) over the given number of steps.</summary>
+    /// <summary>The host's drag that starts on an object and moves it by delta (screen pixels) over the given number of steps, all in this frame.</summary>
     public static bool Drag(GameObject go, Vector2 delta, int steps = 1)
     {
         if (!Accepts(go)) return false;
