@@ -17,23 +17,8 @@ namespace UnityEngine
     public partial class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
 
-        public Bounds bounds { get { return WorldBounds(transform, LocalBounds); } }
         internal virtual Bounds LocalBounds { get { return new Bounds(); } }
-
-        internal static Bounds WorldBounds(Transform t, Bounds local)
-        {
-            Vector3 min = local.min, max = local.max;
-            Vector3 wmin = Vector3.zero, wmax = Vector3.zero;
-            for (int i = 0; i < 8; i++)
-            {
-                var p = t.TransformPoint(new Vector3((i & 1) == 0 ? min.x : max.x, (i & 2) == 0 ? min.y : max.y, (i & 4) == 0 ? min.z : max.z));
-                if (i == 0) wmin = wmax = p;
-                else { wmin = Vector3.Min(wmin, p); wmax = Vector3.Max(wmax, p); }
-            }
-            return new Bounds((wmin + wmax) * 0.5f, wmax - wmin);
-        }
 
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
@@ -98,7 +83,6 @@ namespace UnityEngine
     {
         Mesh m_Mesh;
         bool m_MeshSet;
-        public bool convex { get; set; }
 
         // A collider added in code takes the mesh of the object's MeshFilter, as Unity does.
         public Mesh sharedMesh
@@ -150,18 +134,15 @@ namespace UnityEngine
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers); }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers); }
+
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             var hits = RaycastAll(ray, maxDistance, layerMask);
             hitInfo = hits.Length > 0 ? hits[0] : new RaycastHit();
             return hits.Length > 0;
         }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
-        {
-            return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
-        }
 
-        // All hits, nearest first.
+        // Hits on the enabled colliders of active objects on the masked layers, nearest first.
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
         {
             var hits = new List<RaycastHit>();
@@ -170,7 +151,7 @@ namespace UnityEngine
                 RaycastHit h;
                 if ((layerMask & (1 << c.gameObject.layer)) != 0 && c.Raycast(ray, out h, maxDistance)) hits.Add(h);
             }
-            hits.Sort((a, b) => a.distance.CompareTo(b.distance));
+            hits.Sort((x, y) => x.distance.CompareTo(y.distance));
             return hits.ToArray();
         }
     }
