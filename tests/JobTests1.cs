@@ -1,0 +1,102 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>Jobs 1 to 14 of JOBS.md, each run as a user runs it.</summary>
+    public class JobTests1
+    {
+        // The phone shows its first-run guide on every start; past it, the catalogue and the tab bar.
+        const string Guide = "wait 1.5\ntap GuidePanel/Root/Page3/Finish\nwait 0.5\n";
+        const string SignIn = Guide + "tap ViewExchange(Clone)/My\nwait 0.5\ntap My(Clone)/Tourists/Logo/Login\nwait 0.5\n"
+            + "type My_Login(Clone)/Account demo\ntype My_Login(Clone)/Password 123456\ntap My_Login(Clone)/Login\nwait 2.5\n";
+
+        static string Json(string table) { return File.ReadAllText(Path.Combine(Server.Data, table + ".json")); }
+        /// <summary>The rows of a server table, each as field name to text.</summary>
+        public static List<Dictionary<string, string>> Rows(string table)
+        {
+            return JsonDocument.Parse(Json(table)).RootElement.EnumerateArray()
+                .Select(r => r.EnumerateObject().ToDictionary(p => p.Name, p => p.Value.ToString())).ToList();
+        }
+
+        [Fact]
+        public void Job01_IpadStartsOnTheDesignScreenWithTheServersScenes()
+        {
+            App app = App.Run("wait 3\nscreen", ipad: true);
+            Assert.Contains("label DesignView(Clone)/Scenes/List/Item/_name: 32m²现代简约现代客厅", app.Screen());
+            string interfaces = File.ReadAllText(Path.Combine(app.DataDir, "Official/Data/InterfacesResponseModel.json"));
+            Assert.Contains(Server.Url + "/", interfaces);
+        }
+
+        [Fact]
+        public void Job02_SignInRemembersTheAccountAndSignOutEndsTheToken()
+        {
+            App app = App.Run(SignIn + "screen");
+            Assert.Contains("label My(Clone)/_name: 示例瓷砖店", app.Screen());
+            Assert.Contains(Rows("tokens"), r => r["user_id"] == "1");
+            // Started again, the device signs in by itself; then the user signs out.
+            app = App.Run(Guide + "tap ViewExchange(Clone)/My\nwait 2\nscreen\ntap My(Clone)/Members/Info/Personal\nwait 1\ntap My_Personal(Clone)/Quit\nwait 1.5\nscreen", dataDir: app.DataDir);
+            Assert.Contains("label My(Clone)/_name: 示例瓷砖店", app.Screen(0));
+            Assert.Contains("button My(Clone)/Tourists/Logo/Login", app.Screen(1));
+            Assert.DoesNotContain(Rows("tokens"), r => r["user_id"] == "1");
+        }
+
+        [Fact]
+        public void Job03_RegisterMakesTheAccountOnTheServer()
+        {
+            App app = App.Run(Guide + "tap ViewExchange(Clone)/My\nwait 0.5\ntap My(Clone)/Tourists/Logo/Register\nwait 0.5\n"
+                + "type GetVerificationCode(Clone)/Phone 13900000301\ntap GetVerificationCode(Clone)/GetCode\nwait 1.5\n"
+                + "type ConfirmVerificationCode(Clone)/Code/Input 123456\ntap ConfirmVerificationCode(Clone)/Affirm\nwait 1.5\n"
+                + "type My_RegisterPerfectInfo(Clone)/User tester301\ntype My_RegisterPerfectInfo(Clone)/Password abc12345\n"
+                + "tap My_RegisterPerfectInfo(Clone)/Affirm\nwait 2\nscreen");
+            Assert.Contains("view My_Login(Clone)", app.Screen());
+            // The app sends the password's MD5 and the verified phone number.
+            var a = Rows("accounts").Single(r => r["username"] == "tester301");
+            Assert.Equal("d6b0ab7f1c8ab8f514db9a6d85de160a", a["password"]);
+            Assert.Equal("13900000301", a["phone_number"]);
+        }
+
+        static string ResetPassword(string phone, string password)
+        {
+            return Guide + "tap ViewExchange(Clone)/My\nwait 0.5\ntap My(Clone)/Tourists/Logo/Login\nwait 0.5\ntap My_Login(Clone)/Forgot\nwait 0.5\n"
+                + "type GetVerificationCode(Clone)/Phone " + phone + "\ntap GetVerificationCode(Clone)/GetCode\nwait 1.5\n"
+                + "type ConfirmVerificationCode(Clone)/Code/Input 123456\ntap ConfirmVerificationCode(Clone)/Affirm\nwait 1.5\n"
+                + "type ChangePassword(Clone)/Password " + password + "\ntype ChangePassword(Clone)/PasswordAgain " + password + "\n"
+                + "tap ChangePassword(Clone)/Confirm\nwait 1.5\n";
+        }
+
+        [Fact]
+        public void Job04_ForgottenPasswordIsResetOnTheServer()
+        {
+            try
+            {
+                App.Run(ResetPassword("13800000001", "abc12345"));
+                Assert.Equal("d6b0ab7f1c8ab8f514db9a6d85de160a", Rows("accounts").Single(r => r["username"] == "demo01")["password"]);
+            }
+            finally { App.Run(ResetPassword("13800000001", "123456")); }
+            Assert.Equal("e10adc3949ba59abbe56e057f20f883e", Rows("accounts").Single(r => r["username"] == "demo01")["password"]);
+        }
+
+        [Fact]
+        public void Job05_ACategoryListsItsOwnAndItsSubcategoriesProducts()
+        {
+            App app = App.Run(Guide + "tap ProductView(Clone)/Filter/Categories/Item(Clone)#2\nwait 1.5\nscreen");
+            var names = app.Screen().Where(l => l.StartsWith("label ProductView(Clone)/Products/List/")).Select(l => l.Substring(l.IndexOf(": ") + 2)).ToList();
+            Assert.Equal(new[] { "米黄仿古砖", "灰色仿古砖", "浅灰墙砖" }, names);
+            Assert.Contains("label ProductView(Clone)/Filter/_title: 仿古砖", app.Screen());
+        }
+
+        [Fact]
+        public void Job06_DetailsShowTheProductAndFavouriteReachesTheServer()
+        {
+            App app = App.Run(SignIn + "tap ViewExchange(Clone)/Product\nwait 1\ntap ProductView(Clone)/Products/List/Item#2\nwait 1.5\n"
+                + "tap ProductDetails(Clone)/_favorite\nwait 1.5\nscreen");
+            Assert.Contains("label ProductDetails(Clone)/_name: 灰色仿古砖", app.Screen());
+            Assert.Contains("label ProductDetails(Clone)/_price: 62", app.Screen());
+            Assert.Contains(Rows("favorites"), r => r["id"] == "2" && r["_user"] == "1");
+        }
+    }
+}
