@@ -478,7 +478,7 @@ namespace TileServer
                 c.Me();
                 if (c.S("name") == "") throw new ApiError(40406, "客户姓名不能为空");
                 JsonData g = Obj();
-                g["id"] = NewId("guests"); g["quotation_id"] = ""; g["is_favorited"] = false;
+                g["id"] = NewId("guests"); g["quotation_id"] = "0"; g["is_favorited"] = false;
                 Set(g, c, "name", "mobile_phone", "sex", "address", "remark", "client_type");
                 g["status"] = c.B("invite") ? "1" : "0";
                 g["creation_time"] = Now().ToString(); g["_store"] = c.Store;
