@@ -120,7 +120,7 @@ namespace com.sytelor
 				  }
 				  if (info.List != null && AppConfig.RoomSceneMeshRoot != null)
 				  {
-					  info.List.ForEach(item =>
+					  new List<RoomSceneSchemeModel>(info.List).ForEach(item =>
 					  {
 						  // The owning mesh is taken as the text before the first underscore of
 						  // the area name, e.g. "Floor_2" is looked up under "Floor".
@@ -177,7 +177,7 @@ namespace com.sytelor
 				  }
 				  if (info.List != null && AppConfig.RoomSceneMeshRoot != null)
 				  {
-					  info.List.ForEach(item =>
+					  new List<RoomSceneSchemeModel>(info.List).ForEach(item =>
 					  {
 						  Transform target;
 						  // Surfaces on generated meshes (MeshName contains MeshRootName) sit
