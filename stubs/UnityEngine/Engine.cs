@@ -228,7 +228,8 @@ namespace UnityEngine
                 s_StartPending.Clear();
                 foreach (MonoBehaviour b in batch)
                 {
-                    if (b.m_Started || b.m_Destroyed || !b.m_OnEnableCalled) continue;
+                    // As in Unity, a script destroyed before its Start (by the end of this frame) never starts.
+                    if (b.m_Started || b.m_Destroyed || !b.m_OnEnableCalled || s_DestroyQueue.Contains(b) || s_DestroyQueue.Contains(b.gameObject)) continue;
                     b.m_Started = true;
                     Message(b, "Start");
                 }
