@@ -98,5 +98,26 @@ namespace Tests
             Assert.Contains("label ProductDetails(Clone)/_price: 62", app.Screen());
             Assert.Contains(Rows("favorites"), r => r["id"] == "2" && r["_user"] == "1");
         }
+
+        [Fact]
+        public void Job08_ARecommendedRoomIsDownloadedToTheDevice()
+        {
+            App app = App.Run(Guide + "tap ViewExchange(Clone)/Design\nwait 1.5\ntap Design(Clone)/Scenes/List/Item\nwait 2\nscreen");
+            Assert.Contains("label Design(Clone)/Scenes/List/Item/_name: 32m²现代简约现代客厅", app.Screen());
+            string room = Path.Combine(app.DataDir, "Official/Asset/RoomScene/room_r001");
+            Assert.True(File.Exists(room) && new FileInfo(room).Length > 0);
+        }
+
+        [Fact]
+        public void Job13_ASceneCardIsCapturedTurnedAQuarterIntoTheGallery()
+        {
+            App app = App.Run(Guide + "tap ViewExchange(Clone)/Main\nwait 2\ntap SceneCardCoverView(Clone)/Cards/List/Item\nwait 2\n"
+                + "tap SceneCardView(Clone)/_captureBtn\nwait 0.5\nscreen");
+            Assert.Contains("label Prompt(Clone)/_content: 图片已保存到相册", app.Screen());
+            var tex = new UnityEngine.Texture2D(2, 2);
+            Assert.True(tex.LoadImage(File.ReadAllBytes(Directory.GetFiles(Path.Combine(app.DataDir, "Gallery")).Single())));
+            // The 1080x1920 phone screen is saved as 1920x1080.
+            Assert.Equal((1920, 1080), (tex.width, tex.height));
+        }
     }
 }
