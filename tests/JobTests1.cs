@@ -115,7 +115,7 @@ namespace Tests
                 + "tap SceneCardView(Clone)/_captureBtn\nwait 0.5\nscreen");
             Assert.Contains("label Prompt(Clone)/_content: 图片已保存到相册", app.Screen());
             var tex = new UnityEngine.Texture2D(2, 2);
-            Assert.True(tex.LoadImage(File.ReadAllBytes(Directory.GetFiles(Path.Combine(app.DataDir, "Gallery")).Single())));
+            Assert.True(UnityEngine.ImageConversion.LoadImage(tex, File.ReadAllBytes(Directory.GetFiles(Path.Combine(app.DataDir, "Gallery")).Single())));
             // The 1080x1920 phone screen is saved as 1920x1080.
             Assert.Equal((1920, 1080), (tex.width, tex.height));
         }
