@@ -119,5 +119,18 @@ namespace Tests
             // The 1080x1920 phone screen is saved as 1920x1080.
             Assert.Equal((1920, 1080), (tex.width, tex.height));
         }
+
+        [Fact]
+        public void Job14_AQuotationPricesTheOrderedProducts()
+        {
+            const string row = "QuotationView(Clone)/Scroll/_parent/_prefab(Clone)/";
+            App app = App.Run(SignIn + "tap ViewExchange(Clone)/Product\nwait 1\ntap ProductView(Clone)/Products/List/Item\nwait 1.5\n"
+                + "tap ProductDetails(Clone)/AddOrderCar\nwait 0.5\ntap ProductDetails(Clone)/_back\nwait 0.5\n"
+                + "tap ViewExchange(Clone)/My\nwait 0.5\ntap My(Clone)/Members/Function/OrderCar\nwait 1.5\ntap OrderCar(Clone)/_order\nwait 2\n"
+                + "type " + row + "_numInput 10\nwait 0.5\ntap " + row + "_plus\nwait 0.5\nscreen");
+            Assert.Contains("label " + row + "_name: 600x600-米黄仿古砖", app.Screen());
+            Assert.Contains("label " + row + "_total: ¥638.00", app.Screen());
+            Assert.Contains("label QuotationView(Clone)/_mAllMoney: ¥638.00 元", app.Screen());
+        }
     }
 }
