@@ -109,6 +109,14 @@ namespace Tests
         }
 
         [Fact]
+        public void Job12_AProductIsSharedToWeChat()
+        {
+            App app = App.Run(SignIn + "tap ViewExchange(Clone)/Product\nwait 1\ntap ProductView(Clone)/Products/List/Item\nwait 1.5\n"
+                + "tap ProductDetails(Clone)/_share\nwait 0.5\ntap ProductDetails(Clone)/_wechat\nwait 1.5\nscreen");
+            Assert.Contains("label Prompt(Clone)/_content: 分享成功", app.Screen());
+        }
+
+        [Fact]
         public void Job13_ASceneCardIsCapturedTurnedAQuarterIntoTheGallery()
         {
             App app = App.Run(Guide + "tap ViewExchange(Clone)/Main\nwait 2\ntap SceneCardCoverView(Clone)/Cards/List/Item\nwait 2\n"
