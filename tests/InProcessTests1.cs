@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using com.sytelor;
 using UnityEngine;
@@ -36,6 +37,29 @@ namespace Tests
             return done();
         }
 
+        // Job 7: the screen's photo comes from the native album, so the upload runs from the model it calls.
+        [Fact]
+        public void Job07_AnOwnProductIsUploadedToTheShop()
+        {
+            Start();
+            KeyValuePair<bool, TokenResponseModel>? login = null;
+            ModelManager.OnLogin("demo", "123456", true, kv => login = kv);
+            Assert.True(RunUntil(() => login != null) && login.Value.Key);
+            KeyValuePair<bool, GoodsNameCheckResponseModel>? free = null;
+            ModelInfo.CheckGoodsUploadName(kv => free = kv, "自选仿古砖");
+            Assert.True(RunUntil(() => free != null) && free.Value.Key);
+            KeyValuePair<bool, GoodsAddResponseModel>? added = null;
+            ModelInfo.AddGoodsToGoodsList(kv => added = kv, "自选仿古砖", "3", "600", "300", "1", new Texture2D(8, 8), "70", new List<Texture2D>());
+            Assert.True(RunUntil(() => added != null) && added.Value.Key);
+            var row = JobTests1.Rows("goods").Single(r => r["name"] == "自选仿古砖");
+            Assert.Equal(("3", "600", "300", "70"), (row["category_id"], row["horizontal"], row["vertical"], row["price"]));
+            Assert.True(File.Exists(Path.Combine(Server.Data, "files/products/u" + row["id"] + ".jpg")));
+            free = null;
+            ModelInfo.CheckGoodsUploadName(kv => free = kv, "自选仿古砖");
+            Assert.True(RunUntil(() => free != null));
+            Assert.False(free.Value.Key);
+        }
+
         [Fact]
         public void LoginInfoIsStoredEncryptedAndReadBack()
         {
@@ -69,6 +93,39 @@ namespace Tests
                 Assert.False(AppConfig.IsLogined);
             }
             finally { ModelManager.onLogoutEvent -= onLogout; }
+        }
+
+        static void Near(float x, float y, Vector2 v)
+        {
+            Assert.Equal(x, v.x, 3);
+            Assert.Equal(y, v.y, 3);
+        }
+
+        [Fact]
+        public void PavingTilesBySizeTurnsPortraitMasksAndSwapsOnAQuarterTurn()
+        {
+            Start();
+            Transform plane = new GameObject("Plane").transform;
+            plane.SetParent(new GameObject("Room").transform, false);
+            // A square tile: 800 / 600 repeats; the mask's own scale is reset to 1.
+            var mat = new Material();
+            var mask = new TextureInfo { Scale = new Vector2(2f, 2f) };
+            PavingFactory.GZP(mat, mask, null, new TextureInfo { Size = new Vector2(600, 600) }, null, null, null, plane);
+            Near(1.333f, 1.333f, mat.mainTextureScale);
+            Near(1f, 1f, mask.Scale);
+            Near(1.333f, 1.333f, ShaderUtility.GetMaskScale(mat));
+            // A portrait tile: the mask's scale is swapped, then divides the main tiling.
+            mat = new Material();
+            mask = new TextureInfo { Scale = new Vector2(1f, 0.5f) };
+            PavingFactory.GZP(mat, mask, null, new TextureInfo { Size = new Vector2(300, 600) }, null, null, null, plane);
+            Near(2.667f, 1.333f, mat.mainTextureScale);
+            Near(0.5f, 1f, mask.Scale);
+            Near(5.333f, 1.333f, ShaderUtility.GetMaskScale(mat));
+            // Turned a quarter, the tiling swaps axes.
+            mat = new Material();
+            ShaderUtility.SetGlobalRotation(mat, 90f);
+            PavingFactory.QD(mat, null, null, new TextureInfo { Size = new Vector2(300, 600) }, null, null, null, plane);
+            Near(1.333f, 2.667f, mat.mainTextureScale);
         }
     }
 }
