@@ -42,9 +42,7 @@ namespace Tests
         public void Job07_AnOwnProductIsUploadedToTheShop()
         {
             Start();
-            KeyValuePair<bool, TokenResponseModel>? login = null;
-            ModelManager.OnLogin("demo", "123456", true, kv => login = kv);
-            Assert.True(RunUntil(() => login != null) && login.Value.Key);
+            SignIn();
             KeyValuePair<bool, GoodsNameCheckResponseModel>? free = null;
             ModelInfo.CheckGoodsUploadName(kv => free = kv, "自选仿古砖");
             Assert.True(RunUntil(() => free != null) && free.Value.Key);
@@ -58,6 +56,33 @@ namespace Tests
             ModelInfo.CheckGoodsUploadName(kv => free = kv, "自选仿古砖");
             Assert.True(RunUntil(() => free != null));
             Assert.False(free.Value.Key);
+        }
+
+        static void SignIn()
+        {
+            KeyValuePair<bool, TokenResponseModel>? login = null;
+            ModelManager.OnLogin("demo", "123456", true, kv => login = kv);
+            Assert.True(RunUntil(() => login != null) && login.Value.Key);
+        }
+
+        // Job 11: a panorama is made from the scene's camera (the engine's part), uploaded, then deleted.
+        [Fact]
+        public void Job11_APanoramaIsMadeUploadedAndDeleted()
+        {
+            Start();
+            SignIn();
+            new GameObject("Scene Camera").AddComponent<Camera>();
+            PanoramaListItem made = null;
+            ModelManager.OnAddPanorama("客厅全景", null, null, item => made = item);
+            Assert.True(RunUntil(() => made != null));
+            var row = JobTests1.Rows("panoramas").Single(r => r["id"] == made.id);
+            Assert.Equal("客厅全景", row["name"]);
+            foreach (string side in new[] { "Thumbnail", "Front", "Back", "Left", "Right", "Up", "Down" })
+                Assert.True(File.Exists(Path.Combine(Server.Data, "files/panorama", made.id, side + ".jpg")));
+            KeyValuePair<bool, PanoramaListResponseModel>? deleted = null;
+            ModelInfo.DeletePanorama(kv => deleted = kv, made.id);
+            Assert.True(RunUntil(() => deleted != null) && deleted.Value.Key);
+            Assert.DoesNotContain(JobTests1.Rows("panoramas"), r => r["id"] == made.id);
         }
 
         [Fact]
