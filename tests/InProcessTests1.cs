@@ -85,6 +85,60 @@ namespace Tests
             Assert.DoesNotContain(JobTests1.Rows("panoramas"), r => r["id"] == made.id);
         }
 
+        // A room's floor area, paved with the first product in the first paving type, as PavePanel asks PavingManager.
+        static Material PaveAFloor()
+        {
+            KeyValuePair<bool, PavingTypeResponseModel>? types = null;
+            KeyValuePair<bool, GoodsListResponseModel>? goods = null;
+            KeyValuePair<bool, RoomSceneListResponseModel>? rooms = null;
+            ModelInfo.GetPavingTypeList(kv => types = kv);
+            ModelInfo.GetGoodsList(true, kv => goods = kv);
+            ModelInfo.GetRoomSceneList(true, kv => rooms = kv);
+            Assert.True(RunUntil(() => types != null && goods != null && rooms != null) && types.Value.Key && goods.Value.Key && rooms.Value.Key);
+            AppConfig.CurrentRoomSceneInstance = rooms.Value.Value.list[0];
+            Transform room = new GameObject("Room").transform, floor = new GameObject("Floor").transform;
+            floor.SetParent(room, false);
+            var area = new GameObject("Floor_1");
+            area.transform.SetParent(floor, false);
+            Material mat = new Material();
+            area.AddComponent<MeshRenderer>().sharedMaterial = mat;
+            AppConfig.RoomSceneMeshRoot = room;
+            GoodsListItem tile = goods.Value.Value.list.Single(g => g.name == "米黄仿古砖");
+            Singleton<PavingManager>.Instance.OnPavingTile(types.Value.Value.list[0], area.transform, new NewGoodsListItem(tile, 0), null, null, null, true, 1);
+            Assert.True(RunUntil(() => mat.mainTexture != null));
+            return mat;
+        }
+
+        // Job 9: the engine's end, the area's material, gets the product at its size, and the area's scheme is kept.
+        [Fact]
+        public void Job09_AProductPavesAnAreaAtItsSize()
+        {
+            Start();
+            SignIn();
+            Material mat = PaveAFloor();
+            Near(1.333f, 1.333f, mat.mainTextureScale);
+            var area = RoomSceneInfo.Read().List.Single(a => a.AreaName == "Floor_1");
+            Assert.Equal("1", area.NewProductList[0].good.id);
+        }
+
+        // Job 10: the paved room is saved as a scheme on the server and listed again.
+        [Fact]
+        public void Job10_APavedRoomIsSavedAsASchemeAndListed()
+        {
+            Start();
+            SignIn();
+            new GameObject("Scene Camera").AddComponent<Camera>();
+            PaveAFloor();
+            KeyValuePair<bool, PaveSchemeAddResponseModel>? saved = null;
+            ModelInfo.AddPaveScheme(kv => saved = kv, "客厅方案", true);
+            Assert.True(RunUntil(() => saved != null) && saved.Value.Key);
+            Assert.Contains(JobTests1.Rows("schemes"), r => r["name"] == "客厅方案");
+            KeyValuePair<bool, PaveSchemeListResponseModel>? listed = null;
+            ModelInfo.GetPaveSchemeList(kv => listed = kv, true);
+            Assert.True(RunUntil(() => listed != null) && listed.Value.Key);
+            Assert.Contains(listed.Value.Value.list, s => s.name == "客厅方案");
+        }
+
         [Fact]
         public void LoginInfoIsStoredEncryptedAndReadBack()
         {
