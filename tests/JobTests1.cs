@@ -80,13 +80,22 @@ namespace Tests
             Assert.Equal("e10adc3949ba59abbe56e057f20f883e", Rows("accounts").Single(r => r["username"] == "demo01")["password"]);
         }
 
-        [Fact]
-        public void Job05_ACategoryListsItsOwnAndItsSubcategoriesProducts()
+        static string[] Products(List<string> screen)
         {
-            App app = App.Run(Guide + "tap ProductView(Clone)/Filter/Categories/Item(Clone)#2\nwait 1.5\nscreen");
-            var names = app.Screen().Where(l => l.StartsWith("label ProductView(Clone)/Products/List/")).Select(l => l.Substring(l.IndexOf(": ") + 2)).ToList();
-            Assert.Equal(new[] { "米黄仿古砖", "灰色仿古砖", "浅灰墙砖" }, names);
-            Assert.Contains("label ProductView(Clone)/Filter/_title: 仿古砖", app.Screen());
+            return screen.Where(l => l.StartsWith("label ProductView(Clone)/Products/List/")).Select(l => l.Substring(l.IndexOf(": ") + 2)).ToArray();
+        }
+
+        [Fact]
+        public void Job05_ACategoryAndASearchListTheirProductsAndTheSearchIsRemembered()
+        {
+            App app = App.Run(Guide + "tap ProductView(Clone)/Filter/Categories/Item(Clone)#2\nwait 1.5\nscreen\n"
+                + "tap ProductView(Clone)/Filter/Categories/Item(Clone)\nwait 1\ntap ProductView(Clone)/Search\nwait 1\nenter SearchPanel(Clone)/Search 仿古\nwait 1.5\nscreen\n"
+                + "tap SearchPanel(Clone)/_cancel\nwait 0.5\ntap ProductView(Clone)/Search\nwait 1\nscreen");
+            // A category holds its own products and its sub-categories'.
+            Assert.Equal(new[] { "米黄仿古砖", "灰色仿古砖", "浅灰墙砖" }, Products(app.Screen(0)));
+            Assert.Contains("label ProductView(Clone)/Filter/_title: 仿古砖", app.Screen(0));
+            Assert.Equal(new[] { "米黄仿古砖", "灰色仿古砖" }, Products(app.Screen(1)));
+            Assert.Contains("label SearchPanel(Clone)/History/HistoryItem(Clone)/_text: 仿古", app.Screen(2));
         }
 
         [Fact]
