@@ -14,6 +14,7 @@ namespace Tests
     {
         static readonly object s_Lock = new object();
         static bool s_Started;
+        static string s_StartLog;
 
         static void Start()
         {
@@ -26,6 +27,16 @@ namespace Tests
                 Environment.SetEnvironmentVariable("TILEAPP_SERVER", Server.Url);
                 EngineHost.SetScreen(1080, 1920, 420f);
                 EngineHost.SetPlatform(RuntimePlatform.Android);
+                // The device last found its location an hour ago; AppConfig's start-up is logged.
+                string stamp = (DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 3600).ToString();
+                Directory.CreateDirectory(Path.Combine(dir, "Official/Share/LoginInfo"));
+                File.WriteAllText(Path.Combine(dir, "Official/Share/LoginInfo/LoginInfo.json"), CryptographyUtility.EncryptDES("{\"LocationTime\":\"" + stamp + "\"}"));
+                TextWriter err = Console.Error;
+                var log = new StringWriter();
+                Console.SetError(log);
+                try { AppConfig.IsLogined = false; }
+                finally { Console.SetError(err); }
+                s_StartLog = log.ToString();
                 s_Started = true;
             }
         }
@@ -137,6 +148,14 @@ namespace Tests
             ModelInfo.GetPaveSchemeList(kv => listed = kv, true);
             Assert.True(RunUntil(() => listed != null) && listed.Value.Key);
             Assert.Contains(listed.Value.Value.list, s => s.name == "客厅方案");
+        }
+
+        [Fact]
+        public void ALocationFoundWithinADayIsNotAskedForAgain()
+        {
+            Start();
+            Assert.True(s_StartLog.Length > 0, s_StartLog);
+            Assert.DoesNotContain("_StartLocation", s_StartLog);
         }
 
         [Fact]
