@@ -13,6 +13,10 @@ namespace Tests
             "tap My(Clone)/Tourists/Logo/Login\nwait 1\ntype My_Login(Clone)/Account demo\ntype My_Login(Clone)/Password 123456\n" +
             "tap My_Login(Clone)/Login\nwait 3\n";
 
+        // The calculator of the My screen, not signed in, for a 3 x 4 m room and 600 x 600 mm tiles.
+        internal const string Calculator = "wait 3\ntap GuidePanel/Root/Page3/Finish\nwait 1\ntap ViewExchange(Clone)/My\nwait 1\ntap My(Clone)/_calculator\nwait 1\n" +
+            "type Calculator(Clone)/_length 3\ntype Calculator(Clone)/_width 4\ntype Calculator(Clone)/_productW 600\ntype Calculator(Clone)/_productH 600\n";
+
         /// <summary>The rows the server keeps in one of its JSON files.</summary>
         static JsonElement[] Rows(string table) { return JsonDocument.Parse(File.ReadAllText(Path.Combine(Server.Data, table + ".json"))).RootElement.EnumerateArray().ToArray(); }
         static string S(JsonElement row, string key) { return row.TryGetProperty(key, out JsonElement v) ? v.ToString() : null; }
@@ -41,6 +45,49 @@ namespace Tests
             string guests = File.ReadAllText(Path.Combine(Server.Data, "guests.json"));
             Assert.DoesNotContain("13911110001", guests);
             Assert.Equal("佛山市顺德区", Rows("guests").First(g => S(g, "mobile_phone") == "13911110002").GetProperty("address").GetString());
+        }
+
+        [Fact]
+        public void ShopInfoFromTheServerShowsOnMyScreen()
+        {
+            App app = App.Run(SignIn + "screen");
+            Assert.Equal("示例瓷砖店", Label(app, "My(Clone)/_name"));
+            Assert.Equal("广东省佛山市禅城区示例路1号", Label(app, "My(Clone)/_address"));
+        }
+
+        [Fact]
+        public void BuyingAnUpgradeLeavesAnUnpaidOrder()
+        {
+            App app = App.Run(SignIn + "tap My(Clone)/Members/Function/Buy\nwait 1\ntap My_BuyService(Clone)/VipPackage\nwait 2\n" +
+                "tap My_BuyPackage(Clone)/Package#2\ntap My_BuyPackage(Clone)/_goPay\nwait 3\nscreen");
+            JsonElement order = Rows("orders").Single(o => S(o, "_store") == "1" && S(o, "service_type") == "upgrade_grade");
+            Assert.Equal(("2000", "1", "wxpay"), (S(order, "total_price"), S(order, "state"), S(order, "pay_code")));
+            Assert.Equal("2", S(Rows("accounts").First(a => S(a, "username") == "demo"), "grade_id"));
+            Assert.DoesNotContain(app.Screen(), l => l.StartsWith("view My_BuySuccess"));
+        }
+
+        [Fact]
+        public void PersonalCentreShowsTheAccountEndDate()
+        {
+            App app = App.Run(SignIn + "tap My(Clone)/Members/Info/Personal\nwait 2\nscreen");
+            Assert.Equal("demo", Label(app, "My_Personal(Clone)/_name"));
+            Assert.Equal("到期日：  2031-01-01", Label(app, "My_Personal(Clone)/_time"));
+        }
+
+        [Fact]
+        public void HelpListsByCategoryAndFoundListsTheNews()
+        {
+            App app = App.Run(SignIn + "tap My(Clone)/_help\nwait 2\ntap help(Clone)/Categories/Category(Clone)#2\nwait 2\nscreen\n" +
+                "tap help(Clone)/_back\nwait 1\ntap My(Clone)/_found\nwait 2\nscreen");
+            Assert.Equal("如何添加客户", app.Screen(0).Single(l => l.StartsWith("label help(Clone)/Helps/List/Item/_name: ")).Split(": ")[1]);
+            Assert.Equal("本季新品仿古砖", Label(app, "Found(Clone)/News/List/Item/_name"));
+        }
+
+        [Fact]
+        public void CalculatorCountsTilesAndCost()
+        {
+            App app = App.Run(Calculator + "type Calculator(Clone)/_attrition 10\ntype Calculator(Clone)/_price 12.5\nscreen");
+            Assert.Equal(("37", "462.5"), (Label(app, "Calculator(Clone)/_use"), Label(app, "Calculator(Clone)/_case")));
         }
     }
 }
