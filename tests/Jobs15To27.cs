@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
@@ -88,6 +89,15 @@ namespace Tests
         {
             App app = App.Run(Calculator + "type Calculator(Clone)/_attrition 10\ntype Calculator(Clone)/_price 12.5\nscreen");
             Assert.Equal(("37", "462.5"), (Label(app, "Calculator(Clone)/_use"), Label(app, "Calculator(Clone)/_case")));
+        }
+
+        [Fact]
+        public void ANewerVersionOnTheServerOffersAnUpdate()
+        {
+            List<string> screen = NewerVersionServer.Run("wait 4\nscreen");
+            Assert.Contains("label TitleContentBtns(Clone)/_title: 发现新版本", screen);
+            Assert.Contains("label TitleContentBtns(Clone)/_content: 1.2.0版", screen);
+            Assert.DoesNotContain(App.Run("wait 4\nscreen").Screen(), l => l.Contains("发现新版本"));
         }
     }
 }
