@@ -14,6 +14,9 @@ namespace Tests
             "tap My(Clone)/Tourists/Logo/Login\nwait 1\ntype My_Login(Clone)/Account demo\ntype My_Login(Clone)/Password 123456\n" +
             "tap My_Login(Clone)/Login\nwait 3\n";
 
+        // The same as the tryout account, which is asked at sign-in to accept an experience store's invitation.
+        static readonly string SignInTrial = SignIn.Replace("Account demo", "Account trial");
+
         // The calculator of the My screen, not signed in, for a 3 x 4 m room and 600 x 600 mm tiles.
         internal const string Calculator = "wait 3\ntap GuidePanel/Root/Page3/Finish\nwait 1\ntap ViewExchange(Clone)/My\nwait 1\ntap My(Clone)/_calculator\nwait 1\n" +
             "type Calculator(Clone)/_length 3\ntype Calculator(Clone)/_width 4\ntype Calculator(Clone)/_productW 600\ntype Calculator(Clone)/_productH 600\n";
@@ -49,11 +52,21 @@ namespace Tests
         }
 
         [Fact]
-        public void ShopInfoFromTheServerShowsOnMyScreen()
+        public void ShopInfoIsEditedAndSaved()
         {
-            App app = App.Run(SignIn + "screen");
-            Assert.Equal("示例瓷砖店", Label(app, "My(Clone)/_name"));
-            Assert.Equal("广东省佛山市禅城区示例路1号", Label(app, "My(Clone)/_address"));
+            App.Run(SignInTrial + "tap TitleIconContentBtns(Clone)/No\nwait 2\ntap My(Clone)/Members/Info/ShopSet\nwait 2\ntap My_ShopSet(Clone)/_info\nwait 2\n" +
+                "tap My_SetShopInfo(Clone)/_name\nwait 1\ntype TitleInputContentBtns(Clone)/_input 新店名\ntap TitleInputContentBtns(Clone)/Yes\nwait 1\n" +
+                "tap My_SetShopInfo(Clone)/_save\nwait 1\ntap TitleBtns(Clone)/Yes\nwait 3");
+            Assert.Equal("新店名", S(Rows("stores").Single(r => S(r, "id") == "3"), "name"));
+        }
+
+        [Fact]
+        public void ATryoutAccountAcceptsTheExperienceStoreInvitationAtSignIn()
+        {
+            App app = App.Run(SignInTrial + "screen\ntap TitleIconContentBtns(Clone)/Yes\nwait 3\nscreen");
+            Assert.Contains("label TitleIconContentBtns(Clone)/_title: 是否接受体验店·北区对您发出的邀请体验?", app.Screen(0));
+            Assert.Equal("体验店·北区", Label(app, "My(Clone)/_name"));
+            Assert.Equal("1", S(Rows("accounts").Single(r => S(r, "username") == "trial"), "experience_store_id"));
         }
 
         [Fact]
