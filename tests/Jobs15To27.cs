@@ -22,8 +22,8 @@ namespace Tests
             "type Calculator(Clone)/_length 3\ntype Calculator(Clone)/_width 4\ntype Calculator(Clone)/_productW 600\ntype Calculator(Clone)/_productH 600\n";
 
         /// <summary>The rows the server keeps in one of its JSON files.</summary>
-        static JsonElement[] Rows(string table) { return JsonDocument.Parse(File.ReadAllText(Path.Combine(Server.Data, table + ".json"))).RootElement.EnumerateArray().ToArray(); }
-        static string S(JsonElement row, string key) { return row.TryGetProperty(key, out JsonElement v) ? v.ToString() : null; }
+        internal static JsonElement[] Rows(string table) { return JsonDocument.Parse(File.ReadAllText(Path.Combine(Server.Data, table + ".json"))).RootElement.EnumerateArray().ToArray(); }
+        internal static string S(JsonElement row, string key) { return row.TryGetProperty(key, out JsonElement v) ? v.ToString() : null; }
 
         static string Label(App app, string path) { return app.Screen().First(l => l.StartsWith("label " + path + ": ")).Substring(path.Length + 8); }
 
