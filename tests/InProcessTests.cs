@@ -1,0 +1,66 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using com.sytelor;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>Jobs 26 and 27, whose end is the device's: the app started in this process (AppConfig's start-up, once) on the stand-ins.</summary>
+    public class InProcessTests
+    {
+        static List<string> s_StartCalls;
+
+        // The app's start-up on a fresh Android device against the server stand-in; the native calls it made.
+        static List<string> StartApp()
+        {
+            if (s_StartCalls != null) return s_StartCalls;
+            Environment.SetEnvironmentVariable("TILEAPP_SERVER", Server.Url);
+            Environment.SetEnvironmentVariable("TILEAPP_DATA", Path.Combine(Path.GetTempPath(), "tileapp-tests", "app-" + Guid.NewGuid().ToString("N")));
+            EngineHost.SetPlatform(RuntimePlatform.Android);
+            lock (AndroidJavaObject.Calls) AndroidJavaObject.Calls.Clear();
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(AppConfig).TypeHandle);
+            lock (AndroidJavaObject.Calls) s_StartCalls = AndroidJavaObject.Calls.ToList();
+            return s_StartCalls;
+        }
+
+        // Frames in real time (the server answers on its own clock), for at most 10 s.
+        static bool Until(Func<bool> done)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!done() && clock.ElapsedMilliseconds < 10000) { EngineHost.Frame(); System.Threading.Thread.Sleep(20); }
+            return done();
+        }
+
+        [Fact]
+        public void Job26_AFirstStartAsksTheDeviceForItsLocationAndReportsTheAnswer()
+        {
+            Assert.Contains("com.unity3d.player.UnityPlayer.currentActivity", StartApp());
+            Singleton<AddressManager>.Instance.AddressCallback("{\"error_code\":161,\"netWorkInfo\":{\"province\":\"广东省\",\"city\":\"佛山市\"}}");
+            Assert.True(Until(() => Jobs15To27.Rows("reports").Any(r => Jobs15To27.S(r, "kind") == "location_record" && Jobs15To27.S(r, "location") == "广东省佛山市")));
+            Assert.InRange(int.Parse(LoginInfo.Read().LocationTime), DateTimeUtility.ConvertToTimeStamp(DateTime.UtcNow) - 60, int.MaxValue);
+        }
+
+        [Fact]
+        public void Job27_TheHornReadsTheSceneDescriptionAloudAndStopsOnASecondTap()
+        {
+            StartApp();
+            AppConfig.CurrentRoomSceneInstance = new RoomSceneListItem { describe = "明亮的现代客厅" };
+            var go = new GameObject("Describe");
+            Describe describe = go.AddComponent<Describe>();
+            GameObject horn = new GameObject("Horn", typeof(BoxCollider));
+            foreach (var f in new (string, object)[] { ("_tweenPos", go.AddComponent<TweenPosition>()), ("_close", new GameObject("Close")), ("_horn", horn) })
+                typeof(Describe).GetField(f.Item1, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(describe, f.Item2);
+            EngineHost.Frame();
+            int before = Crosstales.RTVoice.Speaker.Spoken.Count;
+            UICamera.Tap(horn);
+            Assert.Equal("明亮的现代客厅", Crosstales.RTVoice.Speaker.Spoken.Skip(before).Single().Text);
+            Assert.True(TTSManager.IsPlaying);
+            UICamera.Tap(horn);
+            Assert.False(TTSManager.IsPlaying);
+        }
+    }
+}
