@@ -9,7 +9,15 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Jobs 26 and 27, whose end is the device's: the app started in this process (AppConfig's start-up, once) on the stand-ins.</summary>
+    /// <summary>A server row's fields as text.</summary>
+    public sealed class JsonRow
+    {
+        readonly System.Text.Json.JsonElement m_Row;
+        public JsonRow(System.Text.Json.JsonElement row) { m_Row = row; }
+        public string this[string key] { get { return Jobs15To27.S(m_Row, key); } }
+    }
+
+    /// <summary>Jobs 18, 26 and 27, whose end is the device's: the app started in this process (AppConfig's start-up, once) on the stand-ins.</summary>
     public class InProcessTests
     {
         static List<string> s_StartCalls;
@@ -61,6 +69,34 @@ namespace Tests
             Assert.True(TTSManager.IsPlaying);
             UICamera.Tap(horn);
             Assert.False(TTSManager.IsPlaying);
+        }
+
+        // Signs in as the store owner through ModelManager, as the sign-in screens do.
+        static void SignIn()
+        {
+            StartApp();
+            bool? ok = null;
+            ModelManager.OnLogin("demo", "123456", true, kv => ok = kv.Key);
+            Assert.True(Until(() => ok != null) && ok.Value);
+        }
+
+        static JsonRow Account(string username) { return Jobs15To27.Rows("accounts").Where(r => Jobs15To27.S(r, "username") == username).Select(r => new JsonRow(r)).SingleOrDefault(); }
+
+        [Fact]
+        public void Job18_ASubAccountIsAddedEditedAndDeletedAndNoMoreThanTheQuota()
+        {
+            SignIn();
+            ModelInfo.AddStoreSeller(new StoreSellerListItem("demo02", "654321", "13800000009", "店员小王", "二号展厅"), null);
+            Assert.True(Until(() => Account("demo02") != null));
+            bool? second = null;
+            ModelInfo.AddStoreSeller(new StoreSellerListItem("demo03", "654321", "13800000008", "店员小赵", ""), kv => second = kv.Key);
+            string id = Account("demo02")["user_id"];
+            ModelInfo.EditStoreSeller(null, id, null, "店员老王");
+            Assert.True(Until(() => Account("demo02")["name"] == "店员老王"));
+            Assert.True(Until(() => second != null) && !second.Value);
+            ModelInfo.DeleteStoreSeller(null, id);
+            Assert.True(Until(() => Account("demo02") == null));
+            Assert.Null(Account("demo03"));
         }
     }
 }
