@@ -80,13 +80,22 @@ namespace Tests
             Assert.Equal("e10adc3949ba59abbe56e057f20f883e", Rows("accounts").Single(r => r["username"] == "demo01")["password"]);
         }
 
-        [Fact]
-        public void Job05_ACategoryListsItsOwnAndItsSubcategoriesProducts()
+        static string[] Products(List<string> screen)
         {
-            App app = App.Run(Guide + "tap ProductView(Clone)/Filter/Categories/Item(Clone)#2\nwait 1.5\nscreen");
-            var names = app.Screen().Where(l => l.StartsWith("label ProductView(Clone)/Products/List/")).Select(l => l.Substring(l.IndexOf(": ") + 2)).ToList();
-            Assert.Equal(new[] { "米黄仿古砖", "灰色仿古砖", "浅灰墙砖" }, names);
-            Assert.Contains("label ProductView(Clone)/Filter/_title: 仿古砖", app.Screen());
+            return screen.Where(l => l.StartsWith("label ProductView(Clone)/Products/List/")).Select(l => l.Substring(l.IndexOf(": ") + 2)).ToArray();
+        }
+
+        [Fact]
+        public void Job05_ACategoryAndASearchListTheirProductsAndTheSearchIsRemembered()
+        {
+            App app = App.Run(Guide + "tap ProductView(Clone)/Filter/Categories/Item(Clone)#2\nwait 1.5\nscreen\n"
+                + "tap ProductView(Clone)/Filter/Categories/Item(Clone)\nwait 1\ntap ProductView(Clone)/Search\nwait 1\nenter SearchPanel(Clone)/Search 仿古\nwait 1.5\nscreen\n"
+                + "tap SearchPanel(Clone)/_cancel\nwait 0.5\ntap ProductView(Clone)/Search\nwait 1\nscreen");
+            // A category holds its own products and its sub-categories'.
+            Assert.Equal(new[] { "米黄仿古砖", "灰色仿古砖", "浅灰墙砖" }, Products(app.Screen(0)));
+            Assert.Contains("label ProductView(Clone)/Filter/_title: 仿古砖", app.Screen(0));
+            Assert.Equal(new[] { "米黄仿古砖", "灰色仿古砖" }, Products(app.Screen(1)));
+            Assert.Contains("label SearchPanel(Clone)/History/HistoryItem(Clone)/_text: 仿古", app.Screen(2));
         }
 
         [Fact]
@@ -97,6 +106,48 @@ namespace Tests
             Assert.Contains("label ProductDetails(Clone)/_name: 灰色仿古砖", app.Screen());
             Assert.Contains("label ProductDetails(Clone)/_price: 62", app.Screen());
             Assert.Contains(Rows("favorites"), r => r["id"] == "2" && r["_user"] == "1");
+        }
+
+        [Fact]
+        public void Job08_ARecommendedRoomIsDownloadedToTheDevice()
+        {
+            App app = App.Run(Guide + "tap ViewExchange(Clone)/Design\nwait 1.5\ntap Design(Clone)/Scenes/List/Item\nwait 2\nscreen");
+            Assert.Contains("label Design(Clone)/Scenes/List/Item/_name: 32m²现代简约现代客厅", app.Screen());
+            string room = Path.Combine(app.DataDir, "Official/Asset/RoomScene/room_r001");
+            Assert.True(File.Exists(room) && new FileInfo(room).Length > 0);
+        }
+
+        [Fact]
+        public void Job12_AProductIsSharedToWeChat()
+        {
+            App app = App.Run(SignIn + "tap ViewExchange(Clone)/Product\nwait 1\ntap ProductView(Clone)/Products/List/Item\nwait 1.5\n"
+                + "tap ProductDetails(Clone)/_share\nwait 0.5\ntap ProductDetails(Clone)/_wechat\nwait 1.5\nscreen");
+            Assert.Contains("label Prompt(Clone)/_content: 分享成功", app.Screen());
+        }
+
+        [Fact]
+        public void Job13_ASceneCardIsCapturedTurnedAQuarterIntoTheGallery()
+        {
+            App app = App.Run(Guide + "tap ViewExchange(Clone)/Main\nwait 2\ntap SceneCardCoverView(Clone)/Cards/List/Item\nwait 2\n"
+                + "tap SceneCardView(Clone)/_captureBtn\nwait 0.5\nscreen");
+            Assert.Contains("label Prompt(Clone)/_content: 图片已保存到相册", app.Screen());
+            var tex = new UnityEngine.Texture2D(2, 2);
+            Assert.True(UnityEngine.ImageConversion.LoadImage(tex, File.ReadAllBytes(Directory.GetFiles(Path.Combine(app.DataDir, "Gallery")).Single())));
+            // The 1080x1920 phone screen is saved as 1920x1080.
+            Assert.Equal((1920, 1080), (tex.width, tex.height));
+        }
+
+        [Fact]
+        public void Job14_AQuotationPricesTheOrderedProducts()
+        {
+            const string row = "QuotationView(Clone)/Scroll/_parent/_prefab(Clone)/";
+            App app = App.Run(SignIn + "tap ViewExchange(Clone)/Product\nwait 1\ntap ProductView(Clone)/Products/List/Item\nwait 1.5\n"
+                + "tap ProductDetails(Clone)/AddOrderCar\nwait 0.5\ntap ProductDetails(Clone)/_back\nwait 0.5\n"
+                + "tap ViewExchange(Clone)/My\nwait 0.5\ntap My(Clone)/Members/Function/OrderCar\nwait 1.5\ntap OrderCar(Clone)/_order\nwait 2\n"
+                + "type " + row + "_numInput 10\nwait 0.5\ntap " + row + "_plus\nwait 0.5\nscreen");
+            Assert.Contains("label " + row + "_name: 600x600-米黄仿古砖", app.Screen());
+            Assert.Contains("label " + row + "_total: ¥638.00", app.Screen());
+            Assert.Contains("label QuotationView(Clone)/_mAllMoney: ¥638.00 元", app.Screen());
         }
     }
 }
