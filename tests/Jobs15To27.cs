@@ -10,7 +10,7 @@ namespace Tests
     public class Jobs15To27
     {
         // The phone start past the guide, signed in as the store owner on the My screen.
-        const string SignIn = "wait 3\ntap GuidePanel/Root/Page3/Finish\nwait 1\ntap ViewExchange(Clone)/My\nwait 1\n" +
+        internal const string SignIn = "wait 3\ntap GuidePanel/Root/Page3/Finish\nwait 1\ntap ViewExchange(Clone)/My\nwait 1\n" +
             "tap My(Clone)/Tourists/Logo/Login\nwait 1\ntype My_Login(Clone)/Account demo\ntype My_Login(Clone)/Password 123456\n" +
             "tap My_Login(Clone)/Login\nwait 3\n";
 
