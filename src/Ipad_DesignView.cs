@@ -13,6 +13,10 @@ public class Ipad_DesignView : MonoBehaviour
     [SerializeField]
     MatrixList _sceneList;
 
+    [Header("打开左侧菜单")]
+    [SerializeField]
+    GameObject _openMenu;
+
     string _mSceneSpaceId = "1";
     string _mSceneStyleId = "1";
     List<string> _mAreaIdList = new List<string>();
@@ -38,6 +42,13 @@ public class Ipad_DesignView : MonoBehaviour
     void Start()
     {
         _InstScene();
+        UIEventListener.Get(_openMenu).onClick += _OnOpenMenu;
+    }
+
+    void _OnOpenMenu(GameObject g)
+    {
+        Ipad_ViewManager.Show(Ipad_ViewName.MainMenuPanel);
+        Ipad_MainMenuPanel.instance.Show();
     }
 
     public string sceneSpaceId
