@@ -23,7 +23,7 @@ namespace Tests
         static List<string> s_StartCalls;
 
         // The app's start-up on a fresh Android device against the server stand-in; the native calls it made.
-        static List<string> StartApp()
+        internal static List<string> StartApp()
         {
             if (s_StartCalls != null) return s_StartCalls;
             Environment.SetEnvironmentVariable("TILEAPP_SERVER", Server.Url);
@@ -36,7 +36,7 @@ namespace Tests
         }
 
         // Frames in real time (the server answers on its own clock), for at most 10 s.
-        static bool Until(Func<bool> done)
+        internal static bool Until(Func<bool> done)
         {
             var clock = System.Diagnostics.Stopwatch.StartNew();
             while (!done() && clock.ElapsedMilliseconds < 10000) { EngineHost.Frame(); System.Threading.Thread.Sleep(20); }
@@ -72,7 +72,7 @@ namespace Tests
         }
 
         // Signs in as the store owner through ModelManager, as the sign-in screens do.
-        static void SignIn()
+        internal static void SignIn()
         {
             StartApp();
             bool? ok = null;

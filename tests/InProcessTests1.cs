@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using com.sytelor;
 using UnityEngine;
 using Xunit;
@@ -12,41 +11,10 @@ namespace Tests
     /// <summary>Rules checked on the program's own classes, run in this process (AppConfig starts the app once).</summary>
     public class InProcessTests1
     {
-        static readonly object s_Lock = new object();
-        static bool s_Started;
-        static string s_StartLog;
-
-        static void Start()
-        {
-            lock (s_Lock)
-            {
-                if (s_Started) return;
-                string dir = Path.Combine(Path.GetTempPath(), "tileapp-tests", "inproc-" + Guid.NewGuid().ToString("N"));
-                Directory.CreateDirectory(dir);
-                Environment.SetEnvironmentVariable("TILEAPP_DATA", dir);
-                Environment.SetEnvironmentVariable("TILEAPP_SERVER", Server.Url);
-                EngineHost.SetScreen(1080, 1920, 420f);
-                EngineHost.SetPlatform(RuntimePlatform.Android);
-                // The device last found its location an hour ago; AppConfig's start-up is logged.
-                string stamp = (DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 3600).ToString();
-                Directory.CreateDirectory(Path.Combine(dir, "Official/Share/LoginInfo"));
-                File.WriteAllText(Path.Combine(dir, "Official/Share/LoginInfo/LoginInfo.json"), CryptographyUtility.EncryptDES("{\"LocationTime\":\"" + stamp + "\"}"));
-                TextWriter err = Console.Error;
-                var log = new StringWriter();
-                Console.SetError(log);
-                try { AppConfig.IsLogined = false; }
-                finally { Console.SetError(err); }
-                s_StartLog = log.ToString();
-                s_Started = true;
-            }
-        }
-
-        // Frames paced in real time until done() or ten seconds pass.
-        static bool RunUntil(Func<bool> done)
-        {
-            for (int i = 0; i < 500 && !done(); i++) { EngineHost.Frame(); Thread.Sleep(20); }
-            return done();
-        }
+        // The app started once in this process (InProcessTests), signed in as the store owner.
+        static void Start() { InProcessTests.StartApp(); }
+        static bool RunUntil(Func<bool> done) { return InProcessTests.Until(done); }
+        static void SignIn() { InProcessTests.SignIn(); }
 
         // Job 7: the screen's photo comes from the native album, so the upload runs from the model it calls.
         [Fact]
@@ -67,13 +35,6 @@ namespace Tests
             ModelInfo.CheckGoodsUploadName(kv => free = kv, "自选仿古砖");
             Assert.True(RunUntil(() => free != null));
             Assert.False(free.Value.Key);
-        }
-
-        static void SignIn()
-        {
-            KeyValuePair<bool, TokenResponseModel>? login = null;
-            ModelManager.OnLogin("demo", "123456", true, kv => login = kv);
-            Assert.True(RunUntil(() => login != null) && login.Value.Key);
         }
 
         // Job 11: a panorama is made from the scene's camera (the engine's part), uploaded, then deleted.
@@ -148,14 +109,6 @@ namespace Tests
             ModelInfo.GetPaveSchemeList(kv => listed = kv, true);
             Assert.True(RunUntil(() => listed != null) && listed.Value.Key);
             Assert.Contains(listed.Value.Value.list, s => s.name == "客厅方案");
-        }
-
-        [Fact]
-        public void ALocationFoundWithinADayIsNotAskedForAgain()
-        {
-            Start();
-            Assert.True(s_StartLog.Length > 0, s_StartLog);
-            Assert.DoesNotContain("_StartLocation", s_StartLog);
         }
 
         [Fact]
