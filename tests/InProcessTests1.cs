@@ -11,7 +11,7 @@ namespace Tests
     /// <summary>Rules checked on the program's own classes, run in this process (AppConfig starts the app once).</summary>
     public class InProcessTests1
     {
-        // The app started once in this process (InProcessTests), signed in as the store owner.
+        // The app started once in this process (InProcessTests); SignIn signs in as the store owner.
         static void Start() { InProcessTests.StartApp(); }
         static bool RunUntil(Func<bool> done) { return InProcessTests.Until(done); }
         static void SignIn() { InProcessTests.SignIn(); }
@@ -20,7 +20,6 @@ namespace Tests
         [Fact]
         public void Job07_AnOwnProductIsUploadedToTheShop()
         {
-            Start();
             SignIn();
             KeyValuePair<bool, GoodsNameCheckResponseModel>? free = null;
             ModelInfo.CheckGoodsUploadName(kv => free = kv, "自选仿古砖");
@@ -41,7 +40,6 @@ namespace Tests
         [Fact]
         public void Job11_APanoramaIsMadeUploadedAndDeleted()
         {
-            Start();
             SignIn();
             new GameObject("Scene Camera").AddComponent<Camera>();
             PanoramaListItem made = null;
@@ -85,7 +83,6 @@ namespace Tests
         [Fact]
         public void Job09_AProductPavesAnAreaAtItsSize()
         {
-            Start();
             SignIn();
             Material mat = PaveAFloor();
             Near(1.333f, 1.333f, mat.mainTextureScale);
@@ -97,7 +94,6 @@ namespace Tests
         [Fact]
         public void Job10_APavedRoomIsSavedAsASchemeAndListed()
         {
-            Start();
             SignIn();
             new GameObject("Scene Camera").AddComponent<Camera>();
             PaveAFloor();
