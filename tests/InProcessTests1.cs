@@ -14,7 +14,14 @@ namespace Tests
         // The app started once in this process (InProcessTests); SignIn signs in as the store owner.
         static void Start() { InProcessTests.StartApp(); }
         static bool RunUntil(Func<bool> done) { return InProcessTests.Until(done); }
-        static void SignIn() { InProcessTests.SignIn(); }
+        static void SignIn()
+        {
+            InProcessTests.SignIn();
+            // The program's runs may have signed in as demo on other devices since: a fresh sign-in makes this device the account's.
+            KeyValuePair<bool, TokenResponseModel>? fresh = null;
+            ModelInfo.GetToken("demo", "123456", kv => fresh = kv, true);
+            Assert.True(RunUntil(() => fresh != null) && fresh.Value.Key);
+        }
 
         // Job 7: the screen's photo comes from the native album, so the upload runs from the model it calls.
         [Fact]
