@@ -98,5 +98,21 @@ namespace Tests
             Assert.True(Until(() => Account("demo02") == null));
             Assert.Null(Account("demo03"));
         }
+
+        [Fact]
+        public void AnotherExperienceStoreIsRefusedWhileOneIsEntered()
+        {
+            StartApp();
+            string was = AppConfig.ExperienceStoreId;
+            AppConfig.ExperienceStoreId = "1";
+            try
+            {
+                KeyValuePair<bool, ExperienceStoreLoginResponseModel>? got = null;
+                ModelInfo.GetExperienceStoreLogin(kv => got = kv, "9");
+                Assert.False(got.Value.Key);
+                Assert.Equal("当前存在体验店铺，先退出才能接受下一个店铺！", got.Value.Value.errmsg);
+            }
+            finally { AppConfig.ExperienceStoreId = was; }
+        }
     }
 }

@@ -39,5 +39,24 @@ namespace Tests
             Assert.Equal(0.05f, dm.GetInnerSize().x, 4);
             Assert.Equal(0.05f, dm.GetInnerSize().y, 4);
         }
+
+        // The main tiling QD gives a 600 x 300 mm tile, turned by the given angle, on a surface.
+        static Vector2 Tiling(Transform surface, float rotation = 0)
+        {
+            var mat = new Material((Shader)null);
+            var tile = new com.sytelor.TextureInfo { Texture = new Texture2D(4, 4), Size = new Vector2(600, 300), Rotation = rotation };
+            com.sytelor.PavingFactory.QD(mat, null, null, tile, null, null, null, surface);
+            return mat.mainTextureScale;
+        }
+
+        [Fact]
+        public void ATileRepeatsEvery800mmOnASceneSurfaceAnd1000mmOnADrawnAreaAndTurnsWithItsRotation()
+        {
+            Transform floor = new GameObject("Floor").transform;
+            floor.SetParent(new GameObject("Room").transform);
+            Assert.Equal(new Vector2(800f / 600, 800f / 300), Tiling(floor));
+            Assert.Equal(new Vector2(800f / 300, 800f / 600), Tiling(floor, 90));
+            Assert.Equal(new Vector2(1000f / 600, 1000f / 300), Tiling(Area().transform.Find("Plane")));
+        }
     }
 }
