@@ -35,11 +35,11 @@ namespace Tests
             return s_StartCalls;
         }
 
-        // Frames in real time (the server answers on its own clock), for at most 10 s.
-        static bool Until(Func<bool> done)
+        // Frames in real time (the server answers on its own clock), for at most ms milliseconds.
+        static bool Until(Func<bool> done, int ms = 10000)
         {
             var clock = System.Diagnostics.Stopwatch.StartNew();
-            while (!done() && clock.ElapsedMilliseconds < 10000) { EngineHost.Frame(); System.Threading.Thread.Sleep(20); }
+            while (!done() && clock.ElapsedMilliseconds < ms) { EngineHost.Frame(); System.Threading.Thread.Sleep(20); }
             return done();
         }
 
@@ -113,6 +113,28 @@ namespace Tests
                 Assert.Equal("当前存在体验店铺，先退出才能接受下一个店铺！", got.Value.Value.errmsg);
             }
             finally { AppConfig.ExperienceStoreId = was; }
+        }
+
+        [Fact]
+        public void APaymentTheDeviceReportsAsMadeStaysUnpaidWhenTheServerSaysSo()
+        {
+            SignIn();
+            var results = new List<bool>();
+            Action<bool, MealOrderListItem> onPay = (ok, order) => results.Add(ok);
+            ModelInfo._payCallback += onPay;
+            try
+            {
+                PayOrderResponseModel created = null;
+                ModelInfo.CreatePayOrder(kv => created = kv.Value, "300", PayWay.WXPay, OrderType.buy_seller, "1", "1");
+                Assert.True(Until(() => created != null && results.Count > 0));
+                Assert.Equal(new[] { false }, results);
+                Singleton<AddressManager>.Instance.AndroidPayCallback("true+支付成功+" + created.item.order_number);
+                Until(() => results.Count > 1, 3000);
+                Assert.Equal(new[] { false }, results);
+                Assert.Equal("1", Jobs15To27.S(Jobs15To27.Rows("orders").Single(o => Jobs15To27.S(o, "order_number") == created.item.order_number), "state"));
+                Assert.Equal("2", Account("demo")["grade_id"]);
+            }
+            finally { ModelInfo._payCallback -= onPay; }
         }
     }
 }
