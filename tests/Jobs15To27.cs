@@ -89,12 +89,13 @@ namespace Tests
         }
 
         [Fact]
-        public void HelpListsByCategoryAndFoundListsTheNews()
+        public void HelpListsByCategoryFoundListsTheNewsAboutShowsTheVersion()
         {
             App app = App.Run(SignIn + "tap My(Clone)/_help\nwait 2\ntap help(Clone)/Categories/Category(Clone)#2\nwait 2\nscreen\n" +
-                "tap help(Clone)/_back\nwait 1\ntap My(Clone)/_found\nwait 2\nscreen");
+                "tap help(Clone)/_back\nwait 1\ntap My(Clone)/_found\nwait 2\nscreen\ntap Found(Clone)/_back\nwait 1\ntap My(Clone)/_abount\nwait 1\nscreen");
             Assert.Equal("如何添加客户", app.Screen(0).Single(l => l.StartsWith("label help(Clone)/Helps/List/Item/_name: ")).Split(": ")[1]);
-            Assert.Equal("本季新品仿古砖", Label(app, "Found(Clone)/News/List/Item/_name"));
+            Assert.Contains("label Found(Clone)/News/List/Item/_name: 本季新品仿古砖", app.Screen(1));
+            Assert.Equal("v1.0.0", Label(app, "About(Clone)/_version"));
         }
 
         [Fact]
