@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -46,6 +47,16 @@ namespace Tests
                 "tap My_BuyPackage(Clone)/Package#2\ntap My_BuyPackage(Clone)/_goPay\nwait 3\ntap My_BuyPackage(Clone)/_goPay\nwait 3\nscreen");
             Assert.Contains("label TitleBtns(Clone)/Yes/Label: 去处理", app.Screen());
             Assert.Single(Jobs15To27.Rows("orders"), o => Jobs15To27.S(o, "_store") == "1" && Jobs15To27.S(o, "service_type") == "upgrade_grade");
+        }
+
+        [Fact]
+        public void TheOrderCarIsKeptInTheAccountsFolderOverASignOut()
+        {
+            App app = App.Run(Jobs15To27.SignIn + "tap ViewExchange(Clone)/Product\nwait 2\ntap ProductView(Clone)/Products/List/Item#3/_tag\nwait 1\n" +
+                "tap ViewExchange(Clone)/My\nwait 1\ntap My(Clone)/Members/Info/Personal\nwait 1\ntap My_Personal(Clone)/Quit\nwait 2");
+            Assert.Contains("\"id\":\"3\"", File.ReadAllText(Path.Combine(app.DataDir, "User", "13800000000", "Data", "LocalOrderCar.json")));
+            app = App.Run(Jobs15To27.SignIn + "tap My(Clone)/Members/Function/OrderCar\nwait 2\nscreen", false, app.DataDir);
+            Assert.Equal("白色抛光砖", Label(app, -1, "OrderCar(Clone)/Products/List/Item/_name"));
         }
     }
 }
