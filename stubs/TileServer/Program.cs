@@ -324,7 +324,44 @@ namespace TileServer
             type = image ? (ext == ".png" ? "image/png" : "image/jpeg") : ext == ".json" ? "application/json; charset=utf-8" : "application/octet-stream";
             if (f.StartsWith(Path.Combine(_data, "files")) && File.Exists(f)) return File.ReadAllBytes(f);
             if (image) return _png;
-            return Encoding.ASCII.GetBytes("TILEAPP-PLACEHOLDER " + Path.GetFileName(rel));
+            return RoomBundle(rel) ?? Encoding.ASCII.GetBytes("TILEAPP-PLACEHOLDER " + Path.GetFileName(rel));
+        }
+
+        // A room scene's bundle, in the container format of the engine stand-in's AssetBundle: a TextAsset named after the
+        // asset, holding (DES-encrypted as the app reads it) a bundle with the room as an empty prefab: its root and mesh
+        // root, both named after the scene's code, and its camera.
+        static byte[] RoomBundle(string rel)
+        {
+            string dir = Path.GetDirectoryName(rel), file = Path.GetFileName(rel).ToLowerInvariant();
+            if (dir != "official/room_asset" && dir != "official/room_asset_2017") return null;
+            JsonData row = Rows("room_scenes").Find(r => S(r, "asset_name").ToLowerInvariant() == file);
+            if (row == null) return null;
+            string name = S(row, "asset_name").Split('.')[0], code = S(row, "code");
+            JsonData room = Obj(), mesh = Obj(), camera = Obj(), parts = Arr(), components = Arr();
+            mesh["name"] = code;
+            camera["name"] = "Main Camera";
+            components.Add("Camera");
+            camera["components"] = components;
+            parts.Add(mesh);
+            parts.Add(camera);
+            room["name"] = code;
+            room["children"] = parts;
+            JsonData prefab = Obj(), text = Obj();
+            prefab["type"] = "GameObject";
+            prefab["prefab"] = room;
+            using DES des = DES.Create();
+            byte[] inner = Bundle(name, prefab);
+            text["type"] = "TextAsset";
+            text["bytes"] = Convert.ToBase64String(des.CreateEncryptor(Encoding.ASCII.GetBytes("SyT3l0r!"), Encoding.ASCII.GetBytes("t1L3@pPk")).TransformFinalBlock(inner, 0, inner.Length));
+            return Bundle(name, text);
+        }
+
+        static byte[] Bundle(string name, JsonData asset)
+        {
+            JsonData bundle = Obj(), assets = Obj();
+            assets[name] = asset;
+            bundle["assets"] = assets;
+            return Encoding.UTF8.GetBytes(bundle.ToJson());
         }
 
         // A light grey RGB PNG, written by hand: signature, IHDR, one zlib IDAT, IEND.

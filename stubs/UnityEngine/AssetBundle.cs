@@ -1,6 +1,11 @@
-// Stand-in for Unity's AssetBundle, AsyncOperation and TextAsset: a served bundle is a blank placeholder, so a loaded bundle is empty.
+// Stand-in for Unity's AssetBundle, AsyncOperation and TextAsset.
+// Bundle bytes are a small JSON container of the stand-in's own: {"assets":{"name":{"type":"TextAsset","bytes":"<base64>"},
+//   "name2":{"type":"GameObject","prefab":<prefab node as in Resources.cs>}}}; names are looked up ignoring case, as Unity does.
+// Any other bytes (a blank placeholder) load as an empty bundle.
 using System;
+using System.Collections.Generic;
 using System.Text;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -33,20 +38,41 @@ namespace UnityEngine
         readonly byte[] m_Bytes;
         public TextAsset() : this(string.Empty) { }
         public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? string.Empty); }
+        internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
         public string text { get { return Encoding.UTF8.GetString(m_Bytes); } }
         public byte[] bytes { get { return (byte[])m_Bytes.Clone(); } }
     }
 
     public partial class AssetBundle : Object
     {
+        readonly Dictionary<string, JsonElement> m_Assets = new Dictionary<string, JsonElement>(StringComparer.OrdinalIgnoreCase);
+
         public static AssetBundle LoadFromMemory(byte[] binary)
         {
-            return binary != null && binary.Length > 0 ? new AssetBundle() : null;
+            if (binary == null || binary.Length == 0) return null;
+            AssetBundle bundle = new AssetBundle();
+            try
+            {
+                using JsonDocument doc = JsonDocument.Parse(binary);
+                if (doc.RootElement.ValueKind == JsonValueKind.Object && doc.RootElement.TryGetProperty("assets", out JsonElement assets))
+                    foreach (JsonProperty a in assets.EnumerateObject()) bundle.m_Assets[a.Name] = a.Value.Clone();
+            }
+            catch (JsonException) { }
+            return bundle;
         }
 
         public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { return new AssetBundleCreateRequest { assetBundle = LoadFromMemory(binary) }; }
 
-        public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { return new AssetBundleRequest(); }
+        public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { return new AssetBundleRequest { asset = LoadAsset(name, typeof(T)) }; }
+
+        Object LoadAsset(string name, Type type)
+        {
+            if (name == null || !m_Assets.TryGetValue(name, out JsonElement a)) return null;
+            string kind = a.GetProperty("type").GetString();
+            Object asset = kind == "TextAsset" ? new TextAsset(Convert.FromBase64String(a.GetProperty("bytes").GetString())) { name = name }
+                : kind == "GameObject" ? Prefab.Build(a.GetProperty("prefab"), name) : null;
+            return type.IsInstanceOfType(asset) ? asset : null;
+        }
 
         public void Unload(bool unloadAllLoadedObjects) { Object.Destroy(this); }
     }

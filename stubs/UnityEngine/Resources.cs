@@ -80,12 +80,17 @@ namespace UnityEngine
         internal static GameObject Build(string file, string name)
         {
             using JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file));
+            return Build(doc.RootElement, name);
+        }
+
+        internal static GameObject Build(JsonElement node, string name)
+        {
             bool was = Engine.BuildingAsset;
             Engine.BuildingAsset = true;
             try
             {
                 var explicitFields = new HashSet<(Component, string)>();
-                GameObject root = Node(doc.RootElement, name, null, explicitFields);
+                GameObject root = Node(node, name, null, explicitFields);
                 foreach (GameObject go in new List<GameObject>(Engine.Walk(root, true))) AutoFill(go, 0, explicitFields);
                 return root;
             }
