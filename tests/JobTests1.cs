@@ -26,7 +26,8 @@ namespace Tests
         public void Job01_IpadStartsOnTheDesignScreenWithTheServersScenes()
         {
             App app = App.Run("wait 3\nscreen", ipad: true);
-            Assert.Contains("label DesignView(Clone)/Scenes/List/Item/_name: 32m²现代简约现代客厅", app.Screen());
+            // Opened scenes move down the list (a scene opened by another job has a higher use count).
+            Assert.Contains(app.Screen(), l => l.StartsWith("label DesignView(Clone)/Scenes/List/Item") && l.EndsWith("_name: 32m²现代简约现代客厅"));
             string interfaces = File.ReadAllText(Path.Combine(app.DataDir, "Official/Data/InterfacesResponseModel.json"));
             Assert.Contains(Server.Url + "/", interfaces);
         }
@@ -112,7 +113,8 @@ namespace Tests
         public void Job08_ARecommendedRoomIsDownloadedToTheDevice()
         {
             App app = App.Run(Guide + "tap ViewExchange(Clone)/Design\nwait 1.5\ntap Design(Clone)/Scenes/List/Item\nwait 2\nscreen");
-            Assert.Contains("label Design(Clone)/Scenes/List/Item/_name: 32m²现代简约现代客厅", app.Screen());
+            // The room opens (an empty room from the placeholder bundle) and the preview screen comes up.
+            Assert.Contains("view scene(Clone)", app.Screen());
             string room = Path.Combine(app.DataDir, "Official/Asset/RoomScene/room_r001");
             Assert.True(File.Exists(room) && new FileInfo(room).Length > 0);
         }
