@@ -7,11 +7,21 @@ using System.Net.Sockets;
 using System.Threading;
 using Xunit;
 
-// One app, one server: the jobs sign in as the same accounts, so they run one after another.
+// One app, one server: the jobs sign in as the same accounts, so they run one after another,
+// classes by name, so that the in-process tests start the app (once per process) before any other touches it.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+[assembly: TestCollectionOrderer("Tests.ByName", "Tests")]
 
 namespace Tests
 {
+    public sealed class ByName : ITestCollectionOrderer
+    {
+        public IEnumerable<Xunit.Abstractions.ITestCollection> OrderTestCollections(IEnumerable<Xunit.Abstractions.ITestCollection> collections)
+        {
+            return System.Linq.Enumerable.OrderBy(collections, c => c.DisplayName, StringComparer.Ordinal);
+        }
+    }
+
     /// <summary>The server stand-in, started once for the test run on a free port of 127.0.0.1.</summary>
     public static class Server
     {
