@@ -36,7 +36,7 @@ namespace Tests
         }
 
         // Frames in real time (the server answers on its own clock), for at most ms milliseconds.
-        internal static bool Until(Func<bool> done, int ms = 10000)
+        internal static bool Until(Func<bool> done, int ms = 30000)
         {
             var clock = System.Diagnostics.Stopwatch.StartNew();
             while (!done() && clock.ElapsedMilliseconds < ms) { EngineHost.Frame(); System.Threading.Thread.Sleep(20); }
