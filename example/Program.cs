@@ -56,7 +56,7 @@ public static class Host
     {
         if (ipad) { EngineHost.SetScreen(2048, 1536, 264f); EngineHost.SetPlatform(RuntimePlatform.IPhonePlayer); EngineHost.SetDevice("iPad6,11", "iOS 12.1"); }
         else { EngineHost.SetScreen(1080, 1920, 420f); EngineHost.SetPlatform(RuntimePlatform.Android); EngineHost.SetDevice("Android Phone", "Android OS 9 / API-28"); }
-        // The start scene: a UI root with its camera, the splash image (and on the phone the first-run guide), and InitApp.
+        // The start scene: a UI root with its camera, the splash image (and on the phone the first-run guide), InitApp and AutoRotate.
         Transform root = Make("Start Root", null, "UIRoot", "UIPanel").transform;
         UIRoot ui = root.GetComponent<UIRoot>();
         ui.scalingStyle = UIRoot.Scaling.Constrained;
@@ -84,6 +84,7 @@ public static class Host
             Set(panel, "_finish", finish);
         }
         Make("InitApp", null, "InitApp");
+        Make("AutoRotate", null, "AutoRotate");
         s_Clock.Restart();
         s_Time = 0f;
         Frame();
