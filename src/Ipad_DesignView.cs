@@ -12,6 +12,8 @@ public class Ipad_DesignView : MonoBehaviour
 
     [SerializeField]
     MatrixList _sceneList;
+    [SerializeField]
+    MatrixList _houseList;
 
     [Header("打开左侧菜单")]
     [SerializeField]
@@ -28,6 +30,8 @@ public class Ipad_DesignView : MonoBehaviour
 
     List<RoomSceneListItem> _sceneDataList = new List<RoomSceneListItem>();
     Dictionary<GameObject, SceneImage> _sceneImageItemList = new Dictionary<GameObject, SceneImage>();
+    List<HouseSceneListItem> _houseDataList = new List<HouseSceneListItem>();
+    Dictionary<GameObject, Ipad_HouseImage> _houseImageItemList = new Dictionary<GameObject, Ipad_HouseImage>();
 
     void Awake()
     {
@@ -42,6 +46,7 @@ public class Ipad_DesignView : MonoBehaviour
     void Start()
     {
         _InstScene();
+        _InstHouse();
         UIEventListener.Get(_openMenu).onClick += _OnOpenMenu;
     }
 
@@ -173,6 +178,20 @@ public class Ipad_DesignView : MonoBehaviour
             _sceneList.RestScrollView();
             PopupManager.CloseLoading();
         }, _mSceneSpaceId, _mSceneStyleId, _mAreaIdList, _sort, string.Empty, _downloadState, _mIsRecommend, isRefreshLocalData);
+    }
+
+    /// <summary>
+    /// The house list (shown by Ipad_ImageListType) loads once with the default filters.
+    /// </summary>
+    void _InstHouse()
+    {
+        ModelManager.OnGetHouseSceneList((List<HouseSceneListItem> list) =>
+        {
+            _houseDataList = list ?? new List<HouseSceneListItem>();
+            _houseList.SetItemInfo(_houseDataList.Count,
+                (t, index) => _houseImageItemList[t.gameObject].InfoSetHouse(_houseDataList[index]),
+                g => _houseImageItemList.Add(g, g.GetComponent<Ipad_HouseImage>()));
+        });
     }
 
     void _SetSceneImage(Transform t, int index)
