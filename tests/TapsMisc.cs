@@ -29,14 +29,13 @@ namespace Tests
         }
 
         [Fact]
-        public void Job21_IpadMyHeaderShowsTheStoreItsGradeAndEndDateOnceSignedIn()
+        public void Job21_IpadPersonalCentreShowsTheStoreItsGradeAndEndDate()
         {
-            App app = App.Run("wait 3\ntap DesignView(Clone)/_openMenu\nwait 1\ntap MainMenuPanel(Clone)/Root/My\nwait 1\nscreen\ntap My(Clone)/LoginRegister/Login\nwait 1\n" +
-                "type LoginView(Clone)/Account demo\ntype LoginView(Clone)/Password 123456\ntap LoginView(Clone)/Login\nwait 4\nscreen", ipad: true);
-            Assert.DoesNotContain(app.Screen(0), l => l.StartsWith("label My(Clone)/AccountInfo/"));
-            Assert.Contains("label My(Clone)/AccountInfo/Name: 示例瓷砖店", app.Screen());
-            Assert.Contains("label My(Clone)/AccountInfo/Type: 白银会员", app.Screen());
-            Assert.Contains("label My(Clone)/AccountInfo/Time: 到期日：2031-01-01", app.Screen());
+            App app = App.Run("wait 3\ntap DesignView(Clone)/_openMenu\nwait 1\ntap MainMenuPanel(Clone)/Root/My\nwait 1\ntap My(Clone)/LoginRegister/Login\nwait 1\n" +
+                "type LoginView(Clone)/Account demo\ntype LoginView(Clone)/Password 123456\ntap LoginView(Clone)/Login\nwait 4\ntap My(Clone)/Quit\nwait 3\nscreen", ipad: true);
+            Assert.Contains("label PersonalCenterView(Clone)/AccountInfo/_name: 示例瓷砖店", app.Screen());
+            Assert.Contains("label PersonalCenterView(Clone)/AccountInfo/Type: 白银会员", app.Screen());
+            Assert.Contains("label PersonalCenterView(Clone)/AccountInfo/_time: 到期日：2031-01-01", app.Screen());
         }
     }
 }
