@@ -9,7 +9,7 @@ using UnityEngine;
 
 public static class Program
 {
-    // Usage: Example [ipad]; then lines on standard input: tap PATH | type PATH TEXT | enter PATH TEXT (typed and submitted) | wait SECONDS | screen | quit.
+    // Usage: Example [ipad]; then lines on standard input: tap PATH (a UI object, or a scene object with a collider) | type PATH TEXT | enter PATH TEXT (typed and submitted) | wait SECONDS | screen | quit.
     public static int Main(string[] args)
     {
         Host.Start(args.Length > 0 && args[0] == "ipad");
@@ -111,7 +111,21 @@ public static class Host
     public static bool Tap(string path)
     {
         GameObject go = Resolve(path);
-        return go != null && UICamera.Tap(go);
+        return go != null ? UICamera.Tap(go) : TapScene(path);
+    }
+
+    // A tap on the screen where a scene object (a room's area) shows under the main camera: pressed for one frame.
+    static bool TapScene(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        Camera cam = Camera.main;
+        if (go == null || go.GetComponent<Collider>() == null || cam == null) return false;
+        EngineHost.SetMousePosition(cam.WorldToScreenPoint(go.transform.position));
+        EngineHost.SetMouseButton(0, true);
+        Frame();
+        EngineHost.SetMouseButton(0, false);
+        Frame();
+        return true;
     }
 
     public static bool Type(string path, string text, bool submit = false)

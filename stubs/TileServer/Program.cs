@@ -328,8 +328,8 @@ namespace TileServer
         }
 
         // A room scene's bundle, in the container format of the engine stand-in's AssetBundle: a TextAsset named after the
-        // asset, holding (DES-encrypted as the app reads it) a bundle with the room as an empty prefab: its root and mesh
-        // root, both named after the scene's code, and its camera.
+        // asset, holding (DES-encrypted as the app reads it) a bundle with the room as a plain prefab: its root and mesh
+        // root, both named after the scene's code, one floor area under the mesh root, and its camera.
         static byte[] RoomBundle(string rel)
         {
             string dir = Path.GetDirectoryName(rel), file = Path.GetFileName(rel).ToLowerInvariant();
@@ -339,6 +339,8 @@ namespace TileServer
             string name = S(row, "asset_name").Split('.')[0], code = S(row, "code");
             JsonData room = Obj(), mesh = Obj(), camera = Obj(), parts = Arr(), components = Arr();
             mesh["name"] = code;
+            mesh["children"] = Arr();
+            mesh["children"].Add(Area("Floor", "Floor_1", new[] { 0.0, -1.5, 4.0 }, new[] { 6.0, 0.02, 8.0 }));
             camera["name"] = "Main Camera";
             components.Add("Camera");
             camera["components"] = components;
@@ -354,6 +356,24 @@ namespace TileServer
             text["type"] = "TextAsset";
             text["bytes"] = Convert.ToBase64String(des.CreateEncryptor(Encoding.ASCII.GetBytes("SyT3l0r!"), Encoding.ASCII.GetBytes("t1L3@pPk")).TransformFinalBlock(inner, 0, inner.Length));
             return Bundle(name, text);
+        }
+
+        // A paving area as the room's mesh root holds it: a group, and in it a plain box the camera looks at.
+        static JsonData Area(string group, string name, double[] position, double[] scale)
+        {
+            JsonData g = Obj(), a = Obj(), cs = Arr(), pos = Arr(), sc = Arr();
+            cs.Add("MeshRenderer");
+            cs.Add("BoxCollider");
+            foreach (double v in position) pos.Add(v);
+            foreach (double v in scale) sc.Add(v);
+            a["name"] = name;
+            a["components"] = cs;
+            a["position"] = pos;
+            a["scale"] = sc;
+            g["name"] = group;
+            g["children"] = Arr();
+            g["children"].Add(a);
+            return g;
         }
 
         static byte[] Bundle(string name, JsonData asset)
