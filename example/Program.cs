@@ -9,7 +9,7 @@ using UnityEngine;
 
 public static class Program
 {
-    // Usage: Example [ipad]; then lines on standard input: tap PATH (a UI object, or a scene object with a collider) | type PATH TEXT | enter PATH TEXT (typed and submitted) | wait SECONDS | screen | quit.
+    // Usage: Example [ipad]; then lines on standard input: tap PATH (a UI object, or a scene object with a collider) | hold PATH (long press) | type PATH TEXT | enter PATH TEXT (typed and submitted) | wait SECONDS | screen | quit.
     public static int Main(string[] args)
     {
         Host.Start(args.Length > 0 && args[0] == "ipad");
@@ -28,13 +28,14 @@ public static class Program
                     case "": break;
                     case "quit": return 0;
                     case "tap": if (!Host.Tap(rest)) Console.WriteLine("no active object " + rest); break;
+                    case "hold": if (!Host.Hold(rest)) Console.WriteLine("no active object " + rest); break;
                     case "type": case "enter":
                         string path = Host.SplitPath(rest, out string text);
                         if (!Host.Type(path, text, w[0] == "enter")) Console.WriteLine("no active input " + path);
                         break;
                     case "wait": Host.Wait(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture)); break;
                     case "screen": foreach (string s in Host.Screen()) Console.WriteLine(s); Console.WriteLine("."); break;
-                    default: Console.WriteLine("commands: tap PATH | type PATH TEXT | enter PATH TEXT | wait SECONDS | screen | quit"); break;
+                    default: Console.WriteLine("commands: tap PATH | hold PATH | type PATH TEXT | enter PATH TEXT | wait SECONDS | screen | quit"); break;
                 }
             }
             catch (Exception e) { Console.Error.WriteLine("Exception: " + (e.InnerException ?? e)); }
@@ -112,6 +113,12 @@ public static class Host
     {
         GameObject go = Resolve(path);
         return go != null ? UICamera.Tap(go) : TapScene(path);
+    }
+
+    public static bool Hold(string path)
+    {
+        GameObject go = Resolve(path);
+        return go != null && UICamera.LongPress(go);
     }
 
     // A tap on the screen where a scene object (a room's area) shows under the main camera: pressed for one frame.
