@@ -323,6 +323,9 @@ namespace TileServer
             bool image = ext == ".png" || ext == ".jpg" || ext == ".jpeg";
             type = image ? (ext == ".png" ? "image/png" : "image/jpeg") : ext == ".json" ? "application/json; charset=utf-8" : "application/octet-stream";
             if (f.StartsWith(Path.Combine(_data, "files")) && File.Exists(f)) return File.ReadAllBytes(f);
+            // Files that ship with the data set (a seeded scheme's content).
+            string shipped = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "data", "files", rel));
+            if (shipped.StartsWith(Path.Combine(AppContext.BaseDirectory, "data", "files")) && File.Exists(shipped)) return File.ReadAllBytes(shipped);
             if (image) return _png;
             return RoomBundle(rel) ?? Encoding.ASCII.GetBytes("TILEAPP-PLACEHOLDER " + Path.GetFileName(rel));
         }
