@@ -9,7 +9,7 @@ using UnityEngine;
 
 public static class Program
 {
-    // Usage: Example [ipad]; then lines on standard input: tap PATH | type PATH TEXT | enter PATH TEXT (typed and submitted) | wait SECONDS | screen | quit.
+    // Usage: Example [ipad]; then lines on standard input: tap PATH (a UI object, or a scene object with a collider) | hold PATH (long press) | type PATH TEXT | enter PATH TEXT (typed and submitted) | wait SECONDS | screen | quit.
     public static int Main(string[] args)
     {
         Host.Start(args.Length > 0 && args[0] == "ipad");
@@ -28,13 +28,14 @@ public static class Program
                     case "": break;
                     case "quit": return 0;
                     case "tap": if (!Host.Tap(rest)) Console.WriteLine("no active object " + rest); break;
+                    case "hold": if (!Host.Hold(rest)) Console.WriteLine("no active object " + rest); break;
                     case "type": case "enter":
                         string path = Host.SplitPath(rest, out string text);
                         if (!Host.Type(path, text, w[0] == "enter")) Console.WriteLine("no active input " + path);
                         break;
                     case "wait": Host.Wait(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture)); break;
                     case "screen": foreach (string s in Host.Screen()) Console.WriteLine(s); Console.WriteLine("."); break;
-                    default: Console.WriteLine("commands: tap PATH | type PATH TEXT | enter PATH TEXT | wait SECONDS | screen | quit"); break;
+                    default: Console.WriteLine("commands: tap PATH | hold PATH | type PATH TEXT | enter PATH TEXT | wait SECONDS | screen | quit"); break;
                 }
             }
             catch (Exception e) { Console.Error.WriteLine("Exception: " + (e.InnerException ?? e)); }
@@ -111,7 +112,27 @@ public static class Host
     public static bool Tap(string path)
     {
         GameObject go = Resolve(path);
-        return go != null && UICamera.Tap(go);
+        return go != null ? UICamera.Tap(go) : TapScene(path);
+    }
+
+    public static bool Hold(string path)
+    {
+        GameObject go = Resolve(path);
+        return go != null && UICamera.LongPress(go);
+    }
+
+    // A tap on the screen where a scene object (a room's area) shows under the main camera: pressed for one frame.
+    static bool TapScene(string path)
+    {
+        GameObject go = GameObject.Find(path);
+        Camera cam = Camera.main;
+        if (go == null || go.GetComponent<Collider>() == null || cam == null) return false;
+        EngineHost.SetMousePosition(cam.WorldToScreenPoint(go.transform.position));
+        EngineHost.SetMouseButton(0, true);
+        Frame();
+        EngineHost.SetMouseButton(0, false);
+        Frame();
+        return true;
     }
 
     public static bool Type(string path, string text, bool submit = false)
