@@ -1,4 +1,6 @@
+using System.IO;
 using System.Linq;
+using System.Text.Json;
 using Xunit;
 
 namespace Tests
@@ -6,14 +8,16 @@ namespace Tests
     /// <summary>The iPad's room editor, from the start: covers, a recommended room, its products, a panorama shared.</summary>
     public class TapsIpadEditor
     {
+        // Signed in, the first style cover's first recommended room opened in the scene view.
+        const string Room = "wait 2.5\ntap DesignView(Clone)/_openMenu\nwait 0.5\ntap MainMenuPanel(Clone)/Root/My\nwait 0.5\n"
+            + "tap My(Clone)/LoginRegister/Login\nwait 0.5\ntype LoginView(Clone)/Account demo\ntype LoginView(Clone)/Password 123456\n"
+            + "tap LoginView(Clone)/Login\nwait 2.5\ntap My(Clone)/_openMenu\nwait 0.5\ntap MainMenuPanel(Clone)/Root/Cover\nwait 1.5\n"
+            + "tap SceneCardCoverView(Clone)/Covers/Item\nwait 1.5\ntap RecommendSceneView(Clone)/Scenes/Item1\nwait 2.5\n";
+
         [Fact]
         public void Job08To12_ARecommendedRoomOpensOnTheIpadAndItsPanoramaIsShared()
         {
-            App app = App.Run("wait 2.5\ntap DesignView(Clone)/_openMenu\nwait 0.5\ntap MainMenuPanel(Clone)/Root/My\nwait 0.5\n"
-                + "tap My(Clone)/LoginRegister/Login\nwait 0.5\ntype LoginView(Clone)/Account demo\ntype LoginView(Clone)/Password 123456\n"
-                + "tap LoginView(Clone)/Login\nwait 2.5\ntap My(Clone)/_openMenu\nwait 0.5\ntap MainMenuPanel(Clone)/Root/Cover\nwait 1.5\n"
-                + "tap SceneCardCoverView(Clone)/Covers/Item\nwait 1.5\ntap RecommendSceneView(Clone)/Scenes/Item1\nwait 2.5\n"
-                + "tap SceneView(Clone)/Products/Scroll/List/Item\nwait 1\ntap Floor_1\nwait 2\ntap SceneView(Clone)/CurPave/_openCategory\nwait 1\nscreen\n"
+            App app = App.Run(Room + "tap SceneView(Clone)/Products/Scroll/List/Item\nwait 1\ntap Floor_1\nwait 2\ntap SceneView(Clone)/CurPave/_openCategory\nwait 1\nscreen\n"
                 + "tap SceneView(Clone)/Functions/_save\nwait 1\ntype TitleInputContentBtns(Clone)/_input 平板客厅全景\ntap TitleInputContentBtns(Clone)/Yes\nwait 3\n"
                 + "tap SceneView(Clone)/QrCode/Root/Preview\nwait 3\ntap FullshotView(Clone)/Menu/Buttons/WeChat\nwait 3\nscreen", ipad: true);
             // The recommended case's room opens in the iPad's scene view; the product picked sets its first paving pattern.
@@ -25,6 +29,24 @@ namespace Tests
             string product = app.Screen(0).Single(l => l.StartsWith("label SceneView(Clone)/Products/Scroll/List/Item/_name: ")).Split(": ")[1];
             string id = JobTests1.Rows("goods").First(r => r["name"] == product)["id"];
             Assert.Contains(JobTests1.Rows("panoramas"), r => r["name"] == "平板客厅全景" && r["room_scene_id"] == "1" && r["product_ids"].Contains("\"" + id + "\""));
+        }
+
+        [Fact]
+        public void Job10_ASchemeSavedOnTheIpadIsListedAndRestoredWhenTheRoomIsReopened()
+        {
+            App app = App.Run(Room + "tap SceneView(Clone)/Products/Scroll/List/Item\nwait 1\ntap Floor_1\nwait 2\ntap SceneView(Clone)/Functions/_scheme\nwait 2\n"
+                + "hold SceneView(Clone)/SchemePanel/Root/Schemes/Scheme\nwait 0.5\ntype SceneView(Clone)/SchemePanel/Save/Name 平板方案\n"
+                + "tap SceneView(Clone)/SchemePanel/Save/Sure\nwait 3\ntap SceneView(Clone)/SchemePanel/Root/Window\nwait 1\ntap SceneView(Clone)/_back\nwait 3\n"
+                + "tap CoverView(Clone)/Item\nwait 1.5\ntap RecommendSceneView(Clone)/Scenes/Item1\nwait 2.5\ntap SceneView(Clone)/Functions/_scheme\nwait 2\nscreen\n"
+                + "tap SceneView(Clone)/SchemePanel/Root/Schemes/Scheme\nwait 3\nscreen", ipad: true);
+            // Reopened, the room lists the scheme from the server; tapped, its content is fetched (kept under the room's schemes) to restore.
+            Assert.Contains("label SceneView(Clone)/SchemePanel/Root/Schemes/Scheme/_label: 平板方案", app.Screen(0));
+            string product = app.Screen(0).Single(l => l.StartsWith("label SceneView(Clone)/Products/Scroll/List/Item/_name: ")).Split(": ")[1];
+            string id = JobTests1.Rows("schemes").Last(r => r["name"] == "平板方案")["id"];
+            string file = Directory.GetFiles(Path.Combine(app.DataDir, "User"), id + ".json", SearchOption.AllDirectories).Single(f => f.Contains("PaveScheme"));
+            JsonElement area = JsonDocument.Parse(File.ReadAllText(file)).RootElement.GetProperty("List").EnumerateArray().Single();
+            Assert.Equal("Floor_1", area.GetProperty("AreaName").GetString());
+            Assert.Equal(product, area.GetProperty("NewProductList")[0].GetProperty("good").GetProperty("name").GetString());
         }
     }
 }

@@ -5,7 +5,10 @@
 // A "fields" value is a node (a child named after the field, or after its "name", holding those components; the field
 // gets that GameObject, its Transform or its component of the field's type), a string (a path to an object of this
 // prefab, "." for the node itself; or plain text for a string field), a number, bool, [x,y,z(,w)] for vectors and
-// colours, an array of such values for an array/List field, or null to leave the field empty.
+// colours, an array of such values for an array/List field, or null to leave the field empty. For a field (or list
+// element) of a plain [Serializable] class, such as NGUI's EventDelegate, an object value is that class with its fields
+// set from the object's properties in the same way: {"mTarget":"Path","mMethodName":"OnOpen"} (the target is the first
+// MonoBehaviour of the object at Path). Paths resolve among the nodes built so far (children come before fields).
 // Every other serialized field of a script on the prefab is filled as Unity's deserializer would leave it: strings "",
 // empty arrays and lists, fresh serializable classes, a blank placeholder for textures, and (except NGUI's own, UI*
 // classes) a fresh child named after the field for GameObject, Transform and component fields (two levels deep).
@@ -148,6 +151,7 @@ namespace UnityEngine
             {
                 case JsonValueKind.Null: return null;
                 case JsonValueKind.Object:
+                    if (type.IsClass && !typeof(Object).IsAssignableFrom(type) && type.IsDefined(typeof(SerializableAttribute), false)) return Plain(v, type, owner, explicitFields);
                     return Pick(Node(v, fieldName, owner.transform, explicitFields), type);
                 case JsonValueKind.String:
                     if (typeof(Object).IsAssignableFrom(type))
@@ -169,6 +173,20 @@ namespace UnityEngine
                 case JsonValueKind.True: case JsonValueKind.False: return v.GetBoolean();
                 default: return type.IsEnum ? Enum.ToObject(type, v.GetInt32()) : Convert.ChangeType(v.GetDouble(), type);
             }
+        }
+
+        // A serialized plain class (e.g. NGUI's EventDelegate): a new instance with the given fields set like a component's.
+        static object Plain(JsonElement v, Type type, GameObject owner, HashSet<(Component, string)> explicitFields)
+        {
+            object o = Activator.CreateInstance(type, true);
+            foreach (JsonProperty p in v.EnumerateObject())
+            {
+                FieldInfo fi = null;
+                for (Type t = type; fi == null && t != null; t = t.BaseType) fi = t.GetField(p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (fi == null) Debug.LogError("Prefab " + owner.name + ": no field " + p.Name + " in " + type.Name);
+                else fi.SetValue(o, Value(p.Value, fi.FieldType, p.Name, owner, explicitFields));
+            }
+            return o;
         }
 
         static object Vec(JsonElement v, Type type)
