@@ -32,14 +32,19 @@ namespace Tests
         }
 
         [Fact]
-        public void Job10_ASchemeSavedOnTheIpadIsListedAndRestoredWhenTheRoomIsReopened()
+        public void Job10And11_ASchemeSavedOnTheIpadIsRestoredAfterTheHouseMapsRoomsAndItsHotSpotLeadsOn()
         {
-            App app = App.Run(Room + "tap SceneView(Clone)/Products/Scroll/List/Item\nwait 1\ntap Floor_1\nwait 2\ntap SceneView(Clone)/Functions/_scheme\nwait 2\n"
+            App app = App.Run(Room.Replace("Cover\nwait 1.5\ntap SceneCardCoverView(Clone)/Covers/Item\nwait 1.5\ntap RecommendSceneView(Clone)/Scenes/Item1",
+                    "Design\nwait 1.5\ntap DesignView(Clone)/ListType/House\nwait 1.5\ntap DesignView(Clone)/Houses/List/Item")
+                + "tap SceneView(Clone)/Products/Scroll/List/Item\nwait 1\ntap Floor_1\nwait 2\ntap SceneView(Clone)/Functions/_scheme\nwait 2\n"
                 + "hold SceneView(Clone)/SchemePanel/Root/Schemes/Scheme\nwait 0.5\ntype SceneView(Clone)/SchemePanel/Save/Name 平板方案\n"
-                + "tap SceneView(Clone)/SchemePanel/Save/Sure\nwait 3\ntap SceneView(Clone)/SchemePanel/Root/Window\nwait 1\ntap SceneView(Clone)/_back\nwait 3\n"
-                + "tap CoverView(Clone)/Item\nwait 1.5\ntap RecommendSceneView(Clone)/Scenes/Item1\nwait 2.5\ntap SceneView(Clone)/Functions/_scheme\nwait 2\nscreen\n"
-                + "tap SceneView(Clone)/SchemePanel/Root/Schemes/Scheme\nwait 3\nscreen", ipad: true);
-            // Reopened, the room lists the scheme from the server; tapped, its content is fetched (kept under the room's schemes) to restore.
+                + "tap SceneView(Clone)/SchemePanel/Save/Sure\nwait 3\ntap SceneView(Clone)/SchemePanel/Root/Window\nwait 1\n"
+                + "tap SceneView(Clone)/_houseMap\nwait 2\ntap SceneView(Clone)/HouseMap/Root/Plan/Parent/house_h002(Clone)/Rooms/R003\nwait 4\n"
+                + "tap SceneView(Clone)/_houseMap\nwait 2\ntap SceneView(Clone)/HouseMap/Root/Plan/Parent/house_h002(Clone)/Rooms/R001\nwait 4\n"
+                + "tap SceneView(Clone)/Functions/_scheme\nwait 2\nscreen\ntap SceneView(Clone)/SchemePanel/Root/Schemes/Scheme\nwait 3\n"
+                + "tap SceneView(Clone)/Hotspot/Root/Navigation/NavigateName\nwait 4\nscreen", ipad: true);
+            // Back in the first room by the house map, its scheme is listed from the server; tapped, its content is fetched
+            // (kept under the room's schemes) to restore.
             Assert.Contains("label SceneView(Clone)/SchemePanel/Root/Schemes/Scheme/_label: 平板方案", app.Screen(0));
             string product = app.Screen(0).Single(l => l.StartsWith("label SceneView(Clone)/Products/Scroll/List/Item/_name: ")).Split(": ")[1];
             string id = JobTests1.Rows("schemes").Last(r => r["name"] == "平板方案")["id"];
@@ -47,6 +52,10 @@ namespace Tests
             JsonElement area = JsonDocument.Parse(File.ReadAllText(file)).RootElement.GetProperty("List").EnumerateArray().Single();
             Assert.Equal("Floor_1", area.GetProperty("AreaName").GetString());
             Assert.Equal(product, area.GetProperty("NewProductList")[0].GetProperty("good").GetProperty("name").GetString());
+            // The room's hot spot, shown when the map opened it, leads to the kitchen: its bundle is fetched and the spot hidden.
+            Assert.Contains("label SceneView(Clone)/Hotspot/Root/Navigation/NavigateName/_name: 去厨房", app.Screen(0));
+            Assert.DoesNotContain(app.Screen(), l => l.Contains("NavigateName"));
+            Assert.True(File.Exists(Path.Combine(app.DataDir, "Official/Asset/RoomScene/room_r002")));
         }
     }
 }

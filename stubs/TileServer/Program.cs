@@ -324,7 +324,7 @@ namespace TileServer
             type = image ? (ext == ".png" ? "image/png" : "image/jpeg") : ext == ".json" ? "application/json; charset=utf-8" : "application/octet-stream";
             if (f.StartsWith(Path.Combine(_data, "files")) && File.Exists(f)) return File.ReadAllBytes(f);
             if (image) return _png;
-            return RoomBundle(rel) ?? Encoding.ASCII.GetBytes("TILEAPP-PLACEHOLDER " + Path.GetFileName(rel));
+            return RoomBundle(rel) ?? HouseBundle(rel) ?? Encoding.ASCII.GetBytes("TILEAPP-PLACEHOLDER " + Path.GetFileName(rel));
         }
 
         // A room scene's bundle, in the container format of the engine stand-in's AssetBundle: a TextAsset named after the
@@ -348,9 +348,44 @@ namespace TileServer
             parts.Add(camera);
             room["name"] = code;
             room["children"] = parts;
+            return Encrypted(name, room);
+        }
+
+        // A house's floor plan bundle (as a room's): the plan's first child holds one hot spot per room, named after the
+        // room's code, that the map's taps open.
+        static byte[] HouseBundle(string rel)
+        {
+            string dir = Path.GetDirectoryName(rel), file = Path.GetFileName(rel).ToLowerInvariant();
+            if (dir != "official/house_asset" && dir != "official/house_asset_2017") return null;
+            JsonData row = Rows("house_scenes").Find(r => S(r, "asset_name").ToLowerInvariant() == file);
+            if (row == null) return null;
+            JsonData plan = Obj(), spots = Obj();
+            spots["name"] = "Rooms";
+            spots["children"] = Arr();
+            foreach (JsonData id in row["room_scene_id"])
+            {
+                JsonData room = Rows("room_scenes").Find(r => S(r, "id") == id.ToString());
+                if (room == null) continue;
+                JsonData spot = Obj(), cs = Arr(), fields = Obj();
+                cs.Add("UIButtonColor");
+                cs.Add("HotSpotInfo");
+                fields["_roomSceneCode"] = S(room, "code");
+                spot["name"] = S(room, "code");
+                spot["components"] = cs;
+                spot["fields"] = fields;
+                spots["children"].Add(spot);
+            }
+            plan["name"] = S(row, "asset_name");
+            plan["children"] = Arr();
+            plan["children"].Add(spots);
+            return Encrypted(S(row, "asset_name").Split('.')[0], plan);
+        }
+
+        static byte[] Encrypted(string name, JsonData root)
+        {
             JsonData prefab = Obj(), text = Obj();
             prefab["type"] = "GameObject";
-            prefab["prefab"] = room;
+            prefab["prefab"] = root;
             using DES des = DES.Create();
             byte[] inner = Bundle(name, prefab);
             text["type"] = "TextAsset";
