@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The iPad's room editor, from the start: covers, a recommended room, its products, a panorama shared.</summary>
+    /// <summary>The iPad's room editor, from the start: a room opened, its floor paved, a panorama shared, a scheme saved, the house map.</summary>
     public class TapsIpadEditor
     {
         // Signed in, the first style cover's first recommended room opened in the scene view.
@@ -19,11 +19,13 @@ namespace Tests
         {
             App app = App.Run(Room + "tap SceneView(Clone)/Products/Scroll/List/Item\nwait 1\ntap Floor_1\nwait 2\ntap SceneView(Clone)/CurPave/_openCategory\nwait 1\nscreen\n"
                 + "tap SceneView(Clone)/Functions/_save\nwait 1\ntype TitleInputContentBtns(Clone)/_input 平板客厅全景\ntap TitleInputContentBtns(Clone)/Yes\nwait 3\n"
-                + "tap SceneView(Clone)/QrCode/Root/Preview\nwait 3\ntap FullshotView(Clone)/Menu/Buttons/WeChat\nwait 3\nscreen", ipad: true);
+                + "tap SceneView(Clone)/_share\nwait 1\ntap SceneView(Clone)/ShareTo/Root/WeChat\nwait 1\nscreen\ntap SceneView(Clone)/QrCode/Root/Preview\nwait 3\ntap FullshotView(Clone)/Menu/Buttons/WeChat\nwait 3\nscreen", ipad: true);
             // The recommended case's room opens in the iPad's scene view; the product picked sets its first paving pattern.
             Assert.Contains("view SceneView(Clone)", app.Screen(0));
             Assert.Contains("label SceneView(Clone)/CurPave/_name: 正铺", app.Screen(0));
             Assert.Contains("label SceneView(Clone)/PavePanel/Root/Paves/Pave(Clone)/_name: 正铺", app.Screen(0));
+            // The scene view's share panel sends it to WeChat; the preview opens it in the panorama view.
+            Assert.Contains("label Prompt(Clone)/_content: 分享成功", app.Screen(1));
             Assert.Contains("view FullshotView(Clone)", app.Screen());
             // Shared, the panorama made from the room is uploaded to the shop's cloud, with the product the tapped floor was paved with.
             string product = app.Screen(0).Single(l => l.StartsWith("label SceneView(Clone)/Products/Scroll/List/Item/_name: ")).Split(": ")[1];

@@ -28,7 +28,7 @@ public partial class EventDelegate
     {
         if (mCachedCallback != null) { mCachedCallback(); return true; }
         if (mTarget == null || string.IsNullOrEmpty(mMethodName)) return false;
-        var m = mTarget.GetType().GetMethod(mMethodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+        var m = mTarget.GetType().GetMethod(mMethodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, System.Type.EmptyTypes, null);
         if (m == null) return false;
         m.Invoke(mTarget, null);
         return true;
