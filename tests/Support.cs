@@ -38,25 +38,34 @@ namespace Tests
             lock (s_Lock)
             {
                 if (s_Process != null) return;
-                var l = new TcpListener(IPAddress.Loopback, 0);
-                l.Start();
-                int port = ((IPEndPoint)l.LocalEndpoint).Port;
-                l.Stop();
-                s_Data = Path.Combine(Path.GetTempPath(), "tileapp-tests", "server-" + port);
-                if (Directory.Exists(s_Data)) Directory.Delete(s_Data, true);
-                s_Url = "http://127.0.0.1:" + port;
-                var psi = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
-                psi.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "TileServer.dll"));
-                psi.ArgumentList.Add(port.ToString());
-                psi.ArgumentList.Add(s_Data);
-                s_Process = Process.Start(psi);
-                var ready = new ManualResetEventSlim();
-                s_Process.OutputDataReceived += (s, e) => { if (e.Data != null && e.Data.Contains("listening")) ready.Set(); };
-                s_Process.BeginOutputReadLine();
-                s_Process.BeginErrorReadLine();
-                if (!ready.Wait(TimeSpan.FromSeconds(30))) throw new InvalidOperationException("server stand-in did not start");
-                AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { s_Process.Kill(true); } catch { } };
+                s_Process = Launch("server-", null, out s_Url, out s_Data);
             }
+        }
+
+        /// <summary>Starts a server stand-in on a free port with a fresh data folder (files written into it before it starts).</summary>
+        public static Process Launch(string folderPrefix, Action<string> prepare, out string url, out string data)
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            data = Path.Combine(Path.GetTempPath(), "tileapp-tests", folderPrefix + port);
+            if (Directory.Exists(data)) Directory.Delete(data, true);
+            Directory.CreateDirectory(data);
+            prepare?.Invoke(data);
+            url = "http://127.0.0.1:" + port;
+            var psi = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
+            psi.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "TileServer.dll"));
+            psi.ArgumentList.Add(port.ToString());
+            psi.ArgumentList.Add(data);
+            Process server = Process.Start(psi);
+            var ready = new ManualResetEventSlim();
+            server.OutputDataReceived += (s, e) => { if (e.Data != null && e.Data.Contains("listening")) ready.Set(); };
+            server.BeginOutputReadLine();
+            server.BeginErrorReadLine();
+            if (!ready.Wait(TimeSpan.FromSeconds(30))) throw new InvalidOperationException("server stand-in did not start");
+            AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { server.Kill(true); } catch { } };
+            return server;
         }
     }
 
@@ -69,7 +78,7 @@ namespace Tests
         App(string dataDir) { DataDir = dataDir; }
 
         /// <summary>A fresh device (empty data folder) unless one is given to start again on.</summary>
-        public static App Run(string script, bool ipad = false, string dataDir = null)
+        public static App Run(string script, bool ipad = false, string dataDir = null, string serverUrl = null)
         {
             dataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "tileapp-tests", "app-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dataDir);
@@ -77,7 +86,7 @@ namespace Tests
             var psi = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
             psi.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Example.dll"));
             if (ipad) psi.ArgumentList.Add("ipad");
-            psi.Environment["TILEAPP_SERVER"] = Server.Url;
+            psi.Environment["TILEAPP_SERVER"] = serverUrl ?? Server.Url;
             psi.Environment["TILEAPP_DATA"] = dataDir;
             using (Process p = Process.Start(psi))
             {
