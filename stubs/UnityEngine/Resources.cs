@@ -181,8 +181,7 @@ namespace UnityEngine
             object o = Activator.CreateInstance(type, true);
             foreach (JsonProperty p in v.EnumerateObject())
             {
-                FieldInfo fi = null;
-                for (Type t = type; fi == null && t != null; t = t.BaseType) fi = t.GetField(p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                FieldInfo fi = Field(type, p.Name);
                 if (fi == null) Debug.LogError("Prefab " + owner.name + ": no field " + p.Name + " in " + type.Name);
                 else fi.SetValue(o, Value(p.Value, fi.FieldType, p.Name, owner, explicitFields));
             }
