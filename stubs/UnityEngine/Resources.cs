@@ -11,7 +11,8 @@
 // MonoBehaviour of the object at Path). Paths resolve among the nodes built so far (children come before fields).
 // Every other serialized field of a script on the prefab is filled as Unity's deserializer would leave it: strings "",
 // empty arrays and lists, fresh serializable classes, a blank placeholder for textures, and (except NGUI's own, UI*
-// classes) a fresh child named after the field for GameObject, Transform and component fields (two levels deep).
+// classes) a fresh child named after the field for GameObject, Transform and component fields (two levels deep), with a
+// warning line for each (prefab, script, field): a prefab is to set such a field, or set it to null to leave it empty.
 // Images are <path>.png/.jpg; a texture with no file is a blank 4x4 white image. Types are found by name in every
 // loaded assembly. A loaded prefab is an asset (outside the scene, no life cycle); Instantiate wakes its copy.
 using System;
@@ -223,6 +224,7 @@ namespace UnityEngine
                         if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
                         {
                             if (depth >= AutoDepth || ft.IsAbstract || IsNgui(t)) continue;
+                            Debug.LogWarning("Prefab " + go.transform.root.name + ": " + comp.GetType().Name + "." + f.Name + " made up");
                             GameObject child = new GameObject(f.Name, true);
                             child.transform.m_Parent = go.transform;
                             go.transform.m_Children.Add(child.transform);
