@@ -1,7 +1,10 @@
+using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Left-side patch list panel; shows and hides through its tween without other state.
+/// Left-side patch library: lists the patch shapes (DMGenerator.AreaType) and shows and hides
+/// through its tween.
 /// </summary>
 public class MeshPanel : MonoBehaviour {
 
@@ -11,8 +14,11 @@ public class MeshPanel : MonoBehaviour {
     [SerializeField] private ShowHideTween _showHide;
     [SerializeField] private SingleListView _scrollViewList;
 
+    private DMGenerator.AreaType[] _types = (DMGenerator.AreaType[])Enum.GetValues(typeof(DMGenerator.AreaType));
+    private Dictionary<GameObject, MeshItem> _itemDic = new Dictionary<GameObject, MeshItem>();
+
     /// <summary>
-    /// Exposes the list view so other code can fill the patch list.
+    /// Exposes the list view of the patch shapes.
     /// </summary>
     public SingleListView ScrollViewList {
         get { return _scrollViewList; }
@@ -26,11 +32,25 @@ public class MeshPanel : MonoBehaviour {
         instance = null;
     }
 
+    /// <summary>
+    /// The list is filled on the first show, once its rows are active.
+    /// </summary>
     public void Show() {
         _showHide.Show();
+        if (_itemDic.Count == 0) {
+            _scrollViewList.SetItemInfo(_types.Length, _SetItemInfo, _CacheCompoment);
+        }
     }
     public void Hide() {
         _showHide.Hide(null);
+    }
+
+    private void _SetItemInfo(Transform t, int index) {
+        _itemDic[t.gameObject].InfoSet(_types[index]);
+    }
+
+    private void _CacheCompoment(GameObject g) {
+        _itemDic.Add(g, g.GetComponent<MeshItem>());
     }
 
     // Use this for initialization

@@ -5,13 +5,15 @@ namespace com.sytelor
 {
     /// <summary>
     /// What MeshManager needs to build a copy of a hand-drawn patch: the patch's saved surfaces,
-    /// its area type and its inner size.
+    /// its area type and its inner size; or, for a new patch picked in the patch library
+    /// (CREATE), its area type and size with no surfaces.
     /// </summary>
     public class MeshCopyInfo
     {
         public enum ControlType
         {
-            COPY
+            COPY,
+            CREATE
         }
 
         public List<RoomSceneSchemeModel> List { get; private set; }    /// 源面片各铺贴面的方案

@@ -32,7 +32,7 @@ namespace com.sytelor
 
         void Update()
         {
-            if (!AppConfig.IsEnableMesh || CurMesh == null || Camera.main == null || AppConfig.RoomSceneMeshRoot == null)
+            if (!AppConfig.IsEnableMesh || (CurMesh == null && !_IsCreate) || Camera.main == null || AppConfig.RoomSceneMeshRoot == null)
             {
                 return;
             }
@@ -59,14 +59,22 @@ namespace com.sytelor
         }
 
         /// <summary>
-        /// Builds a patch of the source's type and size on the tapped surface, facing out of it and
-        /// raised above the others, then gives it the copied surfaces (or the source's own) and
-        /// saves them.
+        /// A shape picked in the patch library waits in Info (CREATE) for the next tap on the scene.
+        /// </summary>
+        bool _IsCreate
+        {
+            get { return Info != null && Info.Type == MeshCopyInfo.ControlType.CREATE; }
+        }
+
+        /// <summary>
+        /// Builds a patch of the source's type and size (or of the picked shape) on the tapped
+        /// surface, facing out of it and raised above the others, then gives it the copied surfaces
+        /// (or the source's own, or none for a new one) and saves them.
         /// </summary>
         void _CreateFromCurMesh(Vector3 point, Vector3 normal)
         {
-            DMGenerator source = CurMesh.GetComponent<DMGenerator>();
-            if (source == null)
+            DMGenerator source = CurMesh == null ? null : CurMesh.GetComponent<DMGenerator>();
+            if (source == null && !_IsCreate)
             {
                 return;
             }
@@ -102,6 +110,10 @@ namespace com.sytelor
                 }
             }
 
+            if (_IsCreate)
+            {
+                Info = null;
+            }
             OldMesh = CurMesh;
             CurMesh = null;
         }
