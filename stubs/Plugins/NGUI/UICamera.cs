@@ -133,13 +133,20 @@ public partial class UICamera : MonoBehaviour
     public static bool Tap(GameObject go)
     {
         if (!Accepts(go)) return false;
-        Begin(go);
-        currentTouch.pressed = go;
-        Notify(go, "OnPress", true);
-        selectedObject = go;
-        Notify(go, "OnPress", false);
-        Notify(go, "OnClick", null);
-        End();
+        // While the click is delivered, Input holds the one touch that ends, as on a device.
+        Touch[] held = Input.touches;
+        EngineHost.SetTouches(new Touch { position = Input.mousePosition, phase = TouchPhase.Ended });
+        try
+        {
+            Begin(go);
+            currentTouch.pressed = go;
+            Notify(go, "OnPress", true);
+            selectedObject = go;
+            Notify(go, "OnPress", false);
+            Notify(go, "OnClick", null);
+            End();
+        }
+        finally { EngineHost.SetTouches(held); }
         return true;
     }
 
