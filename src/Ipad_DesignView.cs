@@ -29,7 +29,7 @@ public class Ipad_DesignView : MonoBehaviour
     bool _mIsRecommend;
 
     List<RoomSceneListItem> _sceneDataList = new List<RoomSceneListItem>();
-    Dictionary<GameObject, SceneImage> _sceneImageItemList = new Dictionary<GameObject, SceneImage>();
+    Dictionary<GameObject, Ipad_SceneImage> _sceneImageItemList = new Dictionary<GameObject, Ipad_SceneImage>();
     List<HouseSceneListItem> _houseDataList = new List<HouseSceneListItem>();
     Dictionary<GameObject, Ipad_HouseImage> _houseImageItemList = new Dictionary<GameObject, Ipad_HouseImage>();
 
@@ -201,6 +201,6 @@ public class Ipad_DesignView : MonoBehaviour
 
     void _CacheSceneImageItem(GameObject g)
     {
-        _sceneImageItemList.Add(g, g.GetComponent<SceneImage>());
+        _sceneImageItemList.Add(g, g.GetComponent<Ipad_SceneImage>());
     }
 }
