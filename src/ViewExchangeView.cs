@@ -73,6 +73,8 @@ public class ViewExchangeView : MonoBehaviour
         {
             _main.ClickUI();
             _last = ViewName.ProductView;
+            // 新手导航已看完（由其完成事件打开），记录下来，下次启动不再显示
+            com.sytelor.LoginInfo.RecordIsHiddenGuide(true);
         }
     }
 

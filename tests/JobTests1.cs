@@ -39,7 +39,7 @@ namespace Tests
             Assert.Contains("label My(Clone)/_name: 示例瓷砖店", app.Screen());
             Assert.Contains(Rows("tokens"), r => r["user_id"] == "1");
             // Started again, the device signs in by itself; then the user signs out.
-            app = App.Run(Guide + "tap ViewExchange(Clone)/My\nwait 2\nscreen\ntap My(Clone)/Members/Info/Personal\nwait 1\ntap My_Personal(Clone)/Quit\nwait 1.5\nscreen", dataDir: app.DataDir);
+            app = App.Run("wait 2\ntap ViewExchange(Clone)/My\nwait 2\nscreen\ntap My(Clone)/Members/Info/Personal\nwait 1\ntap My_Personal(Clone)/Quit\nwait 1.5\nscreen", dataDir: app.DataDir);
             Assert.Contains("label My(Clone)/_name: 示例瓷砖店", app.Screen(0));
             Assert.Contains("button My(Clone)/Tourists/Logo/Login", app.Screen(1));
             Assert.DoesNotContain(Rows("tokens"), r => r["user_id"] == "1");

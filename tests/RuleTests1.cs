@@ -28,7 +28,7 @@ namespace Tests
             App first = App.Run(signIn);
             App.Run(signIn);
             // The first device starts again: its device series no longer matches the account's.
-            App app = App.Run(Guide + "tap ViewExchange(Clone)/My\nwait 2\nscreen", dataDir: first.DataDir);
+            App app = App.Run("wait 2\ntap ViewExchange(Clone)/My\nwait 2\nscreen", dataDir: first.DataDir);
             Assert.Contains("button My(Clone)/Tourists/Logo/Login", app.Screen());
             Assert.DoesNotContain("label My(Clone)/_name: 示例瓷砖店", app.Screen());
         }
