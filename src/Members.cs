@@ -68,6 +68,8 @@ public class Members : BaseMonoBehaviour
             {
                 return;
             }
+            _userName.text = model.GetName();
+            ModelManager.OnGetAccountLevel1(level => { _userGrade.text = level; Invoke("_InvokeRestAnchor", 0.2f); });
 			// Only tryout accounts see shop settings; child and other accounts hide it.
 			if (ModelManager.OnGetAccountType() == AccountType.Tryout)
 			{
