@@ -4,7 +4,7 @@ using com.sytelor;
 
 /// <summary>
 /// Phone registration. It takes an 11-character number, checks it with the server for registration,
-/// then opens the code entry panel with it.
+/// then requests a code for it and opens the code entry panel with it.
 /// </summary>
 public class Ipad_RegisteredPanel : MonoBehaviour
 {
@@ -104,6 +104,7 @@ public class Ipad_RegisteredPanel : MonoBehaviour
             {
                 if (kv.Key)
                 {
+                    ModelInfo.GetVerifyCode(num, null);
                     Ipad_ViewManager.Show(Ipad_ViewName.InputVerificationCodePanel);
                     // Hidden rather than deleted, so this panel still exists behind the code entry
                     // panel.
