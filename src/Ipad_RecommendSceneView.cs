@@ -189,7 +189,7 @@ public class Ipad_RecommendSceneView : MonoBehaviour {
 	private void _SetItem(List<StyleCaseListItem> list,string title,string describe)
 	{
 		_isStyle = true;
-		_dataCount = list.Count;
+		_dataCount = null == list ? 0 : list.Count;
 		if (null == list || list.Count < 1)
 		{
 			_HideAllItem();
@@ -228,7 +228,7 @@ public class Ipad_RecommendSceneView : MonoBehaviour {
 	private void _SetItem(List<SpaceCaseListItem> list,string title,string describe)
 	{
 		_isStyle = false;
-		_dataCount = list.Count;
+		_dataCount = null == list ? 0 : list.Count;
 		if (null == list || list.Count < 1)
 		{
 			_curSpaceOrStyleId = "1";
