@@ -120,6 +120,7 @@ public class Ipad_RecommendScene : MonoBehaviour
                                     Ipad_ViewManager.Show(Ipad_ViewName.SceneView);
                                     Ipad_ViewManager.Hide(Ipad_ViewName.RecommendSceneView);
                                     Ipad_PreviewPanel.instance.ShowHideBtn();
+                                    Loading.Close();
 
                                     Ipad_PreviewPanel.instance.backEvent =
                                         (callback) =>
