@@ -89,6 +89,7 @@ public class GuestDetails : MonoBehaviour
         _name.text = model.name;
         _phone.text = model.mobile_phone;
         _time.text = model.GetTime();
+        _sex = model.sex;
         // Status "1" means invited; any other value shows as not invited.
         _SetInvite(_model.status == "1");
 

@@ -118,6 +118,7 @@ public class Ipad_GuestInfoView : MonoBehaviour {
 
         // 创建时间
         _time.text = model.GetTime();
+        _sex = model.sex;
 
         // 是否邀约
         _SetInvite( _model.status == "1" );
@@ -162,12 +163,14 @@ public class Ipad_GuestInfoView : MonoBehaviour {
 
     //选择性别男
     private void _OnMan( GameObject g ) {
+        _sex = "1";
         _man.Select();
         _gird.Rest();
     }
 
     //选择性别女
     private void _OnGird( GameObject g ) {
+        _sex = "2";
         _gird.Select();
         _man.Rest();
     }
