@@ -95,10 +95,10 @@ public class BuyPackage : MonoBehaviour
     }
     private void _SetPackage()
     {
-        // Store accounts order store_grade and main accounts order upgrade_grade; the same type is
+        // Store accounts order store_grade and tryout accounts order upgrade_grade; the same type is
         // used for both the fetch and the order.
         orderType = OrderType.store_grade;
-        if (ModelManager.OnGetAccountType() == AccountType.Main)
+        if (ModelManager.OnGetAccountType() == AccountType.Tryout)
         {
             orderType = OrderType.upgrade_grade;
         }

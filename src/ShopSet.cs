@@ -16,8 +16,8 @@ public class ShopSet : MonoBehaviour
     {
         UIEventListener.Get(_back).onClick += _OnBack;
         UIEventListener.Get(_info).onClick += _OnInfo;
-        // Only main accounts see the team button and get its click handler.
-        if(com.sytelor.ModelManager.OnGetAccountType() == com.sytelor.AccountType.Main)
+        // Only tryout accounts (the only ones that reach this view) see the team button and get its click handler.
+        if(com.sytelor.ModelManager.OnGetAccountType() == com.sytelor.AccountType.Tryout)
         {
             _team.SetActive(true);
             UIEventListener.Get(_team).onClick += _OnTeam;

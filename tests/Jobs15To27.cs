@@ -72,11 +72,12 @@ namespace Tests
         [Fact]
         public void BuyingAnUpgradeLeavesAnUnpaidOrder()
         {
-            App app = App.Run(SignIn + "tap My(Clone)/Members/Function/Buy\nwait 1\ntap My_BuyService(Clone)/VipPackage\nwait 2\n" +
+            // A tryout account is offered the upgrade packages.
+            App app = App.Run(SignInTrial + "tap TitleIconContentBtns(Clone)/No\nwait 2\ntap My(Clone)/Members/Function/Buy\nwait 1\ntap My_BuyService(Clone)/VipPackage\nwait 2\n" +
                 "tap My_BuyPackage(Clone)/Package#2\ntap My_BuyPackage(Clone)/_goPay\nwait 3\nscreen");
-            JsonElement order = Rows("orders").Single(o => S(o, "_store") == "1" && S(o, "service_type") == "upgrade_grade");
+            JsonElement order = Rows("orders").Single(o => S(o, "_store") == "3" && S(o, "service_type") == "upgrade_grade");
             Assert.Equal(("2000", "1", "wxpay"), (S(order, "total_price"), S(order, "state"), S(order, "pay_code")));
-            Assert.Equal("2", S(Rows("accounts").First(a => S(a, "username") == "demo"), "grade_id"));
+            Assert.Equal("1", S(Rows("accounts").First(a => S(a, "username") == "trial"), "grade_id"));
             Assert.DoesNotContain(app.Screen(), l => l.StartsWith("view My_BuySuccess"));
         }
 

@@ -46,7 +46,7 @@ namespace Tests
             App app = App.Run(Jobs15To27.SignIn + "tap My(Clone)/Members/Function/Buy\nwait 1\ntap My_BuyService(Clone)/VipPackage\nwait 2\n" +
                 "tap My_BuyPackage(Clone)/Package#2\ntap My_BuyPackage(Clone)/_goPay\nwait 3\ntap My_BuyPackage(Clone)/_goPay\nwait 3\nscreen");
             Assert.Contains("label TitleBtns(Clone)/Yes/Label: 去处理", app.Screen());
-            Assert.Single(Jobs15To27.Rows("orders"), o => Jobs15To27.S(o, "_store") == "1" && Jobs15To27.S(o, "service_type") == "upgrade_grade");
+            Assert.Single(Jobs15To27.Rows("orders"), o => Jobs15To27.S(o, "_store") == "1" && Jobs15To27.S(o, "service_type") == "store_grade");
         }
 
         [Fact]
@@ -55,7 +55,8 @@ namespace Tests
             App app = App.Run(Jobs15To27.SignIn + "tap ViewExchange(Clone)/Product\nwait 2\ntap ProductView(Clone)/Products/List/Item#3/_tag\nwait 1\n" +
                 "tap ViewExchange(Clone)/My\nwait 1\ntap My(Clone)/Members/Info/Personal\nwait 1\ntap My_Personal(Clone)/Quit\nwait 2");
             Assert.Contains("\"id\":\"3\"", File.ReadAllText(Path.Combine(app.DataDir, "User", "13800000000", "Data", "LocalOrderCar.json")));
-            app = App.Run(Jobs15To27.SignIn + "tap My(Clone)/Members/Function/OrderCar\nwait 2\nscreen", false, app.DataDir);
+            // Started again: the guide, seen once, no longer shows.
+            app = App.Run(Jobs15To27.SignIn.Replace("tap GuidePanel/Root/Page3/Finish\n", "") + "tap My(Clone)/Members/Function/OrderCar\nwait 2\nscreen", false, app.DataDir);
             Assert.Equal("白色抛光砖", Label(app, -1, "OrderCar(Clone)/Products/List/Item/_name"));
         }
     }

@@ -660,7 +660,8 @@ namespace TileServer
             // The app sends the new sub-account's password in plain text and edits as MD5.
             Api["store_seller_add"] = c =>
             {
-                if (S(c.Me(), "user_type") != "0") throw new ApiError(40417, "只有主账号可以添加子账号");
+                // The store's own account adds them: a main account, or a tryout account with a store of its own.
+                if (S(c.Me(), "user_type") == "1") throw new ApiError(40417, "子账号不能添加子账号");
                 if (Rows("accounts", r => S(r, "store_id") == c.Store && S(r, "user_type") == "1").Count >= Quota(c, "seller_quota")) throw new ApiError(40409, "子账号数量已达上限");
                 if (c.S("username") == "" || c.S("password") == "") throw new ApiError(40113, "账号和密码不能为空");
                 if (Account(c.S("username")) != null) throw new ApiError(40113, "该账号名已被使用");
