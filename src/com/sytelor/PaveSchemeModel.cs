@@ -26,7 +26,8 @@ namespace com.sytelor
 
 		/// <summary>
 		/// Clears all meshes, the room scene list and the paving areas, then rebuilds each saved
-		/// area. Exposure and Reflection are applied at the end, even when the list is null.
+		/// area and saves it to the room scene list. Exposure and Reflection are applied at the end,
+		/// even when the list is null.
 		/// </summary>
 		public void Restore(Action finish = null)
 		{
@@ -136,6 +137,8 @@ namespace com.sytelor
 					{
 						scheme.Set(item.PavingType, item.NewProductList);
 					}
+					// Saved to the room's info as a paved area is, once its gap and scale are set.
+					RoomSceneInfo.SaveSchemeInfo(new RoomSceneSchemeModel(area.gameObject, item.PavingType, item.NewProductList));
 				});
 			}
 

@@ -113,7 +113,8 @@ namespace com.sytelor
         /// <summary>
         /// Loads the product, mask and gap textures, then applies the paving type's PavingFactory
         /// method (method_name) to the area's material. isRecord adds an undo step first and saves
-        /// the area's scheme afterwards; restoring passes false. gapImageType picks the gap image
+        /// the area's scheme afterwards; restoring passes false (a restored scheme saves its areas
+        /// itself, once their gap and scale are set). gapImageType picks the gap image
         /// (GapDirectionType).
         /// </summary>
         public void OnPavingTile(PavingTypeItem pavingType, Transform area, NewGoodsListItem main, NewGoodsListItem red,
