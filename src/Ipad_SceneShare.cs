@@ -20,10 +20,10 @@ public class Ipad_SceneShare : MonoBehaviour
     }
 
     /// <summary>
-    /// Asks for a name, captures the panorama and stores it as the newest local one, then calls
-    /// show. Cancelling calls back.
+    /// Asks for a name, captures the panorama and stores it as the newest local one, uploads it as a
+    /// share does, then calls show with its QR code. Cancelling, or a failed upload, calls back.
     /// </summary>
-    public void MakeFullView(ShareType type, Action show, Action back)
+    public void MakeFullView(ShareType type, Action<Texture2D> show, Action back)
     {
         ModelManager.OnGetPanoramaTitle(title =>
         {
@@ -34,10 +34,15 @@ public class Ipad_SceneShare : MonoBehaviour
                 {
                     ProgressBar.DestroyObj();
                     LocalPanoramaModel.SetLast(item);
-                    if (null != show)
+                    OnSbumit(pano =>
                     {
-                        show();
-                    }
+                        if (null == pano)
+                        {
+                            back();
+                            return;
+                        }
+                        pano.GetQRImage(show);
+                    });
                 });
             }, back, 1f, input => input.value = title);
         });

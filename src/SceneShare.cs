@@ -2,7 +2,7 @@ using UnityEngine;
 using com.sytelor;
 
 /// <summary>
-/// 生成全景：起名后截取全景存到本地，然后按 shareType 打开分享或保存面板
+/// 生成全景：起名后截取全景存到本地，然后按 shareType 打开分享面板，或上传后打开保存面板
 /// </summary>
 public class SceneShare : MonoBehaviour
 {
@@ -47,8 +47,20 @@ public class SceneShare : MonoBehaviour
             }
             else
             {
-                ViewManager.ShowVertical(ViewName.ShareTo_ShowQRCode);
-                ShareTo_ShowQRCode.instance.Show();
+                // 保存：全景上传到云端（成为当前全景），再带着它的二维码打开保存面板
+                item.OnUpload(pano =>
+                {
+                    if (pano == null)
+                    {
+                        _OnCancel();
+                        return;
+                    }
+                    pano.GetQRImage(tex =>
+                    {
+                        ViewManager.ShowVertical(ViewName.ShareTo_ShowQRCode);
+                        ShareTo_ShowQRCode.instance.Show(tex);
+                    });
+                });
             }
         });
     }
