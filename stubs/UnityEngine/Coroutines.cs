@@ -143,6 +143,7 @@ namespace UnityEngine
         internal static void Frame()
         {
             Time.Advance();
+            RunNativeMessages();
             RunStarts();
             RunMessage("Update");
             RunInvokes();
