@@ -282,7 +282,23 @@ namespace TileServer
             };
 
             // ----- the experience stores a tryout account can join -----
-            Api["store_experience_list"] = c => Catalogue("experience_stores");
+            // A store invites a customer by phone (guest_add / guest_edit with invite): its guest row with the account's
+            // phone, status "1" or "2" while invited, another status once the invitation is closed. Listed: the stores
+            // that invited the account, each "2" if it is the account's experience store, else "1", or "3" when closed.
+            Api["store_experience_list"] = c =>
+            {
+                JsonData me = c.Me(), a = Arr();
+                foreach (JsonData ex in Rows("experience_stores"))
+                {
+                    List<JsonData> g = Rows("guests", r => S(r, "_store") == S(ex, "invite_store_id") && S(r, "mobile_phone") == S(me, "phone_number") && S(r, "status") != "0");
+                    bool inIt = S(me, "experience_store_id") == S(ex, "id");
+                    if (!inIt && g.Count == 0) continue;
+                    JsonData row = Copy(ex);
+                    row["status"] = inIt ? "2" : S(g[0], "status") == "1" || S(g[0], "status") == "2" ? "1" : "3";
+                    a.Add(Pick(row, "experience_stores"));
+                }
+                return a;
+            };
             Api["experience_login"] = c =>
             {
                 JsonData ex = Find("experience_stores", "id", c.S("id"));
