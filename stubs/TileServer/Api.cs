@@ -268,7 +268,8 @@ namespace TileServer
                 Insert("accounts", a);
                 return Ok();
             };
-            // The app sends the new password in plain text here; accounts keep the MD5 the token call sends.
+            // The app sends the new password in plain text here; accounts keep the MD5 the token call sends. The account's
+            // tokens stay: after a change the app goes on with the token it holds.
             Api["password_reset"] = c =>
             {
                 JsonData user = Find("accounts", "phone_number", c.S("phone_number"));
@@ -277,7 +278,6 @@ namespace TileServer
                 UseVerified(c.S("phone_number"));
                 user["password"] = Md5(c.S("password"));
                 Save("accounts");
-                Remove("tokens", r => S(r, "user_id") == S(user, "user_id"));
                 return Ok();
             };
 
