@@ -95,6 +95,8 @@ namespace UnityEngine
             set { m_Mesh = value; m_MeshSet = true; }
         }
 
+        const float Eps = 1e-5f;
+
         internal override Bounds LocalBounds { get { return sharedMesh != null ? sharedMesh.bounds : new Bounds(); } }
 
         internal override bool LocalRaycast(Vector3 o, Vector3 d, out float t, out Vector3 normal, out Vector2 uv)
@@ -113,10 +115,11 @@ namespace UnityEngine
                 float inv = 1f / det;
                 Vector3 s = o - a;
                 float bu = Vector3.Dot(s, p) * inv;
-                if (bu < 0 || bu > 1) continue;
+                // A small margin: a ray through the edge two triangles share (a quad's diagonal) hits one of them.
+                if (bu < -Eps || bu > 1 + Eps) continue;
                 Vector3 q = Vector3.Cross(s, e1);
                 float bv = Vector3.Dot(d, q) * inv;
-                if (bv < 0 || bu + bv > 1) continue;
+                if (bv < -Eps || bu + bv > 1 + Eps) continue;
                 float tt = Vector3.Dot(e2, q) * inv;
                 if (tt < 0 || tt >= t) continue;
                 t = tt; hit = true;
