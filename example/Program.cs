@@ -9,7 +9,7 @@ using UnityEngine;
 
 public static class Program
 {
-    // Usage: Example [ipad]; then lines on standard input: tap PATH (a UI object, or a scene object with a collider) | hold PATH (long press) | type PATH TEXT | enter PATH TEXT (typed and submitted) | wait SECONDS | screen | quit.
+    // Usage: Example [ipad]; then lines on standard input: tap PATH (a UI object, or a scene object with a collider) | hold PATH (long press) | drag NAME DX DY (a scene object dragged by DX, DY pixels) | type PATH TEXT | enter PATH TEXT (typed and submitted) | wait SECONDS | screen | quit.
     public static int Main(string[] args)
     {
         Host.Start(args.Length > 0 && args[0] == "ipad");
@@ -29,13 +29,18 @@ public static class Program
                     case "quit": return 0;
                     case "tap": if (!Host.Tap(rest)) Console.WriteLine("no active object " + rest); break;
                     case "hold": if (!Host.Hold(rest)) Console.WriteLine("no active object " + rest); break;
+                    case "drag":
+                        string name = Host.SplitPath(rest, out string by);
+                        string[] d = by.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                        if (!Host.Drag(name, float.Parse(d[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(d[1], System.Globalization.CultureInfo.InvariantCulture))) Console.WriteLine("no active object " + name);
+                        break;
                     case "type": case "enter":
                         string path = Host.SplitPath(rest, out string text);
                         if (!Host.Type(path, text, w[0] == "enter")) Console.WriteLine("no active input " + path);
                         break;
                     case "wait": Host.Wait(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture)); break;
                     case "screen": foreach (string s in Host.Screen()) Console.WriteLine(s); Console.WriteLine("."); break;
-                    default: Console.WriteLine("commands: tap PATH | hold PATH | type PATH TEXT | enter PATH TEXT | wait SECONDS | screen | quit"); break;
+                    default: Console.WriteLine("commands: tap PATH | hold PATH | drag NAME DX DY | type PATH TEXT | enter PATH TEXT | wait SECONDS | screen | quit"); break;
                 }
             }
             catch (Exception e) { Console.Error.WriteLine("Exception: " + (e.InnerException ?? e)); }
@@ -130,6 +135,28 @@ public static class Host
         EngineHost.SetMousePosition(cam.WorldToScreenPoint(go.transform.position));
         EngineHost.SetMouseButton(0, true);
         Frame();
+        EngineHost.SetMouseButton(0, false);
+        Frame();
+        return true;
+    }
+
+    // A drag on the screen from where a scene object (or, for a patch's handle, its mesh) shows under the main camera,
+    // by DX, DY pixels over five frames, then released.
+    public static bool Drag(string name, float dx, float dy)
+    {
+        GameObject go = GameObject.Find(name);
+        Camera cam = Camera.main;
+        if (go == null || go.GetComponent<Collider>() == null || cam == null) return false;
+        MeshFilter mf = go.GetComponent<MeshFilter>();
+        Vector3 at = cam.WorldToScreenPoint(mf != null && mf.sharedMesh != null ? go.transform.TransformPoint(mf.sharedMesh.bounds.center) : go.transform.position);
+        EngineHost.SetMousePosition(at);
+        EngineHost.SetMouseButton(0, true);
+        Frame();
+        for (int i = 1; i <= 5; i++)
+        {
+            EngineHost.SetMousePosition(at + new Vector3(dx, dy) * (i / 5f));
+            Frame();
+        }
         EngineHost.SetMouseButton(0, false);
         Frame();
         return true;
