@@ -122,9 +122,10 @@ namespace com.sytelor
 				  {
 					  new List<RoomSceneSchemeModel>(info.List).ForEach(item =>
 					  {
-						  // The owning mesh is taken as the text before the first underscore of
-						  // the area name, e.g. "Floor_2" is looked up under "Floor".
-						  string meshName = item.AreaName.Split('_')[0];
+						  // Surfaces on generated meshes sit under their own mesh object, as in
+						  // SaveImage; otherwise the owning mesh is the text before the first
+						  // underscore of the area name, e.g. "Floor_2" is looked up under "Floor".
+						  string meshName = item.MeshName.Contains(AppConfig.MeshRootName) ? item.MeshName : item.AreaName.Split('_')[0];
 						  Transform parent = AppConfig.RoomSceneMeshRoot.Find(meshName);
 						  Transform target = null != parent ? parent.Find(item.AreaName) : null;
 						  if (target != null)
