@@ -115,8 +115,9 @@ namespace Tests
             App app = App.Run(Guide + "tap ViewExchange(Clone)/Design\nwait 1.5\ntap Design(Clone)/Scenes/List/Item\nwait 2\nscreen");
             // The room opens (an empty room from the placeholder bundle) and the preview screen comes up.
             Assert.Contains("view scene(Clone)", app.Screen());
-            string room = Path.Combine(app.DataDir, "Official/Asset/RoomScene/room_r001");
-            Assert.True(File.Exists(room) && new FileInfo(room).Length > 0);
+            // The first room of the list (use counts of earlier runs order it) is kept on the device.
+            string[] rooms = Directory.GetFiles(Path.Combine(app.DataDir, "Official/Asset/RoomScene"), "room_*");
+            Assert.True(rooms.Length == 1 && new FileInfo(rooms[0]).Length > 0);
         }
 
         [Fact]
