@@ -89,12 +89,12 @@ namespace Tests
         [Fact]
         public void Job05_ACategoryAndASearchListTheirProductsAndTheSearchIsRemembered()
         {
-            App app = App.Run(Guide + "tap ProductView(Clone)/Filter/Categories/Item(Clone)#2\nwait 1.5\nscreen\n"
-                + "tap ProductView(Clone)/Filter/Categories/Item(Clone)\nwait 1\ntap ProductView(Clone)/Search\nwait 1\nenter SearchPanel(Clone)/Search 仿古\nwait 1.5\nscreen\n"
+            App app = App.Run(Guide + "tap ProductView(Clone)/Filtrate\nwait 1\ntap ProductView(Clone)/Filter/Root/Panel/Categories/Item(Clone)#2\nwait 1.5\nscreen\n"
+                + "tap ProductView(Clone)/Filter/Root/Panel/Categories/Item(Clone)\nwait 1\ntap ProductView(Clone)/Search\nwait 1\nenter SearchPanel(Clone)/Search 仿古\nwait 1.5\nscreen\n"
                 + "tap SearchPanel(Clone)/_cancel\nwait 0.5\ntap ProductView(Clone)/Search\nwait 1\nscreen");
             // A category holds its own products and its sub-categories'.
             Assert.Equal(new[] { "米黄仿古砖", "灰色仿古砖", "浅灰墙砖" }, Products(app.Screen(0)));
-            Assert.Contains("label ProductView(Clone)/Filter/_title: 仿古砖", app.Screen(0));
+            Assert.Contains("label ProductView(Clone)/Filter/Root/Panel/_title: 仿古砖", app.Screen(0));
             Assert.Equal(new[] { "米黄仿古砖", "灰色仿古砖" }, Products(app.Screen(1)));
             Assert.Contains("label SearchPanel(Clone)/History/HistoryItem(Clone)/_text: 仿古", app.Screen(2));
         }
@@ -123,7 +123,7 @@ namespace Tests
         public void Job12_AProductIsSharedToWeChat()
         {
             App app = App.Run(SignIn + "tap ViewExchange(Clone)/Product\nwait 1\ntap ProductView(Clone)/Products/List/Item\nwait 1.5\n"
-                + "tap ProductDetails(Clone)/_share\nwait 0.5\ntap ProductDetails(Clone)/_wechat\nwait 1.5\nscreen");
+                + "tap ProductDetails(Clone)/_share\nwait 0.5\ntap ProductDetails(Clone)/SharePanel/_wechat\nwait 1.5\nscreen");
             Assert.Contains("label Prompt(Clone)/_content: 分享成功", app.Screen());
         }
 
@@ -146,7 +146,7 @@ namespace Tests
             App app = App.Run(SignIn + "tap ViewExchange(Clone)/Product\nwait 1\ntap ProductView(Clone)/Products/List/Item\nwait 1.5\n"
                 + "tap ProductDetails(Clone)/AddOrderCar\nwait 0.5\ntap ProductDetails(Clone)/_back\nwait 0.5\n"
                 + "tap ViewExchange(Clone)/My\nwait 0.5\ntap My(Clone)/Members/Function/OrderCar\nwait 1.5\ntap OrderCar(Clone)/_order\nwait 2\n"
-                + "type " + row + "_numInput 10\nwait 0.5\ntap " + row + "_plus\nwait 0.5\nscreen");
+                + "type " + row + "_editor/_numInput 10\nwait 0.5\ntap " + row + "_editor/_plus\nwait 0.5\nscreen");
             Assert.Contains("label " + row + "_name: 600x600-米黄仿古砖", app.Screen());
             Assert.Contains("label " + row + "_total: ¥638.00", app.Screen());
             Assert.Contains("label QuotationView(Clone)/_mAllMoney: ¥638.00 元", app.Screen());
