@@ -41,8 +41,8 @@ namespace Tests
             Directory.CreateDirectory(Path.Combine(dir, "Official/Data"));
             File.WriteAllText(Path.Combine(dir, "Official/Data/GoodsCategoryResponseModel.json"),
                 "{\"list\":[{\"id\":\"9\",\"name\":\"缓存分类\",\"parent_id\":\"0\",\"sort\":\"1\"}],\"errcode\":40001,\"errmsg\":\"x\",\"isWriteToCache\":true}");
-            App app = App.Run(Guide + "screen", dataDir: dir);
-            var names = app.Screen().Where(l => l.StartsWith("label ProductView(Clone)/Filter/Categories/")).ToList();
+            App app = App.Run(Guide + "tap ProductView(Clone)/Filtrate\nwait 1\nscreen", dataDir: dir);
+            var names = app.Screen().Where(l => l.StartsWith("label ProductView(Clone)/Filter/Root/Panel/Categories/")).ToList();
             Assert.Equal(new[] { "全部", "缓存分类" }, names.Select(l => l.Substring(l.IndexOf(": ") + 2)));
         }
 
