@@ -70,7 +70,7 @@ namespace Tests
         {
             string dataDir = Path.Combine(Path.GetTempPath(), "tileapp-tests", "app-device18-" + System.Guid.NewGuid().ToString("N"));
             Picture(dataDir);
-            const string row = "My_ShopList(Clone)/Scroll/Shops/_prefab(Clone)/";
+            const string row = "My_ShopList(Clone)/Scroll/Shops/Shop(Clone)/";
             // The editor on the last room of the list: an opened room moves down the list, and JobTests1.Job08 opens the first.
             App app = App.Run(Jobs15To27.SignIn.Replace("Account demo", "Account trial") + "tap TitleIconContentBtns(Clone)/Yes\nwait 3\n"
                 + "tap My(Clone)/Members/Function/ShopList\nwait 2\nscreen\ntap " + row + "Btn\nwait 1\ntap TitleBtns(Clone)/Yes\nwait 3\n"

@@ -9,10 +9,9 @@
 // element) of a plain [Serializable] class, such as NGUI's EventDelegate, an object value is that class with its fields
 // set from the object's properties in the same way: {"mTarget":"Path","mMethodName":"OnOpen"} (the target is the first
 // MonoBehaviour of the object at Path). Paths resolve among the nodes built so far (children come before fields).
-// Every other serialized field of a script on the prefab is filled as Unity's deserializer would leave it: strings "",
-// empty arrays and lists, fresh serializable classes, a blank placeholder for textures, and (except NGUI's own, UI*
-// classes) a fresh child named after the field for GameObject, Transform and component fields (two levels deep), with a
-// warning line for each (prefab, script, field): a prefab is to set such a field, or set it to null to leave it empty.
+// Every other serialized field of a script on the prefab is left as Unity's deserializer would leave it: strings "",
+// empty arrays and lists, fresh serializable classes, a blank placeholder for textures (missing art), and null for
+// GameObject, Transform and component fields: a prefab holds every object its scripts read.
 // Images are <path>.png/.jpg; a texture with no file is a blank 4x4 white image. Types are found by name in every
 // loaded assembly. A loaded prefab is an asset (outside the scene, no life cycle); Instantiate wakes its copy.
 using System;
@@ -79,8 +78,6 @@ namespace UnityEngine
     // Builds a prefab template (an asset: outside the scene, no life cycle) from its JSON node.
     internal static class Prefab
     {
-        const int AutoDepth = 2;
-
         internal static GameObject Build(string file, string name)
         {
             using JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file));
@@ -95,7 +92,7 @@ namespace UnityEngine
             {
                 var explicitFields = new HashSet<(Component, string)>();
                 GameObject root = Node(node, name, null, explicitFields);
-                foreach (GameObject go in new List<GameObject>(Engine.Walk(root, true))) AutoFill(go, 0, explicitFields);
+                foreach (GameObject go in new List<GameObject>(Engine.Walk(root, true))) AutoFill(go, explicitFields);
                 return root;
             }
             finally { Engine.BuildingAsset = was; }
@@ -211,7 +208,7 @@ namespace UnityEngine
             return c;
         }
 
-        static void AutoFill(GameObject go, int depth, HashSet<(Component, string)> explicitFields)
+        static void AutoFill(GameObject go, HashSet<(Component, string)> explicitFields)
         {
             foreach (Component comp in go.m_Components.ToArray())
             {
@@ -221,26 +218,11 @@ namespace UnityEngine
                     {
                         if (!Engine.IsSerialized(f) || explicitFields.Contains((comp, f.Name)) || f.GetValue(comp) != null) continue;
                         Type ft = f.FieldType;
-                        if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
-                        {
-                            if (depth >= AutoDepth || ft.IsAbstract || IsNgui(t)) continue;
-                            Debug.LogWarning("Prefab " + go.transform.root.name + ": " + comp.GetType().Name + "." + f.Name + " made up");
-                            GameObject child = new GameObject(f.Name, true);
-                            child.transform.m_Parent = go.transform;
-                            go.transform.m_Children.Add(child.transform);
-                            f.SetValue(comp, Pick(child, ft));
-                            AutoFill(child, depth + 1, explicitFields);
-                        }
-                        else if (typeof(Object).IsAssignableFrom(ft)) f.SetValue(comp, Blank(ft, f.Name));
+                        if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft)) continue;
+                        if (typeof(Object).IsAssignableFrom(ft)) f.SetValue(comp, Blank(ft, f.Name));
                         else f.SetValue(comp, Default(ft, 0));
                     }
             }
-        }
-
-        // NGUI's own optional references (tweenTarget, centerOnChild...) stay empty, as in its prefabs.
-        static bool IsNgui(Type t)
-        {
-            return t.Namespace == null && t.Name.Length > 2 && (t.Name.StartsWith("UI") && char.IsUpper(t.Name[2]) || t.Name.StartsWith("NGUI"));
         }
 
         static Object Blank(Type t, string name)
