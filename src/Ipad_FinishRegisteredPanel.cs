@@ -122,6 +122,7 @@ public class Ipad_FinishRegisteredPanel : MonoBehaviour
                     Debug.Log("名字设置正确");
                     ModelInfo.SummitAccountInfo(_name.value, _password.value, phoneNum, (keyValue) => 
                     {
+                        Loading.Close();
                         // 如果提交账号资料成功
 						if (keyValue.Key)
 						{
@@ -142,6 +143,7 @@ public class Ipad_FinishRegisteredPanel : MonoBehaviour
                 // 账号不可用
                 else
                 {
+                    Loading.Close();
                     string errorStr = kv.Value.errmsg;
                     string str4 = errorStr;
                     PopupManager.Prompt(str4, 2f, 1f);

@@ -39,14 +39,18 @@ namespace Tests
             Assert.DoesNotContain(JobTests1.Rows("accounts"), a => a["username"] == "trial16");
         }
 
-        // Item 3: the iPad's register panel requests the code, so the right code is taken at once.
+        // Item 3: the iPad's register panel requests the code, so the right code is taken at once; the finish then makes the account.
         [Fact]
-        public void Item03_TheIpadRegisterPanelRequestsTheCode()
+        public void Item03_TheIpadRegisterPanelRequestsTheCodeAndTheFinishClosesItsLoading()
         {
             App app = App.Run("wait 2.5\ntap DesignView(Clone)/_openMenu\nwait 0.5\ntap MainMenuPanel(Clone)/Root/My\nwait 0.5\n"
                 + "tap My(Clone)/LoginRegister/Register\nwait 1\ntype RegisteredPanel(Clone)/Phone 13916160011\ntap RegisteredPanel(Clone)/GetCode\nwait 2\n"
-                + "type InputVerificationCodePanel(Clone)/Code/Input 123456\ntap InputVerificationCodePanel(Clone)/Confirm\nwait 2\nscreen", ipad: true);
-            Assert.Contains("view FinishRegisteredPanel(Clone)", app.Screen());
+                + "type InputVerificationCodePanel(Clone)/Code/Input 123456\ntap InputVerificationCodePanel(Clone)/Confirm\nwait 2\nscreen\n"
+                + "type FinishRegisteredPanel(Clone)/Name ipad16\ntype FinishRegisteredPanel(Clone)/Password 123456\ntap FinishRegisteredPanel(Clone)/Finish\nwait 2\nscreen", ipad: true);
+            Assert.Contains("view FinishRegisteredPanel(Clone)", app.Screen(0));
+            // The account is made and the loading that the finish shows closes over the My view.
+            Assert.Contains(JobTests1.Rows("accounts"), a => a["username"] == "ipad16");
+            Assert.DoesNotContain(app.Screen(), l => l.StartsWith("view Loading"));
         }
 
         // Items 4, 5 and 9 (iPad): a style with no case closes the loading over blank cards; a room opened from a space case
@@ -93,7 +97,7 @@ namespace Tests
         [Fact]
         public void Item08_09_ARestoredSchemeIsSavedAgainAndTheSavePanelHoldsTheNewPanorama()
         {
-            const string schemes = "scene(Clone)/SchemePanel/Root/Schemes/", qr = "ShareTo_ShowQRCode(Clone)/";
+            const string schemes = "scene(Clone)/SchemePanel/Root/Schemes/", qr = "ShareTo_ShowQRCode(Clone)/Root/";
             App app = App.Run(Jobs15To27.SignIn + "tap ViewExchange(Clone)/Design\nwait 1.5\ntap Design(Clone)/Scenes/List/Item#3\nwait 2\n"
                 + "tap scene(Clone)/_toEditor\nwait 1.5\ntap scene(Clone)/_switch\nwait 1\ntap scene(Clone)/ProductPanel/Root/Products/List/Item\nwait 2\n"
                 + "tap Floor_1\nwait 2\ntap scene(Clone)/_scheme\nwait 2\nhold " + schemes + "Scheme1\nwait 0.5\ntype scene(Clone)/SchemePanel/Input/Name 卫浴方案\n"
