@@ -14,7 +14,7 @@ namespace Tests
             // The bathroom (not the demo kitchen other jobs use): its description, then the editor's patch mode.
             const string bar = "scene(Clone)/FunctionGroup/Root/Tween/Bar/Mesh";
             App app = App.Run(Jobs15To27.SignIn + "tap ViewExchange(Clone)/Design\nwait 1.5\ntap Design(Clone)/Category/_space\nwait 1\n"
-                + "tap Design(Clone)/Category/Items/Item(Clone)#2\nwait 1.5\ntap Design(Clone)/Scenes/List/Item\nwait 2\n"
+                + "tap Design(Clone)/Category/Items/Item(Clone)#3\nwait 1.5\ntap Design(Clone)/Scenes/List/Item\nwait 2\n"
                 + "tap scene(Clone)/_describe\nwait 1\nscreen\ntap scene(Clone)/Describe/_close\nwait 1.5\nscreen\n"
                 + "tap scene(Clone)/_describe\nwait 1\nscreen\ntap scene(Clone)/Describe/_close\nwait 1.5\nscreen\n"
                 + "tap scene(Clone)/_toEditor\nwait 1.5\ntap scene(Clone)/_switch\nwait 1\ntap scene(Clone)/ProductPanel/Root/Products/List/Item\nwait 2\nscreen\n"

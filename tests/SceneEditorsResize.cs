@@ -14,7 +14,7 @@ namespace Tests
             const string bar = "scene(Clone)/FunctionGroup/Root/Tween/Bar/Mesh";
             // In the bathroom, a 1 m square patch drawn on the floor and paved, then selected; both drags go across the screen, along the floor.
             App app = App.Run(Jobs15To27.SignIn + "tap ViewExchange(Clone)/Design\nwait 1.5\ntap Design(Clone)/Category/_space\nwait 1\n"
-                + "tap Design(Clone)/Category/Items/Item(Clone)#2\nwait 1.5\ntap Design(Clone)/Scenes/List/Item\nwait 2\n"
+                + "tap Design(Clone)/Category/Items/Item(Clone)#3\nwait 1.5\ntap Design(Clone)/Scenes/List/Item\nwait 2\n"
                 + "tap scene(Clone)/_toEditor\nwait 1.5\ntap scene(Clone)/_switch\nwait 1\ntap scene(Clone)/ProductPanel/Root/Products/List/Item\nwait 2\n"
                 + "tap " + bar + "\nwait 1\ntap scene(Clone)/MeshPanel/Root/Meshes/List/Item\nwait 1\ntap Floor_1\nwait 1\ntap " + bar + "\nwait 1\ntap Plane\nwait 2\n"
                 + "tap " + bar + "\nwait 1\ntap Plane\nwait 1\ndrag TopLeft 60 0\nwait 1\ndrag Up 80 0\nwait 1\ntap " + bar + "\nwait 1\n"

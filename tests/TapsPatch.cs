@@ -13,7 +13,7 @@ namespace Tests
         {
             // The demo shop's kitchen scheme (in the data set) holds one hand-drawn patch; opening it builds the patch.
             App app = App.Run(Jobs15To27.SignIn + "tap ViewExchange(Clone)/Design\nwait 1.5\ntap Design(Clone)/Category/_space\nwait 1\n"
-                + "tap Design(Clone)/Category/Items/Item(Clone)\nwait 1.5\ntap Design(Clone)/Scenes/List/Item\nwait 2\ntap scene(Clone)/_toEditor\nwait 1.5\n"
+                + "tap Design(Clone)/Category/Items/Item(Clone)#2\nwait 1.5\ntap Design(Clone)/Scenes/List/Item\nwait 2\ntap scene(Clone)/_toEditor\nwait 1.5\n"
                 + "tap scene(Clone)/_switch\nwait 1\ntap scene(Clone)/ProductPanel/Root/Products/List/Item\nwait 2\ntap scene(Clone)/_scheme\nwait 2\n"
                 + "tap scene(Clone)/SchemePanel/Root/Schemes/Scheme1\nwait 3\ntap Plane\nwait 1\n"
                 + "tap scene(Clone)/FunctionGroup/Root/Tween/Bar/Mesh\nwait 1\ntap Plane\nwait 1\ntap scene(Clone)/MeshControlContentPanel/Root/Copy\nwait 1\n"

@@ -12,6 +12,7 @@
 // Every other serialized field of a script on the prefab is left as Unity's deserializer would leave it: strings "",
 // empty arrays and lists, fresh serializable classes, a blank placeholder for textures (missing art), and null for
 // GameObject, Transform and component fields: a prefab holds every object its scripts read.
+// A template that a script only copies (in Unity a prefab asset the field points at) stands under an inactive child.
 // Images are <path>.png/.jpg; a texture with no file is a blank 4x4 white image. Types are found by name in every
 // loaded assembly. A loaded prefab is an asset (outside the scene, no life cycle); Instantiate wakes its copy.
 using System;
