@@ -115,5 +115,14 @@ namespace Tests
             Assert.StartsWith("卫浴全景_", Path.GetFileName(Directory.GetFiles(Path.Combine(app.DataDir, "Gallery")).Single()));
             Assert.Contains("view ShareTo_PrintQRCode(Clone)", app.Screen(1));
         }
+
+        // Issue 21, item 1: the iPad order car shows none of the templates its panels copy.
+        [Fact]
+        public void Issue21Item1_TheIpadCartShowsNoTemplateRows()
+        {
+            App app = App.Run(IpadSignIn + "tap My(Clone)/_openMenu\nwait 0.5\ntap MainMenuPanel(Clone)/Root/OrderCar\nwait 1\nscreen", ipad: true);
+            Assert.Contains("view CartView(Clone)", app.Screen());
+            Assert.DoesNotContain(app.Screen(), l => l.Contains("CartView(Clone)/Item/") || l.Contains("CartView(Clone)/Quotation/Item") || l.Contains("CartView(Clone)/Clients/Item"));
+        }
     }
 }
