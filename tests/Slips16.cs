@@ -124,5 +124,18 @@ namespace Tests
             Assert.Contains("view CartView(Clone)", app.Screen());
             Assert.DoesNotContain(app.Screen(), l => l.Contains("CartView(Clone)/Item/") || l.Contains("CartView(Clone)/Quotation/Item") || l.Contains("CartView(Clone)/Clients/Item"));
         }
+
+        // Issue 21, item 2: with no purchase records (a fresh server's shop), the records screen of either layout shows no blank rows.
+        [Fact]
+        public void Issue21Item2_NoPurchaseRecordsShowNoBlankRowsOnEitherLayout()
+        {
+            Server.Launch("server-records-", null, out string url, out _);
+            App phone = App.Run(Jobs15To27.SignIn + "tap My(Clone)/Members/Function/Buy\nwait 2\ntap My_BuyService(Clone)/BuyRecord\nwait 2\nscreen", serverUrl: url);
+            App ipad = App.Run(IpadSignIn + "tap My(Clone)/_buyService\nwait 2\ntap BuyServiceView(Clone)/Record\nwait 2\nscreen", ipad: true, serverUrl: url);
+            Assert.Contains("view My_BuyRecord(Clone)", phone.Screen());
+            Assert.DoesNotContain(phone.Screen(), l => l.Contains("Records/List/Item"));
+            Assert.Contains("view BuyRecordView(Clone)", ipad.Screen());
+            Assert.DoesNotContain(ipad.Screen(), l => l.Contains("Records/List/Item"));
+        }
     }
 }
