@@ -116,18 +116,18 @@ namespace Tests
             Assert.Contains("view ShareTo_PrintQRCode(Clone)", app.Screen(1));
         }
 
-        // Issue 21, item 1: the iPad order car shows none of the templates its panels copy.
+        // The iPad order car shows none of the templates its panels copy.
         [Fact]
-        public void Issue21Item1_TheIpadCartShowsNoTemplateRows()
+        public void TheIpadCartShowsNoTemplateRows()
         {
             App app = App.Run(IpadSignIn + "tap My(Clone)/_openMenu\nwait 0.5\ntap MainMenuPanel(Clone)/Root/OrderCar\nwait 1\nscreen", ipad: true);
             Assert.Contains("view CartView(Clone)", app.Screen());
             Assert.DoesNotContain(app.Screen(), l => l.Contains("CartView(Clone)/Item/") || l.Contains("CartView(Clone)/Quotation/Item") || l.Contains("CartView(Clone)/Clients/Item"));
         }
 
-        // Issue 21, item 2: with no purchase records (a fresh server's shop), the records screen of either layout shows no blank rows.
+        // With no purchase records (a fresh server's shop), the records screen of either layout shows no blank rows.
         [Fact]
-        public void Issue21Item2_NoPurchaseRecordsShowNoBlankRowsOnEitherLayout()
+        public void NoPurchaseRecordsShowNoBlankRowsOnEitherLayout()
         {
             Server.Launch("server-records-", null, out string url, out _);
             App phone = App.Run(Jobs15To27.SignIn + "tap My(Clone)/Members/Function/Buy\nwait 2\ntap My_BuyService(Clone)/BuyRecord\nwait 2\nscreen", serverUrl: url);
