@@ -8,7 +8,7 @@ namespace Tests
     /// <summary>Issue 16: slips and missing joins, each driven as a user meets it.</summary>
     public class Slips16
     {
-        const string IpadSignIn = "wait 2.5\ntap DesignView(Clone)/_openMenu\nwait 0.5\ntap MainMenuPanel(Clone)/Root/My\nwait 0.5\n"
+        internal const string IpadSignIn = "wait 2.5\ntap DesignView(Clone)/_openMenu\nwait 0.5\ntap MainMenuPanel(Clone)/Root/My\nwait 0.5\n"
             + "tap My(Clone)/LoginRegister/Login\nwait 0.5\ntype LoginView(Clone)/Account demo\ntype LoginView(Clone)/Password 123456\n"
             + "tap LoginView(Clone)/Login\nwait 2.5\n";
 

@@ -24,7 +24,8 @@ namespace UnityEngine
     }
     public sealed partial class WaitForEndOfFrame : YieldInstruction { }
 
-    // Anything that waits while keepWaiting is true (WWW). Yielding it runs it as a nested enumerator.
+    // Anything that waits while keepWaiting is true (WWW). Yielding it suspends the coroutine, as Unity does: it resumes
+    // in a later frame once keepWaiting is false, and the frames go on meanwhile.
     public abstract partial class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -85,7 +86,7 @@ namespace UnityEngine
                 if (c.m_Done) return;
                 if (!more) { c.m_Stack.Pop(); continue; }
                 object y = top.Current;
-                if (y is IEnumerator nested) { c.m_Stack.Push(nested); continue; }
+                if (y is IEnumerator nested && !(y is CustomYieldInstruction)) { c.m_Stack.Push(nested); continue; }
                 c.m_Wait = y;
                 c.m_YieldFrame = Time.frameCount;
                 if (y is WaitForSeconds w) c.m_Until = Time.time + w.m_Seconds;
@@ -101,6 +102,7 @@ namespace UnityEngine
             if (w is WaitForSeconds) return Time.time >= c.m_Until;
             if (w is Coroutine other) return other.m_Done;
             if (w is YieldInstruction yi) return !yi.keepWaiting;
+            if (w is CustomYieldInstruction cy) return !cy.keepWaiting;
             return true;
         }
 

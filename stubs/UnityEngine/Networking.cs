@@ -59,7 +59,7 @@ namespace UnityEngine.Networking
         {
             get
             {
-                // Once sent, the request completes within the frame that first asks (game time is simulated).
+                // What is read of the answer before it has come waits for it.
                 if (m_Task == null) return null;
                 var r = m_Task.GetAwaiter().GetResult();
                 if (downloadHandler != null && downloadHandler.m_Data == null) downloadHandler.m_Data = r.data;
@@ -67,7 +67,7 @@ namespace UnityEngine.Networking
             }
         }
 
-        public bool isDone { get { return Response != null; } }
+        public bool isDone { get { return m_Task != null && m_Task.IsCompleted && Response != null; } }
         public long responseCode { get { var r = Response; return r == null ? 0 : r.code; } }
         public string error { get { var r = Response; return r == null ? null : r.error; } }
         public bool isNetworkError { get { var r = Response; return r != null && r.networkError; } }

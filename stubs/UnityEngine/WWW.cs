@@ -25,8 +25,8 @@ namespace UnityEngine
         WebResponse Response { get { return m_Task.GetAwaiter().GetResult(); } }
 
         public string url { get; private set; }
-        // Game time is simulated, so a request completes within the frame that first asks: the loop waits for it.
-        public bool isDone { get { return Response != null; } }
+        // Done once the answer has come; the frames go on while the request is under way.
+        public bool isDone { get { return m_Task.IsCompleted; } }
         public float progress { get { return isDone ? 1f : 0f; } }
         public override bool keepWaiting { get { return !isDone; } }
 
