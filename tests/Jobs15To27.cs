@@ -69,19 +69,19 @@ namespace Tests
             Assert.Equal("1", S(Rows("accounts").Single(r => S(r, "username") == "trial"), "experience_store_id"));
         }
 
-        // On the iPad the store list closes its loading once it has come; the store left and accepted again is the one in use.
+        // On the iPad the store list closes its loading once it has come; the store left and accepted again is the one in use
+        // (and is left at the end, as the other jobs find it).
         [Fact]
         public void TheIpadExperienceStoreListClosesItsLoadingAndAStoreLeftAndAcceptedAgainIsInUse()
         {
             const string row = "ExperienceStoreView(Clone)/Scroll/Stores/Store(Clone)/";
             App app = App.Run(Slips16.IpadSignIn.Replace("Account demo", "Account trial") + "tap TitleIconContentBtns(Clone)/Yes\nwait 3\n"
                 + "tap My(Clone)/_experienceShop\nwait 2\nscreen\ntap " + row + "Button\nwait 1\ntap TitleBtns(Clone)/Yes\nwait 3\n"
-                + "tap " + row + "Button\nwait 3\nscreen", ipad: true);
+                + "tap " + row + "Button\nwait 3\nscreen\ntap TitleBtn(Clone)/Yes\nwait 0.5\ntap " + row + "Button\nwait 1\ntap TitleBtns(Clone)/Yes\nwait 3", ipad: true);
             Assert.Contains("label " + row + "Button: 退出", app.Screen(0));
             Assert.DoesNotContain(app.Screen(0), l => l.StartsWith("view Loading"));
             Assert.Contains("label " + row + "_tag: 体验中", app.Screen(1));
             Assert.Contains("label " + row + "Button: 退出", app.Screen(1));
-            Assert.Equal("1", S(Rows("accounts").Single(r => S(r, "username") == "trial"), "experience_store_id"));
         }
 
         [Fact]
