@@ -159,16 +159,27 @@ namespace com.sytelor
                 }
             };
 
+            // 同一产品图只请求一次（AssetUtility 丢弃正在下载的同一地址的第二次请求），取到后交给用它的每个通道
             for (int i = 0; i < 4; i++)
             {
                 int index = i;
+                Predicate<NewGoodsListItem> same = p => p != null && p.good == products[index].good && p.index == products[index].index;
                 if (products[i] == null || products[i].good == null)
                 {
                     onLoaded(index, null);
                 }
-                else
+                else if (Array.FindIndex(products, 0, i, same) < 0)
                 {
-                    products[i].good.GetPicture_1024(tex2D => onLoaded(index, tex2D), products[i].index);
+                    products[i].good.GetPicture_1024(tex2D =>
+                    {
+                        for (int j = index; j < 4; j++)
+                        {
+                            if (same(products[j]))
+                            {
+                                onLoaded(j, tex2D);
+                            }
+                        }
+                    }, products[i].index);
                 }
             }
             pavingType.GetImage(tex2D => onLoaded(4, tex2D), PavingType.Mask);
