@@ -67,7 +67,10 @@ public static class Host
         UIRoot ui = root.GetComponent<UIRoot>();
         ui.scalingStyle = UIRoot.Scaling.Constrained;
         ui.manualHeight = ipad ? 1536 : 2001;
-        Make("Camera", root, "Camera", "UICamera");
+        // NGUI's UI camera: orthographic, the root's 2 / height scale fitting its size of 1.
+        Camera camera = Make("Camera", root, "Camera", "UICamera").GetComponent<Camera>();
+        camera.orthographic = true;
+        camera.orthographicSize = 1f;
         if (ipad) Make("Ipad_SplashImage", root, "UITexture", "TweenRotation", "Ipad_SplashImage");
         else
         {

@@ -65,6 +65,24 @@ namespace Tests
             Assert.Equal((16, 8), Size("files/products/" + product["image_name"]));
         }
 
+        // Issue 21, item 4: the crop frame's handles stand at its corners, so the cropped album picture keeps the framed part.
+        [Fact]
+        public void ACroppedAlbumPictureKeepsItsFramedPart()
+        {
+            string dataDir = Path.Combine(Path.GetTempPath(), "tileapp-tests", "app-device18-" + System.Guid.NewGuid().ToString("N"));
+            Picture(dataDir);
+            const string ap = "AddProduct(Clone)/";
+            App app = App.Run(Jobs15To27.SignIn + "tap ViewExchange(Clone)/Product\nwait 1.5\ntap ProductView(Clone)/AddProduct\nwait 1.5\n"
+                + Lines("tap " + ap + "_addProduct", "wait 1", "tap " + ap + "_prodImage", "wait 1", "tap ClipImagePanel(Clone)/_confirm", "wait 1",
+                    "type " + ap + "_name 裁剪釉面砖", "tap " + ap + "_openCatagory", "wait 1.5", "tap " + ap + "Category/_root/Scroll/Items/Item(Clone)/_openChild",
+                    "wait 1.5", "tap " + ap + "Category/_root/Scroll/Items/Item(Clone)/_select/_selectQuan", "tap " + ap + "Category/_root/_confirm", "wait 1",
+                    "tap " + ap + "_openSize", "wait 1", "tap " + ap + "Size/_root/Items/Item(Clone)#4", "wait 1", "tap " + ap + "_openUse", "wait 1",
+                    "tap " + ap + "Use/_root/Items/Item(Clone)", "wait 1", "type " + ap + "_price 66", "tap " + ap + "Publish", "wait 3"), dataDir: dataDir);
+            var product = JobTests1.Rows("goods").Single(r => r["name"] == "裁剪釉面砖");
+            // The 16 x 8 frame on the phone's 1920 pixels high screen, whose UI is 2001 high.
+            Assert.Equal((15, 7), Size("files/products/" + product["image_name"]));
+        }
+
         [Fact]
         public void TheTryoutShopsStoreFollowsJoiningAndLeavingItsLogoComesFromTheAlbumAndTheFloorHasAPavingPicker()
         {
