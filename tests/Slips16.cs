@@ -115,5 +115,18 @@ namespace Tests
             Assert.StartsWith("卫浴全景_", Path.GetFileName(Directory.GetFiles(Path.Combine(app.DataDir, "Gallery")).Single()));
             Assert.Contains("view ShareTo_PrintQRCode(Clone)", app.Screen(1));
         }
+
+        // Issue 21, item 3 (iPad): the package screen fills its four tiles from the four grades, and the fourth is ordered.
+        [Fact]
+        public void Issue21Item3_TheIpadPackageScreenShowsFourGradesAndTheFourthIsOrdered()
+        {
+            const string view = "VIPPackageView(Clone)/";
+            App app = App.Run(IpadSignIn + "tap My(Clone)/_buyService\nwait 2\ntap BuyServiceView(Clone)/Vip\nwait 1\nscreen\n"
+                + "tap " + view + "Packages/Package4\ntap " + view + "AliPay\ntap " + view + "_goPay\nwait 1", ipad: true);
+            Assert.Contains("label " + view + "Packages/Package3/_subaccount: 一年钻石会员", app.Screen(0));
+            Assert.Contains("label " + view + "Packages/Package4/_subaccount: 一年至尊会员", app.Screen(0));
+            Assert.Single(JobTests1.Rows("orders"), o => o["_store"] == "1" && o["grade_id"] == "5" && o["pay_code"] == "alipay");
+        }
+
     }
 }
