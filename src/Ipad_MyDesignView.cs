@@ -12,7 +12,10 @@ public class Ipad_MyDesignView : MonoBehaviour
     [SerializeField]
     MyDesignItem _prefab;
 
-    void Start()
+    /// <summary>
+    /// Reloaded each time the view is shown, since it is hidden, not deleted, between visits.
+    /// </summary>
+    void OnEnable()
     {
         _InstList();
     }

@@ -32,7 +32,10 @@ public class MyDesign : MonoBehaviour
         instance = null;
     }
 
-    void Start()
+    /// <summary>
+    /// Reloaded each time the view is shown, since it is hidden, not deleted, between visits.
+    /// </summary>
+    void OnEnable()
     {
         _InstList();
     }

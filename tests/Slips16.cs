@@ -128,5 +128,23 @@ namespace Tests
             Assert.Single(JobTests1.Rows("orders"), o => o["_store"] == "1" && o["grade_id"] == "5" && o["pay_code"] == "alipay");
         }
 
+        // Issue 21, item 5: My designs, kept hidden between visits, lists the panorama made since its last opening (phone, iPad).
+        [Fact]
+        public void Issue21Item5_MyDesignsListsThePanoramaMadeSinceItsLastOpening()
+        {
+            App app = App.Run(Jobs15To27.SignIn + "tap ViewExchange(Clone)/MyDesign\nwait 2\ntap ViewExchange(Clone)/Design\nwait 1.5\n"
+                + "tap Design(Clone)/Scenes/List/Item\nwait 2\ntap scene(Clone)/_toEditor\nwait 1.5\ntap scene(Clone)/_switch\nwait 1\n"
+                + "tap scene(Clone)/ProductPanel/Root/Products/List/Item\nwait 2\ntap Floor_1\nwait 2\ntap scene(Clone)/_share\nwait 1\n"
+                + "type TitleInputContentBtns(Clone)/_input 再访手机全景\ntap TitleInputContentBtns(Clone)/Yes\nwait 3\ntap scene(Clone)/ShareTo/Root/WeChat\nwait 1\n"
+                + "tap scene(Clone)/ShareTo/Root/Cancel\nwait 1\ntap scene(Clone)/_backPortrait\nwait 1.5\ntap scene(Clone)/_back\nwait 1.5\n"
+                + "tap ViewExchange(Clone)/MyDesign\nwait 2\nscreen");
+            Assert.Contains(app.Screen(), l => l.StartsWith("label MyDesign(Clone)/Designs/Grid/Pano(Clone)") && l.EndsWith("/_name: 再访手机全景"));
+            app = App.Run(IpadSignIn + "tap My(Clone)/_myDesgin\nwait 2\ntap My(Clone)/_openMenu\nwait 0.5\ntap MainMenuPanel(Clone)/Root/Design\nwait 1.5\n"
+                + "tap DesignView(Clone)/Scenes/List/Item\nwait 3\ntap SceneView(Clone)/Products/Scroll/List/Item\nwait 1\ntap Floor_1\nwait 2\n"
+                + "tap SceneView(Clone)/Functions/_save\nwait 1\ntype TitleInputContentBtns(Clone)/_input 再访平板全景\ntap TitleInputContentBtns(Clone)/Yes\nwait 3\n"
+                + "tap SceneView(Clone)/_back\nwait 1.5\ntap DesignView(Clone)/_openMenu\nwait 0.5\ntap MainMenuPanel(Clone)/Root/My\nwait 1\n"
+                + "tap My(Clone)/_myDesgin\nwait 2\nscreen", ipad: true);
+            Assert.Contains(app.Screen(), l => l.StartsWith("label MyDesignView(Clone)/Designs/Grid/Pano(Clone)") && l.EndsWith("/_name: 再访平板全景"));
+        }
     }
 }
