@@ -116,7 +116,6 @@ namespace Tests
             Assert.Contains("view ShareTo_PrintQRCode(Clone)", app.Screen(1));
         }
 
-<<<<<<< HEAD
         // The iPad order car shows none of the templates its panels copy.
         [Fact]
         public void TheIpadCartShowsNoTemplateRows()
@@ -137,7 +136,8 @@ namespace Tests
             Assert.DoesNotContain(phone.Screen(), l => l.Contains("Records/List/Item"));
             Assert.Contains("view BuyRecordView(Clone)", ipad.Screen());
             Assert.DoesNotContain(ipad.Screen(), l => l.Contains("Records/List/Item"));
-=======
+        }
+
         // iPad: the package screen fills its four tiles from the four grades, and the fourth is ordered.
         [Fact]
         public void TheIpadPackageScreenShowsFourGradesAndTheFourthIsOrdered()
@@ -167,7 +167,6 @@ namespace Tests
                 + "tap SceneView(Clone)/_back\nwait 1.5\ntap DesignView(Clone)/_openMenu\nwait 0.5\ntap MainMenuPanel(Clone)/Root/My\nwait 1\n"
                 + "tap My(Clone)/_myDesgin\nwait 2\nscreen", ipad: true);
             Assert.Contains(app.Screen(), l => l.StartsWith("label MyDesignView(Clone)/Designs/Grid/Pano(Clone)") && l.EndsWith("/_name: 再访平板全景"));
->>>>>>> h21b
         }
     }
 }
