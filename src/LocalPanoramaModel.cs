@@ -51,9 +51,10 @@ public class LocalPanoramaModel : ItemModel
 
     /// <summary>
     /// Writes the thumbnail and six cube faces on a background thread, so the files may not exist
-    /// yet when this returns; the directory is resolved first, on the calling thread.
+    /// yet when this returns; the directory is resolved first, on the calling thread. done is called
+    /// on the main thread once they are written.
     /// </summary>
-    public void SaveAsset1(byte[] thumbnail, byte[] front, byte[] back, byte[] left, byte[] right, byte[] up, byte[] down)
+    public void SaveAsset1(byte[] thumbnail, byte[] front, byte[] back, byte[] left, byte[] right, byte[] up, byte[] down, Action done)
     {
         string path = _ImagePath();
         Loom.RunAsync(() =>
@@ -65,6 +66,7 @@ public class LocalPanoramaModel : ItemModel
             File.WriteAllBytes(path + "Right.jpg", right);
             File.WriteAllBytes(path + "Up.jpg", up);
             File.WriteAllBytes(path + "Down.jpg", down);
+            Loom.QueueOnMainThread(done);
         });
 
     }

@@ -1535,12 +1535,15 @@ public class ModelManager
                         RoomSceneListItem current = AppConfig.CurrentRoomSceneInstance;
                         LocalPanoramaModel LocalPano = new LocalPanoramaModel(title,id, create_time, current.room_type_id, current.style_type_id, current.id, current.name,current.square, goodsIdList.ToArray(), gapIdList.ToArray());
 
-                        LocalPano.SaveAsset1(thumbnailBytes, frontBytes, backBytes, leftBytes, rightBytes, upBytes, downBytes);
-                        Debug.Log("完成");
-                        if (callback != null)
+                        //面写完后（回到主线程）再交出全景，上传时才读得到
+                        LocalPano.SaveAsset1(thumbnailBytes, frontBytes, backBytes, leftBytes, rightBytes, upBytes, downBytes, () =>
                         {
-                            callback(LocalPano);
-                        }
+                            Debug.Log("完成");
+                            if (callback != null)
+                            {
+                                callback(LocalPano);
+                            }
+                        });
                         Debug.Log("本地存储");
                     }, progress =>
                         {
