@@ -13,7 +13,7 @@ namespace Tests
         {
             // The bathroom (not the demo kitchen other jobs use): its description, then the editor's patch mode.
             const string bar = "scene(Clone)/FunctionGroup/Root/Tween/Bar/Mesh";
-            App app = App.Run(Jobs15To27.SignIn + "tap ViewExchange(Clone)/Design\nwait 1.5\ntap Design(Clone)/Category/_space\nwait 1\n"
+            App app = App.Run(SignInScripts.SignIn + "tap ViewExchange(Clone)/Design\nwait 1.5\ntap Design(Clone)/Category/_space\nwait 1\n"
                 + "tap Design(Clone)/Category/Items/Item(Clone)#3\nwait 1.5\ntap Design(Clone)/Scenes/List/Item\nwait 2\n"
                 + "tap scene(Clone)/_describe\nwait 1\nscreen\ntap scene(Clone)/Describe/_close\nwait 1.5\nscreen\n"
                 + "tap scene(Clone)/_describe\nwait 1\nscreen\ntap scene(Clone)/Describe/_close\nwait 1.5\nscreen\n"
@@ -33,7 +33,7 @@ namespace Tests
                 app.Screen(5).Where(l => l.StartsWith("label scene(Clone)/MeshPanel/Root/Meshes/List/")).Select(l => l.Split(": ")[1]));
             // The picked shape, drawn on the tapped floor as the room's first patch and paved, is kept in the scheme.
             string product = app.Screen(4).Single(l => l.StartsWith("label scene(Clone)/ProductPanel/Root/Products/List/Item/_name: ")).Split(": ")[1];
-            string id = JobTests1.Rows("schemes").Last(r => r["name"] == "新面片")["id"];
+            string id = ServerTables.RowsAsText("schemes").Last(r => r["name"] == "新面片")["id"];
             JsonElement plane = JsonDocument.Parse(File.ReadAllText(Path.Combine(Server.Data, "files/schemes", id + ".json"))).RootElement
                 .GetProperty("List").EnumerateArray().Single(a => a.GetProperty("AreaName").GetString() == "Plane");
             Assert.StartsWith("DM", plane.GetProperty("MeshName").GetString());

@@ -13,7 +13,7 @@ namespace Tests
         {
             const string bar = "scene(Clone)/FunctionGroup/Root/Tween/Bar/Mesh";
             // In the bathroom, a 1 m square patch drawn on the floor and paved, then selected; both drags go across the screen, along the floor.
-            App app = App.Run(Jobs15To27.SignIn + "tap ViewExchange(Clone)/Design\nwait 1.5\ntap Design(Clone)/Category/_space\nwait 1\n"
+            App app = App.Run(SignInScripts.SignIn + "tap ViewExchange(Clone)/Design\nwait 1.5\ntap Design(Clone)/Category/_space\nwait 1\n"
                 + "tap Design(Clone)/Category/Items/Item(Clone)#3\nwait 1.5\ntap Design(Clone)/Scenes/List/Item\nwait 2\n"
                 + "tap scene(Clone)/_toEditor\nwait 1.5\ntap scene(Clone)/_switch\nwait 1\ntap scene(Clone)/ProductPanel/Root/Products/List/Item\nwait 2\n"
                 + "tap " + bar + "\nwait 1\ntap scene(Clone)/MeshPanel/Root/Meshes/List/Item\nwait 1\ntap Floor_1\nwait 1\ntap " + bar + "\nwait 1\ntap Plane\nwait 2\n"
@@ -21,7 +21,7 @@ namespace Tests
                 + "tap scene(Clone)/_scheme\nwait 2\nhold scene(Clone)/SchemePanel/Root/Schemes/Scheme1\nwait 0.5\n"
                 + "type scene(Clone)/SchemePanel/Input/Name 拉大面片\ntap scene(Clone)/SchemePanel/Input/Confirm\nwait 3\nscreen");
             Assert.DoesNotContain(app.Output, l => l.StartsWith("no active object"));
-            string id = JobTests1.Rows("schemes").Last(r => r["name"] == "拉大面片")["id"];
+            string id = ServerTables.RowsAsText("schemes").Last(r => r["name"] == "拉大面片")["id"];
             JsonElement plane = JsonDocument.Parse(File.ReadAllText(Path.Combine(Server.Data, "files/schemes", id + ".json"))).RootElement
                 .GetProperty("List").EnumerateArray().Single(a => a.GetProperty("AreaName").GetString() == "Plane");
             double x = plane.GetProperty("SizeX").GetDouble(), y = plane.GetProperty("SizeY").GetDouble();

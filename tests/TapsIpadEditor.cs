@@ -29,8 +29,8 @@ namespace Tests
             Assert.Contains("view FullshotView(Clone)", app.Screen());
             // Shared, the panorama made from the room is uploaded to the shop's cloud, with the product the tapped floor was paved with.
             string product = app.Screen(0).Single(l => l.StartsWith("label SceneView(Clone)/Products/Scroll/List/Item/_name: ")).Split(": ")[1];
-            string id = JobTests1.Rows("goods").First(r => r["name"] == product)["id"];
-            Assert.Contains(JobTests1.Rows("panoramas"), r => r["name"] == "平板客厅全景" && r["room_scene_id"] == "1" && r["product_ids"].Contains("\"" + id + "\""));
+            string id = ServerTables.RowsAsText("goods").First(r => r["name"] == product)["id"];
+            Assert.Contains(ServerTables.RowsAsText("panoramas"), r => r["name"] == "平板客厅全景" && r["room_scene_id"] == "1" && r["product_ids"].Contains("\"" + id + "\""));
         }
 
         [Fact]
@@ -49,7 +49,7 @@ namespace Tests
             // (kept under the room's schemes) to restore.
             Assert.Contains("label SceneView(Clone)/SchemePanel/Root/Schemes/Scheme/_label: 平板方案", app.Screen(0));
             string product = app.Screen(0).Single(l => l.StartsWith("label SceneView(Clone)/Products/Scroll/List/Item/_name: ")).Split(": ")[1];
-            string id = JobTests1.Rows("schemes").Last(r => r["name"] == "平板方案")["id"];
+            string id = ServerTables.RowsAsText("schemes").Last(r => r["name"] == "平板方案")["id"];
             string file = Directory.GetFiles(Path.Combine(app.DataDir, "User"), id + ".json", SearchOption.AllDirectories).Single(f => f.Contains("PaveScheme"));
             JsonElement area = JsonDocument.Parse(File.ReadAllText(file)).RootElement.GetProperty("List").EnumerateArray().Single();
             Assert.Equal("Floor_1", area.GetProperty("AreaName").GetString());

@@ -9,7 +9,7 @@ namespace Tests
     public class TapsPhoneEditor
     {
         // Signed in, a room opened from the design list, the editor entered and a product's first paving type chosen.
-        const string Editor = Jobs15To27.SignIn + "tap ViewExchange(Clone)/Design\nwait 1.5\ntap Design(Clone)/Scenes/List/Item\nwait 2\n"
+        const string Editor = SignInScripts.SignIn + "tap ViewExchange(Clone)/Design\nwait 1.5\ntap Design(Clone)/Scenes/List/Item\nwait 2\n"
             + "tap scene(Clone)/_toEditor\nwait 1.5\ntap scene(Clone)/_switch\nwait 1\ntap scene(Clone)/ProductPanel/Root/Products/List/Item\nwait 2\n";
 
         [Fact]
@@ -22,7 +22,7 @@ namespace Tests
             Assert.Contains("label scene(Clone)/CurrentPaveGroup/Root/OpenPave/Name: 正铺", app.Screen(0));
             Assert.Contains("label scene(Clone)/SchemePanel/Root/Schemes/Scheme1/_name: 编辑器方案", app.Screen());
             // The server keeps the scheme's content: the tapped area with the picked product in the chosen paving type.
-            string id = JobTests1.Rows("schemes").Last(r => r["name"] == "编辑器方案")["id"];
+            string id = ServerTables.RowsAsText("schemes").Last(r => r["name"] == "编辑器方案")["id"];
             JsonElement area = JsonDocument.Parse(File.ReadAllText(Path.Combine(Server.Data, "files/schemes", id + ".json"))).RootElement
                 .GetProperty("List").EnumerateArray().Single();
             Assert.Equal("Floor_1", area.GetProperty("AreaName").GetString());
@@ -36,7 +36,7 @@ namespace Tests
             App app = App.Run(Editor + "tap Floor_1\nwait 2\ntap scene(Clone)/_share\nwait 1\ntype TitleInputContentBtns(Clone)/_input 编辑器全景\n"
                 + "tap TitleInputContentBtns(Clone)/Yes\nwait 3\ntap scene(Clone)/ShareTo/Root/WeChat\nwait 1\nscreen");
             Assert.Contains("label Prompt(Clone)/_content: 分享成功", app.Screen());
-            Assert.Contains(JobTests1.Rows("panoramas"), r => r["name"] == "编辑器全景");
+            Assert.Contains(ServerTables.RowsAsText("panoramas"), r => r["name"] == "编辑器全景");
         }
     }
 }

@@ -3,9 +3,22 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Issue 15 on the iPad: help, product search and product details, once their prefabs hold what their scripts read.</summary>
-    public class Prefabs15Ipad2
+    /// <summary>Help, FAQ, found and about (job 22) on the phone and the iPad, with the iPad's product search and details.</summary>
+    public class HelpAndFound
     {
+        [Fact]
+        public void HelpListsByCategoryFoundListsTheNewsAboutShowsTheVersion()
+        {
+            App app = App.Run(SignInScripts.SignIn + "tap My(Clone)/_help\nwait 2\nscreen\ntap help(Clone)/Categories/Category(Clone)#2\nwait 2\nscreen\n" +
+                "tap help(Clone)/_back\nwait 1\ntap My(Clone)/_found\nwait 2\nscreen\ntap Found(Clone)/_back\nwait 1\ntap My(Clone)/_abount\nwait 1\nscreen");
+            Assert.Equal("如何铺砖", app.Screen(0).Single(l => l.StartsWith("label help(Clone)/Helps/List/Item/_name: ")).Split(": ")[1]);
+            // The common questions (category 6) show as FAQ rows in place of the list.
+            Assert.Contains("label help(Clone)/Helps/Faqs/Faq(Clone)/_text: 如何添加客户", app.Screen(1));
+            Assert.DoesNotContain(app.Screen(1), l => l.StartsWith("label help(Clone)/Helps/List/"));
+            Assert.Contains("label Found(Clone)/News/List/Item/_name: 本季新品仿古砖", app.Screen(2));
+            Assert.Equal("v1.0.0", ScreenLabels.Label(app, "About(Clone)/_version"));
+        }
+
         [Fact]
         public void HelpShowsTheFaqAloneSearchFindsByTheTypedTextAndDetailsListTheEffectImages()
         {
