@@ -29,8 +29,10 @@ namespace Tests
                 + "tap ProductDetails(Clone)/AddOrderCar\nwait 0.5\ntap ProductDetails(Clone)/_back\nwait 0.5\ntap ViewExchange(Clone)/My\nwait 0.5\n"
                 + "tap My(Clone)/Members/Function/OrderCar\nwait 1.5\ntap OrderCar(Clone)/_order\nwait 2\ntap QuotationView(Clone)/Share\nwait 2\nscreen\n"
                 + "tap " + row + "\nwait 1\ntap TitleBtns(Clone)/Yes\nwait 2\nscreen");
-            // The newest customer first, then the seeded ones.
-            Assert.Equal(new[] { "林报价", "陈女士", "王先生" }, app.Screen(0).Where(l => l.StartsWith("label " + row) && l.Contains("/_name: ")).Select(l => l.Split(": ")[1]));
+            // The newest customer first, the seeded ones last (customers that other jobs added stand between).
+            string[] names = app.Screen(0).Where(l => l.StartsWith("label " + row) && l.Contains("/_name: ")).Select(l => l.Split(": ")[1]).ToArray();
+            Assert.Equal("林报价", names[0]);
+            Assert.Equal(new[] { "陈女士", "王先生" }, names[^2..]);
             Assert.Contains("view QuotationView(Clone)", app.Screen());
             Assert.DoesNotContain("view QuotationGuest(Clone)", app.Screen());
             string guest = ServerTables.RowsAsText("guests").Single(g => g["mobile_phone"] == "13911117001")["id"];

@@ -14,8 +14,8 @@ using UnityEngine;
 using Xunit;
 
 // One app, one server: the jobs sign in as the same accounts, so they run one after another,
-// classes by name, so that the in-process tests (InProcessTests) start the app (once per process) before any other touches it:
-// the classes before them only run the program, and PavingRules, which drives EngineHost in this process without starting the app, sorts after them.
+// classes by name, so that the in-process tests (InProcessTests) start the app (once per process) before any other drives the engine
+// in this process: PavingRules, which drives EngineHost without starting the app, sorts after them.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 [assembly: TestCollectionOrderer("Tests.ByName", "Tests")]
 
