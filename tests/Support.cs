@@ -190,7 +190,7 @@ namespace Tests
     public static class ScreenLabels
     {
         // The text of a label of the last screen.
-        internal static string Label(App app, string path) { return app.Screen().First(l => l.StartsWith("label " + path + ": ")).Substring(path.Length + 8); }
+        internal static string Label(App app, string path) { return Label(app, -1, path); }
         // The text of a label of the n-th screen.
         internal static string Label(App app, int n, string path) { return app.Screen(n).First(l => l.StartsWith("label " + path + ": ")).Substring(path.Length + 8); }
     }
