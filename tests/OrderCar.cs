@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The order car (job 15): products added and removed, nothing selected, and the car kept in the account's folder.</summary>
+    /// <summary>The order car (job 15): products added and removed, nothing selected, the car kept in the account's folder, and the iPad cart without its templates' rows.</summary>
     public class OrderCar
     {
         [Fact]

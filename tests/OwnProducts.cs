@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>An own product added from the phone (job 7) by a newly registered shop, located at its first start and with its password changed, its picture picked from the album.</summary>
+    /// <summary>An own product added from the phone (job 7) by a newly registered shop, located at its first start and with its password changed, its picture picked from the album, and a cropped picture kept at the frame's size.</summary>
     public class OwnProducts
     {
         static string Lines(params string[] taps) { return string.Join("\n", taps) + "\n"; }

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Panoramas (job 11): made in the room editor, listed, opened and deleted in my designs, their products, QR code and VR view on the phone and the iPad.</summary>
+    /// <summary>Panoramas (job 11): made in the room editor, listed, opened and deleted in my designs, their products, QR code and VR view on the phone and the iPad, and the editor's saves in a row each uploaded.</summary>
     public class Panoramas
     {
         const string Panorama = "FullShotPreview(Clone)/";

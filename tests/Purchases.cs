@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Purchases (job 19): an upgrade, renewal and panorama slots ordered and left unpaid, and a second order for a pending service refused.</summary>
+    /// <summary>Purchases (job 19): an upgrade, renewal and panorama slots ordered and left unpaid, a second order for a pending service refused, the iPad's four packages, and no purchase records shown as no rows.</summary>
     public class Purchases
     {
         [Fact]

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The room editors' prefabs complete (issue 15) and the patch library (issue 17 item 6), by taps from the start.</summary>
+    /// <summary>The room editors on the phone and the iPad (jobs 9, 24 and 27): the describe sheet, gap colour, the patch library and print, by taps from the start.</summary>
     public class SceneEditorsPhone
     {
         [Fact]
