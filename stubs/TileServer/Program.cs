@@ -247,7 +247,10 @@ namespace TileServer
         {
             JsonWriter w = new JsonWriter { PrettyPrint = true };
             T(name).ToJson(w);
-            File.WriteAllText(Path.Combine(_data, name + ".json"), w.ToString());
+            // Written whole, then moved into place: a reader of the folder never finds a table half written.
+            string f = Path.Combine(_data, name + ".json");
+            File.WriteAllText(f + ".tmp", w.ToString());
+            File.Move(f + ".tmp", f, true);
         }
 
         static List<JsonData> Rows(string name, Func<JsonData, bool> where = null)
