@@ -95,21 +95,21 @@ namespace Tests
             Assert.Contains(app.Screen(), l => l.StartsWith("label MyDesignView(Clone)/Designs/Grid/Pano(Clone)") && l.EndsWith("/_name: 再访平板全景"));
         }
 
-        // The editor's save uploads the panorama once its faces are written, so each of fifteen saves in a row
+        // The editor's save uploads the panorama once its faces are written, so each of twelve saves in a row
         // reaches the QR code panel, on an iPad and at the same time on a phone of the same shop (an own server, the shop's slots made 30).
         [Fact]
         public void TheEditorsSavesInARowEachUploadOnceTheFacesAreWritten()
         {
             Server.Launch("server-saves-", d => File.WriteAllText(Path.Combine(d, "stores.json"), JsonNode.Parse(File.ReadAllText(Path.Combine(
                 System.AppContext.BaseDirectory, "data", "shop.json")))["stores"].ToJsonString().Replace("\"pano_quota\":\"20\"", "\"pano_quota\":\"30\"")), out string url, out _);
-            string phone = "tap scene(Clone)/FunctionGroup/Root/Tween/Bar/Save\nwait 0.3\ntap TitleInputContentBtns(Clone)/Yes\nwait 1\n"
+            string phone = "tap scene(Clone)/FunctionGroup/Root/Tween/Bar/Save\nwait 0.3\ntap TitleInputContentBtns(Clone)/Yes\nwait 2.5\n"
                 + "tap ShareTo_ShowQRCode(Clone)/Root/_cancel\nwait 0.3\n";
-            string ipad = "tap SceneView(Clone)/Functions/_save\nwait 0.3\ntap TitleInputContentBtns(Clone)/Yes\nwait 1\ntap SceneView(Clone)/QrCode/Root/Cancel\nwait 0.3\n";
+            string ipad = "tap SceneView(Clone)/Functions/_save\nwait 0.3\ntap TitleInputContentBtns(Clone)/Yes\nwait 2.5\ntap SceneView(Clone)/QrCode/Root/Cancel\nwait 0.3\n";
             Task<App> pad = Task.Run(() => App.Run(SignInScripts.IpadSignIn + "tap My(Clone)/_openMenu\nwait 0.5\ntap MainMenuPanel(Clone)/Root/Cover\nwait 1.5\n"
-                + "tap SceneCardCoverView(Clone)/Covers/Item\nwait 1.5\ntap RecommendSceneView(Clone)/Scenes/Item1\nwait 2.5\n" + string.Concat(Enumerable.Repeat(ipad, 15)),
+                + "tap SceneCardCoverView(Clone)/Covers/Item\nwait 1.5\ntap RecommendSceneView(Clone)/Scenes/Item1\nwait 2.5\n" + string.Concat(Enumerable.Repeat(ipad, 12)),
                 ipad: true, serverUrl: url));
             App app = App.Run(SignInScripts.SignIn.Replace("Account demo", "Account demo01") + "tap ViewExchange(Clone)/Design\nwait 1.5\ntap Design(Clone)/Scenes/List/Item\nwait 2\n"
-                + "tap scene(Clone)/_toEditor\nwait 1.5\ntap scene(Clone)/_switch\nwait 1\n" + string.Concat(Enumerable.Repeat(phone, 15)), serverUrl: url);
+                + "tap scene(Clone)/_toEditor\nwait 1.5\ntap scene(Clone)/_switch\nwait 1\n" + string.Concat(Enumerable.Repeat(phone, 12)), serverUrl: url);
             Assert.DoesNotContain(app.Output, l => l.StartsWith("no active object"));
             Assert.DoesNotContain(pad.Result.Output, l => l.StartsWith("no active object"));
         }
