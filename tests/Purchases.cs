@@ -78,10 +78,12 @@ namespace Tests
         {
             const string view = "VIPPackageView(Clone)/";
             App app = App.Run(SignInScripts.IpadSignIn + "tap My(Clone)/_buyService\nwait 2\ntap BuyServiceView(Clone)/Vip\nwait 1\nscreen\n"
-                + "tap " + view + "Packages/Package4\ntap " + view + "AliPay\ntap " + view + "_goPay\nwait 1", ipad: true);
+                + "tap " + view + "Packages/Package4\ntap " + view + "AliPay\ntap " + view + "_goPay\nwait 1\nscreen", ipad: true);
             Assert.Contains("label " + view + "Packages/Package3/_subaccount: 一年钻石会员", app.Screen(0));
             Assert.Contains("label " + view + "Packages/Package4/_subaccount: 一年至尊会员", app.Screen(0));
             Assert.Single(ServerTables.RowsAsText("orders"), o => o["_store"] == "1" && o["grade_id"] == "5" && o["pay_code"] == "alipay");
+            // The 4:3 layout pays through the Android activity, which answers unpaid.
+            Assert.Contains("label Prompt(Clone)/_content: 订单支付失败", app.Screen(1));
         }
     }
 }
