@@ -60,8 +60,9 @@ public static class Host
 
     public static void Start(bool ipad)
     {
-        if (ipad) { EngineHost.SetScreen(2048, 1536, 264f); EngineHost.SetPlatform(RuntimePlatform.Android); EngineHost.SetDevice("Android Tablet", "Android OS 9 / API-28"); }
-        else { EngineHost.SetScreen(1080, 1920, 420f); EngineHost.SetPlatform(RuntimePlatform.Android); EngineHost.SetDevice("Android Phone", "Android OS 9 / API-28"); }
+        EngineHost.SetPlatform(RuntimePlatform.Android);
+        if (ipad) { EngineHost.SetScreen(2048, 1536, 264f); EngineHost.SetDevice("Android Tablet", "Android OS 9 / API-28"); }
+        else { EngineHost.SetScreen(1080, 1920, 420f); EngineHost.SetDevice("Android Phone", "Android OS 9 / API-28"); }
         // The start scene: a UI root with its camera, the splash image (and on the phone the first-run guide), InitApp and AutoRotate.
         Transform root = Make("Start Root", null, "UIRoot", "UIPanel").transform;
         UIRoot ui = root.GetComponent<UIRoot>();
