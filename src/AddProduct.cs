@@ -114,7 +114,7 @@ public class AddProduct : MonoBehaviour {
         }
         // On iPhone the crop popup opens right after picking. A null crop result keeps the
         // uncropped image.
-        if (Application.platform == RuntimePlatform.IPhonePlayer) {
+        if (null != tex && Application.platform == RuntimePlatform.IPhonePlayer) {
             PopupManager.ShowClipImage ((Texture2D)_prodImage.mainTexture, (Texture2D clipTex) => {
                 if (null != clipTex) _prodImage.mainTexture = clipTex;
             });
