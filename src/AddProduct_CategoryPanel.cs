@@ -66,6 +66,16 @@ public class AddProduct_CategoryPanel : MonoBehaviour{
 	//打开选择品类的界面
     public void Open () {
         _root.SetActive (true);
+		_categoryIndex = 0;
+		if (_titleList.Count > 1) {
+			_titleList.RemoveRange (0, _titleList.Count - 1);
+		}
+		if (_parentId.Count > 1) {
+			_parentId.RemoveRange (0, _parentId.Count - 1);
+		}
+		_title.text = "请选择分类";
+		_HideBackBrn ();
+		_back.SetActive (true);
 		Invoke ("_InvokeInst", 0.2f);
 		_confirm.SetActive (false);
     }
@@ -271,16 +281,16 @@ public class AddProduct_CategoryPanel : MonoBehaviour{
 	}
 
 	void _BackSetTitle () {
-		string s = null == _titleList || _titleList.Count < 1 ? "请选择分类" : _titleList[0];
-		_title.text = s;
-
+		// Titles are pushed only for level-1 rows, so one is popped only on the way back to the root.
 		// Each list keeps at least its last entry, so index 0 is always valid.
-		if (_titleList.Count > 1) {
+		if (_categoryIndex == 0 && _titleList.Count > 1) {
 			_titleList.RemoveAt (0);
 		}
 		if (_parentId.Count > 1) {
 			_parentId.RemoveAt (0);
 		}
+		string s = null == _titleList || _titleList.Count < 1 ? "请选择分类" : _titleList[0];
+		_title.text = s;
 		Resources.UnloadUnusedAssets ();
 		System.GC.Collect ();
 	}
