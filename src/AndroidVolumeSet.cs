@@ -70,7 +70,7 @@ public class AndroidVolumeSet : Singleton<AndroidVolumeSet>
     public void Set()    //设置音量
     {
         UnityEngine.Debug.Log("________________________=");
-        audioManager.SetStatic("STREAM_MUSIC", 6);
+        audioManager.Call("setStreamVolume", STREAM_MUSIC, 6, 0);
 
         UnityEngine.Debug.Log("音乐 " + audioManager.Call<int>(currentVolume, STREAM_MUSIC));
     }
