@@ -373,7 +373,7 @@ public class ClipImagePanel : MonoBehaviour
         if(p + t > _borderRight)
         {
             t = (int)(_borderRight - p);
-            _border.width -= t;
+            _border.width += t;
 
             float p2 = _borderT.localPosition.y;
             if (p2 > _borderTop)
@@ -531,7 +531,7 @@ public class ClipImagePanel : MonoBehaviour
         if (p + t > _borderRight)
         {
             t = (int)(_borderRight - p);
-            _border.width -= t;
+            _border.width += t;
 
             float p2 = _borderB.localPosition.y;
             if (p2 < _borderBottom)
