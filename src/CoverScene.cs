@@ -93,6 +93,11 @@ public class CoverScene : UnityEngine.MonoBehaviour
                 if (_styleModel.HasRoomScene())
                 {
                     _GetSceneCode(_styleModel.room_scene_id, delegate(com.sytelor.RoomSceneListItem scene) {
+                        if (null == scene)
+                        {
+                            Loading.Close();
+                            return;
+                        }
                         scene.OpenRoomScene(delegate(UnityEngine.GameObject g) {
 
                             if (null != g)
@@ -143,7 +148,17 @@ public class CoverScene : UnityEngine.MonoBehaviour
                 if (_spaceModel.HasRoomScene())
                 {
                     _GetSceneCode(_spaceModel.room_scene_id, delegate (com.sytelor.RoomSceneListItem scene) {
+                        if (null == scene)
+                        {
+                            Loading.Close();
+                            return;
+                        }
                         scene.OpenRoomScene(delegate(UnityEngine.GameObject g) {
+                            if (null == g)
+                            {
+                                Loading.Close();
+                                return;
+                            }
                             if (g.name == _lastName)
                             {
                                 UnityEngine.Object.Destroy(g.gameObject);
@@ -260,6 +275,7 @@ public class CoverScene : UnityEngine.MonoBehaviour
         ViewExchangeView.instance.OnDesignUI();
         DesignView.instance.sceneSpaceId = _spaceModel.space_id;
         SceneCategoryPanel.instance.SetSpaceName(_spaceModel.space_id == "1" ? "空间" : _spaceModel.GetName());
+        Loading.Close();
     }
 
     /// <summary>
@@ -302,6 +318,10 @@ public class CoverScene : UnityEngine.MonoBehaviour
         model.GetImage(delegate(UnityEngine.Texture2D tex) {
             if (null == tex)
             {
+                if (closeLoading)
+                {
+                    PopupManager.CloseLoading("正在加载，请稍后……", 0.02f, null);
+                }
                 return;
             }
             _image.mainTexture = tex;
