@@ -81,7 +81,7 @@ public class CurrentPaveGroup : MonoBehaviour {
         // Shows the gray placeholder until the thumbnail arrives, and starts a retry loop.
         _paveImage.mainTexture = UIManager.defauleGray;
         model.GetImage((Texture2D tex) => {
-            if (tex != null) {
+            if (tex != null && _model == model) {
                 _paveImage.mainTexture = tex;
             }
         }, PavingType.Thumbnail, 1);
@@ -116,8 +116,9 @@ public class CurrentPaveGroup : MonoBehaviour {
         if (_paveImage.mainTexture == null || _paveImage.mainTexture == UIManager.defauleGray) {
             if (_model != null) {
                 _InvokeGetCurrentPave();
-                _model.GetImage((Texture2D tex) => {
-                    if (tex != null) {
+                PavingTypeItem model = _model;
+                model.GetImage((Texture2D tex) => {
+                    if (tex != null && _model == model) {
                         _paveImage.mainTexture = tex;
                     }
                 }, PavingType.Thumbnail, 1);

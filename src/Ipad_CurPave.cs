@@ -122,7 +122,9 @@ public class Ipad_CurPave : MonoBehaviour
 		_name.text = name.Length<5? name : name.Substring(0,3)+"…";
 
 		model.GetImage((tex)=>{
-			_image.SetImage(tex,134);
+			if (_curPave == model) {
+				_image.SetImage(tex,134);
+			}
 		}, PavingType.Thumbnail,1);
 
 		// int.Parse throws if display_channel_number is not numeric.
