@@ -856,7 +856,7 @@ public class DMGenerator : MonoBehaviour, IDragHandler, IBeginDragHandler
                 // The UV slot is rotated by the corner index so the corner texture turns with each
                 // corner. The x and y offsets are also swapped into (v, u) order.
                 int ind = (i + group) % 4;
-                cornerUVs[group * 4 + ind] = new Vector2(offset.y, offset.x);
+                cornerUVs[group * 4 + ind] = new Vector2(offset.y / _cornerWidth, offset.x / _cornerWidth);
             }
         }
 
@@ -1047,7 +1047,7 @@ public class DMGenerator : MonoBehaviour, IDragHandler, IBeginDragHandler
                     Vector2.zero,
                 };
             case TextureWrapMode.Repeat:
-                return PositionAsUV(_basePoints);
+                return DistanceAsUV(_basePoints);
             default:
                 return PositionAsUV(_basePoints);
         }
@@ -1075,8 +1075,8 @@ public class DMGenerator : MonoBehaviour, IDragHandler, IBeginDragHandler
     }
 
     /// <summary>
-    /// Uses the vertex position, shifted by half the extent, as the UV, with x negated. For the
-    /// plane this means one UV unit equals one world unit, whatever the size of the area.
+    /// Uses the vertex position, shifted by half the extent, as the UV, with x negated. One UV
+    /// unit equals one world unit, whatever the size of the area.
     /// </summary>
     private Vector2[] PositionAsUV(Vector3[] vertices)
     {
