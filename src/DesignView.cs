@@ -450,8 +450,11 @@ public class DesignView :MonoBehaviour
         _mSceneSearch = search;
         ModelManager.OnGetRoomSceneListByType((List<RoomSceneListItem> list) => {
 
-            // A null list gives false here, but the Count read a few lines below still throws on
-            // null.
+            if (list == null)
+            {
+                list = new List<RoomSceneListItem>();
+            }
+            // A null list is replaced by an empty one, so it gives false here and the rows are cleared.
             if (list==null||list.Count < 1)
             {
                 callBack(false);
@@ -522,6 +525,10 @@ public class DesignView :MonoBehaviour
                 LoginInfo.RecordIsNeedUpdateHouse(false);
             }
 
+            if (list == null)
+            {
+                list = new List<HouseSceneListItem>();
+            }
             // Empty results still rebuild the list so old rows are cleared, after the prompt.
             if (list == null||(list!=null&&list.Count<=0))
             {
@@ -587,6 +594,10 @@ public class DesignView :MonoBehaviour
     {
         _mHouseSearch = search;
         ModelManager.OnGetHouseSceneList((List<HouseSceneListItem> list) => {
+            if (list == null)
+            {
+                list = new List<HouseSceneListItem>();
+            }
             Debug.Log("户型场景 " + list.Count);
 
             if (list==null||list.Count < 1)
@@ -726,7 +737,7 @@ public class DesignView :MonoBehaviour
                     });
                 }
 
-            }, "1", "1", "1", null, RoomSceneSort.None, null, DownloadState.None, false);
+            }, _mHouseId, _mHouseStyleId, _mCityId, _mEstateId, _mHouseSort, _mHouseSearch, _mHouseDownload, false);
         });
     }
 
