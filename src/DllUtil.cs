@@ -7,7 +7,7 @@ using UnityEngine;
 /// sequentially. Reordering or inserting fields breaks the dialog call.
 /// </summary>
 [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
-public class OpenFileName : MonoBehaviour
+public class OpenFileName
 {
     public int structSize;
     public IntPtr dlgOwner = IntPtr.Zero;
