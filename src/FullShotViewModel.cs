@@ -337,10 +337,6 @@ public class FullShotViewModel : MonoBehaviour
 		PopupManager.ShowLoading("正在上传全景，请稍后……", false, -15);
 		if(_localModel.isUploaded)
 		{
-			if(_isPreview && callback != null)
-			{
-				callback(true);
-			}
 			ModelManager.OnGetPanoramaList(list => {
 				PanoramaListItem pano = list.Find(item => item.id.Equals(_localModel.cloudId));
 				if(pano != null)
