@@ -104,6 +104,11 @@ public class FullShotView_ShowQRCode : MonoBehaviour
         {
             // With no cached code, saving fetches the code again and saves it directly, without
             // the confirm dialog or success prompt.
+            if (null == UIManager.CurrentPanorama)
+            {
+                PopupManager.ShowTitleBtn("全景数据不存在请重新生成", "知道了");
+                return;
+            }
             UIManager.CurrentPanorama.GetQRImage(tex =>
             {
                 if (null != tex)

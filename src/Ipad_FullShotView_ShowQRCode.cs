@@ -104,6 +104,11 @@ public class Ipad_FullShotView_ShowQRCode : MonoBehaviour
         {
             // If no texture was cached, for instance because the image was still loading, it is
             // fetched again and saved straight away, without the confirm dialog.
+            if (null == UIManager.CurrentPanorama)
+            {
+                PopupManager.ShowTitleBtn("全景数据不存在请重新生成", "知道了");
+                return;
+            }
             UIManager.CurrentPanorama.GetQRImage(delegate (Texture2D tex)
             {
                 if (null == tex)
