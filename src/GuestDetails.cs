@@ -280,6 +280,7 @@ public class GuestDetails : MonoBehaviour
                 }
                 else
                 {
+                    PopupManager.CloseLoading();
                     PopupManager.Prompt(kv.Value.errmsg);
                 }
             }, _model.id);
