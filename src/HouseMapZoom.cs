@@ -153,6 +153,7 @@ public class HouseMapZoom : MonoBehaviour
 		{
 			_root.localScale = _startScale * 2;
 		}
+		_isNewX = true;
 	}
 	#endregion
 }
