@@ -44,8 +44,8 @@ public class Ipad_AccountInfo : MonoBehaviour
             }
         });
 
-        // The type is applied at once while the name arrives later. _SetName repeats the tryout
-        // anchoring so it uses the final name width.
+        // The type is applied at once while the name arrives later. _SetName repeats the label
+        // anchoring and placement so it uses the final name width.
         _SetType(ModelManager.OnGetAccountType());
     }
 
@@ -70,6 +70,10 @@ public class Ipad_AccountInfo : MonoBehaviour
             _type.leftAnchor.absolute = 8 - _name.width;
             _type.bottomAnchor.absolute = -44;
             _type.topAnchor.absolute = -20;
+        }
+        else if (null != _type && (ModelManager.OnGetAccountType() == AccountType.Child || ModelManager.OnGetAccountType() == AccountType.Main))
+        {
+            _typeTrans.localPosition = new Vector3(_name.transform.localPosition.x + _name.width + 36, 26, 0);
         }
 
         _Type_RestAnchor();
