@@ -172,7 +172,7 @@ public class Ipad_BuyVipPackageView : MonoBehaviour
     private void _OnPay(GameObject g)
     {
         // Blocks a second order until _OnPaySuccess clears the flag through
-        // ModelInfo._payCallback.
+        // ModelInfo._payCallback, or the order creation fails.
         if (_isPay)
         {
             PopupManager.Prompt("订单处理中，请稍后……");
@@ -188,7 +188,7 @@ public class Ipad_BuyVipPackageView : MonoBehaviour
             PopupManager.Prompt("请选择您的支付方式");
             return;
         }
-        // Only _OnPaySuccess clears this flag. The CreatePayOrder callback below leaves it set.
+        // _OnPaySuccess clears this flag. The CreatePayOrder callback below clears it only on failure.
         _isPay = true;
         // The quantity is always "1". The price and id come from the selected package, and _type
         // comes from SetOrderType.
@@ -197,6 +197,10 @@ public class Ipad_BuyVipPackageView : MonoBehaviour
             if(kv.Key)
             {
                 
+            }
+            else
+            {
+                _isPay = false;
             }
         }, Ipad_PackageType.mealModel.price, Ipad_PayType.payWay,_type, "1", Ipad_PackageType.mealModel.id);
     }

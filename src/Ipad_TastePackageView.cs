@@ -154,11 +154,13 @@ public class Ipad_TastePackageView : MonoBehaviour {
             PopupManager.Prompt( "请选择一种支付方式！",2,1.0f );
             return;
         }
-        // This stays true until _OnPaySuccess runs. Until then, taps on pay only show the busy
-        // prompt.
+        // This stays true until _OnPaySuccess runs, or the order creation fails. Until then, taps
+        // on pay only show the busy prompt.
         _isPay = true;
         ModelInfo.CreatePayOrder( ( KeyValuePair<bool, PayOrderResponseModel> kv ) => {
-
+            if( !kv.Key ) {
+                _isPay = false;
+            }
         }, _mealModel.price, _payWay, OrderType.tryout_time, "1" );
     }
 
