@@ -282,7 +282,8 @@ public class Ipad_CurPave : MonoBehaviour
 
 	/// <summary>
 	/// This is the first product of a new use. A paired use fills channels 0 to 2 as the rules
-	/// below allow. Any other use fills every shown channel, so the next click lands on channel 1.
+	/// below allow. Any other use fills every shown channel, so the next click lands on channel 1,
+	/// or on channel 0 when only one channel is shown.
 	/// </summary>
 	void _SetNewUseProd(GoodsListItem model)
 	{
@@ -342,7 +343,7 @@ public class Ipad_CurPave : MonoBehaviour
 			{
 				_pavePassList[i].InfoSet(model);
 			}
-			_passIndex = 1;
+			_passIndex = _passNum > 1 ? 1 : 0;
 		}
 	}
 
