@@ -143,9 +143,9 @@ public class Ipad_DownloadedScene : MonoBehaviour
     /// </summary>
     void _OnSelect(GameObject g)
     {
-        // _isSelect belongs to this row object and is not reset in InfoSet, so after reuse it can
-        // differ from whether the id is in _idList.
-        _isSelect = !_isSelect;
+        // _isSelect belongs to this row object and is not reset in InfoSet, so the new state is
+        // taken from whether the id is in _idList.
+        _isSelect = !_idList.Contains(_model.id);
 
         Debug.Log("_isSelect " + _isSelect);
         if (_isSelect)
