@@ -41,11 +41,10 @@ public class FoundItem : MonoBehaviour
         // placeholder.
         _image.mainTexture = UIManager.defauleGray;
 
-        // A recycled row can receive a late texture from its previous model, since the callback
-        // does not check _model.
+        // A late texture from a recycled row's previous model is dropped.
         model.GetPicture((Texture2D tex) =>
         {
-            if (tex != null)
+            if (tex != null && _model == model)
             {
                 _image.mainTexture = tex;
             }

@@ -22,6 +22,10 @@ public class HelpItem : MonoBehaviour
         // A null texture falls back to the shared gray placeholder, so the slot never keeps a
         // previous item's picture.
         model.GetPicture((Texture2D tex)=> {
+            if (_model != model)
+            {
+                return;
+            }
             if (null != tex)
             {
                 _image.mainTexture = tex;

@@ -47,7 +47,7 @@ public class Ipad_FindContent : MonoBehaviour
         _image.mainTexture = UIManager.defauleGray;
         model.GetPicture(tex =>
         {
-            if (null != tex)
+            if (null != tex && _model == model)
             {
                 _image.mainTexture = tex;
             }

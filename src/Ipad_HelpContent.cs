@@ -48,7 +48,7 @@ public class Ipad_HelpContent : MonoBehaviour
         // The picture loads asynchronously, and a null texture leaves the current image unchanged.
         model.GetPicture((tex) =>
         {
-            if (null != tex)
+            if (null != tex && _model == model)
             {
                 _image.mainTexture = tex;
             }
