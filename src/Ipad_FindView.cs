@@ -25,6 +25,7 @@ public class Ipad_FindView : MonoBehaviour
     string _curId = "1";
 
     List<com.sytelor.NewsFineListItem> _dataList = new List<com.sytelor.NewsFineListItem>();
+    List<com.sytelor.NewsFineListItem> _showList = new List<com.sytelor.NewsFineListItem>();
     Dictionary<GameObject, Ipad_FindContent> _itemList = new Dictionary<GameObject, Ipad_FindContent>();
 
     #region Life Cycle
@@ -95,8 +96,7 @@ public class Ipad_FindView : MonoBehaviour
             callBack(true);
         }
 
-        // The filtered list supplies only the count. Rows are bound from _dataList, so they show
-        // the first matches' positions in the full list, not the matched items.
+        // The filtered list supplies both the count and the items bound to the rows.
         _InstHelp(_curId, list);
     }
 
@@ -151,8 +151,8 @@ public class Ipad_FindView : MonoBehaviour
     {
         com.sytelor.ModelManager.OnGetNewsList(list =>
         {
-            // _dataList is replaced before binding, because _SetFoundInfo reads items by index
-            // from it.
+            // _dataList is replaced before binding, because searches filter the items in
+            // it.
             _dataList = list;
             _curId = id;
             _InstHelp(id, list);
@@ -162,6 +162,7 @@ public class Ipad_FindView : MonoBehaviour
 
     void _InstHelp(string id, List<com.sytelor.NewsFineListItem> list)
     {
+        _showList = list;
         _singleList.SetItemInfo(list.Count, _SetFoundInfo, _CacheCompoment);
         _singleList.RestItemPos();
         _singleList.RestScrollView();
@@ -181,7 +182,7 @@ public class Ipad_FindView : MonoBehaviour
             item = t.GetComponent<Ipad_FindContent>();
         }
 
-        item.InfoSet(_dataList[index]);
+        item.InfoSet(_showList[index]);
     }
 
     /// <summary>
