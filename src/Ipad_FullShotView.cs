@@ -333,15 +333,8 @@ public class Ipad_FullShotView : MonoBehaviour
 
         if (_localModel.isUploaded)
         {
-            // In preview the callback runs at once, and it may run a second time after the list
-            // lookup below.
-            if (_isPreview && null != callback)
-            {
-                callback(true);
-            }
-
-            // Looks for the uploaded panorama by cloudId; if it is gone from the list, the model
-            // is uploaded again.
+            // Looks for the uploaded panorama by cloudId, sets CurrentPanorama and calls back once;
+            // if it is gone from the list, the model is uploaded again.
             ModelManager.OnGetPanoramaList(delegate (List<PanoramaListItem> list)
             {
                 PanoramaListItem info = list.Find(delegate (PanoramaListItem item)
