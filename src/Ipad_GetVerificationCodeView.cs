@@ -110,10 +110,14 @@ public class Ipad_GetVerificationCodeView : MonoBehaviour
 			// 如果查询手机号码成功
 			if (kv.Key)
 			{
-				// The code-entry panel opens when the request returns, whatever the returned
-				// result.
+				// The code-entry panel opens only when the request returns success.
 				ModelInfo.GetVerifyCode(phone, (keyValue) =>
 				{
+					if (!keyValue.Key)
+					{
+						PopupManager.Prompt("获取失败，请稍后重试！", 2f, 1f);
+						return;
+					}
 					Ipad_ViewManager.Show(Ipad_ViewName.InputVerificationCodePanel);
 					Ipad_ViewManager.Hide(Ipad_ViewName.GetVerificationCodePanel);
 					// The panel must already be shown before this call, because its instance field
