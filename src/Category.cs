@@ -150,5 +150,6 @@ public class Category : MonoBehaviour {
 		if (null != _last) {
 			_last._HideSelect ();
 		}
+        _lastId = "0";
     }
 }

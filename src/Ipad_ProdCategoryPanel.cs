@@ -279,6 +279,8 @@ public class Ipad_ProdCategoryPanel : MonoBehaviour
     public void FirstCategoryState()
     {
 	    _index = 0;
+	    _curCategoryParentId = "0";
+	    _curCategoryGroup = 1;
 	    InstList("0", 1);
 	    _SetTitle("产品分类");
 	    _SwitchBackLastBtn(false);
