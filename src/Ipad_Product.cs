@@ -46,7 +46,7 @@ public class Ipad_Product : MonoBehaviour
 	private void OnDestroy()
 	{
 		last = null;
-		_list = null;
+		_list.Remove(this);
 	}
 
 	public static Ipad_Product last;
@@ -93,7 +93,7 @@ public class Ipad_Product : MonoBehaviour
 			var prod = _list[i];	
 			if (prod._model == null)
 			{
-				return;
+				continue;
 			}
 			prod._TagState(prod._model.CheckSelectInOrderCar());
 		}
