@@ -346,8 +346,11 @@ public class Ipad_ProductPanel : BaseMonoBehaviour {
             ModelInfo.GetGoodsCategory(AppConfig.IsLogined, (kv) => {
                  if (kv.Key) {
                     List<GoodsCategoryItem> list = kv.Value.list;
-                    // The fallback to all products happens only on the last item when no id
-                    // matched. An empty category list never enters the loop, so it does neither.
+                    // The fallback to all products happens on the last item when no id matched,
+                    // or before the loop when the category list is empty.
+                    if (list.Count < 1) {
+                        _InstAllProduct(callback);
+                    }
                     for (int i = 0, length = list.Count; i < length; i++) {
                         if (list[i].id == Ipad_ProdCategory.curId) {
                             Debug.Log("last " + Ipad_ProdCategory.curId);
@@ -407,6 +410,9 @@ public class Ipad_ProductPanel : BaseMonoBehaviour {
             ModelInfo.GetGoodsCategory(AppConfig.IsLogined, (kv) => {
                 if (kv.Key) {
                     List<GoodsCategoryItem> list = kv.Value.list;
+                    if (list.Count < 1) {
+                        InstProduct("0");
+                    }
                     for (int i = 0, length = list.Count; i < length; i++) {
                         if (list[i].id == Ipad_ProdCategory.curId) {
                             Debug.Log("last " + Ipad_ProdCategory.curId);
@@ -436,10 +442,11 @@ public class Ipad_ProductPanel : BaseMonoBehaviour {
 
     /// <summary>
     /// Loads category "0" and resets the tabs to the first one, so an empty category does not leave
-    /// the user on a blank tab. _curId is not changed here.
+    /// the user on a blank tab. _curId is reset to "0" here.
     /// </summary>
     private void _InstAllProduct(Action<Action> callback) { //防使用分类后，分类没数据立马返回“全部”选项卡
         Debug.Log("刷新全部产品");
+        _curId = "0";
         Ipad_ProdCategoryPanel.instance.FirstCategoryState();
 
         ModelManager.OnGetGoodsList(AppConfig.IsLogined, (all) => {

@@ -567,6 +567,7 @@ public class ProductView : BaseMonoBehaviour
     }
     void _InstAllProduct(Action<Action> callback)
     {
+        _curId = "0";
         // The filter panel is reset to its first category to match the full list loaded below.
         ProductFiltratePanel.instance.FirstCategoryState();
         ModelManager.OnGetGoodsList(AppConfig.IsLogined, (all) =>
