@@ -92,7 +92,7 @@ public class Ipad_QuotationItem : MonoBehaviour
         sizeLab.text = quotationGood.product.size;
         // Setting the inputs here fires their onChange handlers, which copy the values back into
         // the quotation item and call OnInputChange.
-        priceInput.value = quotationGood.product.price;
+        priceInput.value = string.IsNullOrEmpty(quotationGood.price) ? quotationGood.product.price : quotationGood.price;
         countInput.value = quotationGood.number;
         totalLab.text = quotationGood.ShowTotalPrice();
     }
