@@ -47,6 +47,11 @@ public class Ipad_RecommendScene : MonoBehaviour
                     _GetSceneCode(_styleModel.room_scene_id,
                         (scene) =>
                         {
+                            if (scene == null)
+                            {
+                                Loading.Close();
+                                return;
+                            }
                       
                             scene.OpenRoomScene(
                                 (g) =>
@@ -106,10 +111,20 @@ public class Ipad_RecommendScene : MonoBehaviour
                     _GetSceneCode(_spaceModel.room_scene_id,
                         (scene) =>
                         {
+                            if (scene == null)
+                            {
+                                Loading.Close();
+                                return;
+                            }
                             
                             scene.OpenRoomScene(
                                 (g) =>
                                 {
+                                    if (g == null)
+                                    {
+                                        Loading.Close();
+                                        return;
+                                    }
                                     if (g.name == _lastName)
                                     {
                                         UnityEngine.Object.Destroy(g.gameObject);
@@ -232,6 +247,8 @@ public class Ipad_RecommendScene : MonoBehaviour
         Ipad_DesignView.instance.RestAllFilter();
 
         Ipad_SceneMenuPanel.instance.SetSpaceSelect(_spaceModel.space_id, _spaceModel.name);
+
+        Loading.Close();
     }
 
 
