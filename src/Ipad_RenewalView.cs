@@ -127,11 +127,16 @@ public class Ipad_RenewalView : MonoBehaviour
             PopupManager.Prompt("续费服务已暂停，请联系官方人员。\n电话：0000-00000000");
             return;
         }
-        // Only _OnPaySuccess clears this flag.
+        // Cleared by _OnPaySuccess, or at once if the order cannot be created.
         _isPay = true;
         // Sends the computed total as the amount and the stepper value as the quantity.
         ModelInfo.CreatePayOrder(delegate (KeyValuePair<bool, PayOrderResponseModel> kv) 
         {
+            if (!kv.Key)
+            {
+                _isPay = false;
+                PopupManager.Prompt(kv.Value.errmsg);
+            }
         },_allPay,_payWay, OrderType.buy_maintain, _num.value.ToString(), _model.id);
     }
 
