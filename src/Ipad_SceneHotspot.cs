@@ -76,9 +76,10 @@ public class Ipad_SceneHotspot : MonoBehaviour
             }
         }
 
-        // Only navigation leftovers are hidden here; furniture spots from a larger earlier scene
-        // stay active.
+        // Navigation and furniture leftovers from a larger earlier scene are hidden here.
         _CloseNavigateItem(_nIndex);
+        for (int i = _fIndex; i < _furnSpotList.Count; i++)
+            _furnSpotList[i].obj.SetActive(false);
     }
 
     // 导航热点
@@ -95,8 +96,7 @@ public class Ipad_SceneHotspot : MonoBehaviour
         }
         else
         {
-            // A new spot keeps the raw position as its local position, whereas reused spots
-            // convert it from world space.
+            // A new spot converts the position from world space, like reused spots.
             sp = _NavigateSpots(pos);
             if (null != model)
                 sp.InfoSet(model);
@@ -111,7 +111,7 @@ public class Ipad_SceneHotspot : MonoBehaviour
         Transform trans = sp.transform;
         trans.parent = _naviParent;
         trans.localScale = Vector3.one;
-        trans.localPosition = pos;
+        trans.localPosition = _naviParent.InverseTransformPoint(pos);
         trans.name = "NavigateName";
         _naviSpotList.Add(sp);
         return sp;
@@ -206,7 +206,7 @@ public class Ipad_SceneHotspot : MonoBehaviour
         }
         else
         {
-            // Unlike the navigation path, new furniture spots convert the position with
+            // Like the navigation path, new furniture spots convert the position with
             // InverseTransformPoint.
             sp = _FurnitureSpot(pos);
             if (null != model)

@@ -69,8 +69,7 @@ public class NavigateSpots : MonoBehaviour
     public void InfoSet(HotSpotListItem model, Transform parent, Vector3 pos)
     {
         InfoSet(model);
-        // Converts the world pos into the parent's local space. Freshly created tags get pos as a
-        // raw local position instead.
+        // Converts the world pos into the parent's local space.
         trans.localPosition = parent.InverseTransformPoint(pos);
     }
 

@@ -133,7 +133,7 @@ public class SceneHotspot : MonoBehaviour
     {
         NavigateSpots spot;
         // Reused tags are positioned through InfoSet. New tags get pos in _NavigateSpots instead,
-        // and the model-only InfoSet leaves that position alone.
+        // converted the same way, and the model-only InfoSet leaves that position alone.
         if (_nIndex < _naviSpotList.Count)
         {
             spot = _naviSpotList[_nIndex];
@@ -160,9 +160,8 @@ public class SceneHotspot : MonoBehaviour
         Transform trans = spots.transform;
         trans.parent = _naviParent;
         trans.localScale = Vector3.one;
-        // pos is assigned as a local position without conversion, unlike reused tags and furniture
-        // tags.
-        trans.localPosition = pos;
+        // pos is converted from world space, like reused tags and furniture tags.
+        trans.localPosition = _naviParent.InverseTransformPoint(pos);
         trans.name = "NavigateName";
 
         _naviSpotList.Add(spots);
