@@ -65,11 +65,13 @@ public class Ipad_SetView : MonoBehaviour
 
         if (_isOpenMusic)
         {
+            AudioManager.Instance.Enable();
             _tweenC.Play(true);
             _tweenP.Play(true);
         }
         else
         {
+            AudioManager.Instance.Disable();
             _tweenC.Play(false);
             _tweenP.Play(false);
         }
