@@ -14,8 +14,7 @@ public class Ipad_ShareTo : MonoBehaviour
     public static Ipad_ShareTo instance;
 
     /// <summary>
-    /// Kept only by Show(tex) and read by print; ShowQRPrinter does not update it, so print can
-    /// send an older texture or null.
+    /// Kept by Show(tex) and ShowQRPrinter and read by print.
     /// </summary>
     private Texture2D _qrCodeTex;
 
@@ -90,6 +89,7 @@ public class Ipad_ShareTo : MonoBehaviour
     public void ShowQRPrinter(Texture2D tex)
     {
         _QRPrinterPanel.SetActive(true);
+        _qrCodeTex = tex;
         _ShowQrCode(tex);
     }
     /// <summary>
