@@ -221,7 +221,7 @@ public  class Ipad_SubaccountInfoView : MonoBehaviour
                          }
                          else
                          {
-                             // The loading popup opened above is left open on this path.
+                             Loading.Close();
                              PopupManager.Prompt("删除失败！");
                          }
                      },
