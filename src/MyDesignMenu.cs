@@ -251,8 +251,8 @@ public class MyDesignMenu : MonoBehaviour {
 
 	private void _CloseAllMenuBtn() {
 		_SetFg();
-		for (int i = 0, count = SceneCategory.list.Count; i < count; i++) {
-			SceneCategory.list [i].Close ();
+		for (int i = 0, count = MyDesignCategory.list.Count; i < count; i++) {
+			MyDesignCategory.list [i].Close ();
 		}
 	}
 
