@@ -140,6 +140,7 @@ public class Ipad_CartPanel : MonoBehaviour
             }
         }
         InstantiateOrderList(LocalOrderCarManager.Read().List);
+        _emptyPrompt.SetActive(LocalOrderCarManager.Read().List.Count < 1);
         // This text is overwritten straight after by SetAllToggleStatus with the selected count.
         _numLabel.text = LocalOrderCarManager.Read().List.Count.ToString();
         SetDeleteStatus();

@@ -251,6 +251,8 @@ public class OrderCar : MonoBehaviour {
 			_singlerList.RestItemPos ();
 			_singlerList.RestListTrans ();
 			_singlerList.RestScrollView ();
+			_OpenReminder (_dateList.Count);
+			_SelectAllState ();
 			CancelSelectAllState ();
 		});			
 	}
