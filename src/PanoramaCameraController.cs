@@ -99,7 +99,7 @@ public class PanoramaCameraController : MonoBehaviour {
 		if (TouchManager.IsSingleTouchMoved) {
 			//yaw horizontal
             _xDeg -= TouchManager.SoloDragDelta.x * xSpeed * 0.02f;
-			_xDeg = _xDeg - 360;
+			_xDeg = Mathf.Repeat(_xDeg, 360f);
 			//pitch vertical
 			_yDeg += TouchManager.SoloDragDelta.y * ySpeed * 0.02f;
 			// With the default limits, pitch stays within -90..90.
