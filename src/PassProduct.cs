@@ -55,7 +55,7 @@ public class PassProduct : MonoBehaviour {
         // When already open, a product with the same use is ignored; when closed, the slot is
         // shown first and always takes the model.
         if (_isOpen) {
-            if (_productModel.goods_use == model.goods_use) { return; }
+            if (_productModel != null && _productModel.goods_use == model.goods_use) { return; }
         } else {
             _obj.SetActive(true);
             _isOpen = true;
