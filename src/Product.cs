@@ -122,6 +122,10 @@ public class Product : MonoBehaviour
             {
                 model.GetLocalPicture((tex) => 
                 {
+                    if (_model != model)
+                    {
+                        return;
+                    }
 
                     if (null != tex)
                     {
@@ -148,6 +152,10 @@ public class Product : MonoBehaviour
                 }
                 model.GetPicture_512((tex) =>
                 {
+                    if (_model != model)
+                    {
+                        return;
+                    }
                     _isLoadedImage = true;
                     _SetImage(tex);
                 });
@@ -179,8 +187,13 @@ public class Product : MonoBehaviour
         {
             return;
         }
-        _model.GetPicture_512((tex) =>
+        GoodsListItem model = _model;
+        model.GetPicture_512((tex) =>
         {
+            if (_model != model)
+            {
+                return;
+            }
             _isLoadedImage = true;
             _SetImage(tex);
         });
