@@ -97,12 +97,15 @@ public class ProductForExperience : MonoBehaviour {
 		}
 
 		productModel.GetPicture_128((image)=>{
+			if(_model != productModel) {
+				return;
+			}
 			if(null != image) {
 				_image.SetImage(image, 142, 142);
 			}
 			else {
 				productModel.GetPicture_256((tex256)=>{
-					if(null != tex256) {
+					if(null != tex256 && _model == productModel) {
 						_image.SetImage(tex256, 142, 142);
 					}
 				});
