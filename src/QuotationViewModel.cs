@@ -152,7 +152,7 @@ public class QuotationViewModel : MonoBehaviour
         {
             for (int i = 0; i < count; i++)
             {
-                Destroy(_parent.GetChild(i).gameObject);
+                DestroyImmediate(_parent.GetChild(0).gameObject);
             }
 
             Resources.UnloadUnusedAssets();
