@@ -84,6 +84,10 @@ public class Ipad_BuyRecord : MonoBehaviour
                         InfoSet(_model);
                     });
             }
+            else
+            {
+                PopupManager.CloseLoading();
+            }
         }, _model.id);
         Debug.Log("取消");
     }
@@ -109,6 +113,11 @@ public class Ipad_BuyRecord : MonoBehaviour
         _isPay = false;
 
         ModelInfo._payCallback -= _PaySuccess;
+        // A result for another row's order leaves this row unchanged.
+        if (model != null && _model != null && model.id != _model.id)
+        {
+            return;
+        }
         if (model == null)
         {
             PopupManager.Prompt("该订单数据已损坏！");

@@ -55,6 +55,10 @@ public class Record : MonoBehaviour
                     InfoSet(_model);
                 });
             }
+            else
+            {
+                PopupManager.CloseLoading();
+            }
         }, _model.id);
         Debug.Log("取消");
     }
@@ -78,6 +82,11 @@ public class Record : MonoBehaviour
     {
         _isPay = false;
         ModelInfo._payCallback -= _PaySuccess;
+        // A result for another row's order leaves this row unchanged.
+        if (model != null && _model != null && model.id != _model.id)
+        {
+            return;
+        }
         // A null model shows a damaged-data prompt and leaves the row unchanged.
         if (model == null)
         {
