@@ -64,11 +64,14 @@ public class SceneCardView : MonoBehaviour
     {
         yield return new WaitForSeconds(0.25f);
         SetSceneCardTex();
-        // AddComponent is called on every open, so repeated opens add another WebCameraTest to the
-        // camera object; the two lines below then reach whichever one GetComponent returns first.
-        UICamera.mainCamera.gameObject.AddComponent<WebCameraTest>().enabled = true;
-        UICamera.mainCamera.gameObject.GetComponent<WebCameraTest>().rawImage = _target;
-        UICamera.mainCamera.gameObject.GetComponent<WebCameraTest>().OpenWebCamera();
+        // The WebCameraTest is added on the first open and enabled again on each later one, after
+        // CloseSceneCard disabled it.
+        WebCameraTest webCamera = UICamera.mainCamera.gameObject.GetComponent<WebCameraTest>();
+        if (webCamera == null)
+            webCamera = UICamera.mainCamera.gameObject.AddComponent<WebCameraTest>();
+        webCamera.enabled = true;
+        webCamera.rawImage = _target;
+        webCamera.OpenWebCamera();
         Loading.Close();
     }
     #region U3D 回调
@@ -171,6 +174,10 @@ public class SceneCardView : MonoBehaviour
                 Invoke("_InvokeShowBtn", 2.2f);
 
             }
+            else
+            {
+                _InvokeShowBtn();
+            }
 
         }, false);
 
@@ -186,9 +193,10 @@ public class SceneCardView : MonoBehaviour
 
     private void CloseSceneCard()
     {
-        // This adds a new WebCameraTest and disables that new one instead of looking up the
-        // component that was already there.
-        UICamera.mainCamera.gameObject.AddComponent<WebCameraTest>().enabled =false;
+        // This looks up the WebCameraTest that OpenWebCamera configured and disables it.
+        WebCameraTest webCamera = UICamera.mainCamera.gameObject.GetComponent<WebCameraTest>();
+        if (webCamera != null)
+            webCamera.enabled = false;
     }
     #region 内部逻辑
 
