@@ -190,6 +190,7 @@ public class SceneDownload : MonoBehaviour
             ModelManager.OnDeleteDownloadRoomScene((List<RoomSceneListItem> list) =>
             {
                 InstList(list);
+                _allDownloadScene = list;
                 // Once the list is empty, the select-all state is cleared and its button hidden.
                 if (list == null || list.Count <= 0)
                 {
@@ -214,8 +215,8 @@ public class SceneDownload : MonoBehaviour
 
             InstList(list);
 
-            // _allDownloadScene is what select-all uses; it is set from the initial load only, not
-            // after a delete.
+            // _allDownloadScene is what select-all uses; it is set from the initial load and
+            // again after each delete.
             _allDownloadScene = list;
         });
     }
