@@ -117,9 +117,10 @@ public class SceneHotspot : MonoBehaviour
                 }
             }
 
-            // Hides the pooled navigation tags past those used this pass. Furniture tags past
-            // _fIndex are never hidden, so tags left from a busier room stay visible.
+            // Hides the pooled navigation and furniture tags past those used this pass.
             _CloseNavigateItem(_nIndex);            
+            for (int i = _fIndex, n = _furnSpotList.Count; i < n; i++)
+            { _furnSpotList[i].obj.SetActive(false); }
         });
     }
 
