@@ -65,6 +65,7 @@ public class Ipad_SceneProdSeries : MonoBehaviour {
 		if(model.id == _lastId)
 		{
 			_ShowSelect();
+			_last = this;
 		}
 		else
 		{

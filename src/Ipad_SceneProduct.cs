@@ -46,6 +46,10 @@ public class Ipad_SceneProduct : MonoBehaviour
         _name.text = model.name;
         _image.mainTexture = UIManager.defauleGray;
         _border.alpha = model.id == _selectId ? 1 : 0;
+        if (model.id == _selectId)
+        {
+            _last = this;
+        }
         model.GetPicture_128((image) =>
         {
             if (null != image && _model == model)

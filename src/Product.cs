@@ -89,6 +89,7 @@ public class Product : MonoBehaviour
         if(model != null && model.id == _lastId)
         {
             _select.SetActive(true);
+            _last = this;
         }   
         else
         {

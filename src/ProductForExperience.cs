@@ -91,6 +91,7 @@ public class ProductForExperience : MonoBehaviour {
 		_image.height = 142;
 		if(productModel.id == _selectId) {
 			this.Checked();
+			_last = this;
 		}
 		else {
 			this.Uncheck();

@@ -68,6 +68,7 @@ public class SceneProdCategory : MonoBehaviour {
 
 		if(_lastId == model.id) {
 			this._ShowSelect();
+			_last = this;
 		}
 		else {
 			this._HideSelect();
