@@ -39,6 +39,7 @@ public class SceneTransition : MonoBehaviour
         Debug.Log("打开");
         _isOpen = true;
 
+        _tween.enabled = false;
         _obj.SetActive(true);
         _image.alpha = 1;
         _image.ResetAnchors();
