@@ -156,7 +156,11 @@ public class ScreenSprint : MonoBehaviour
             GC.Collect();
 
             if (closeAction != null)
-                closeAction();
+            {
+                Action action = closeAction;
+                closeAction = null;
+                action();
+            }
         }
 
     }
