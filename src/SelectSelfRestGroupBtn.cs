@@ -16,7 +16,9 @@ public class SelectSelfRestGroupBtn : MonoBehaviour {
     private static SelectSelfRestGroupBtn _last;
 
     private void OnDestroy() {
-        _last = null;
+        if (_last == this) {
+            _last = null;
+        }
     }
     /// <summary>
     /// Clicking the selected button deselects it with rest(true); clicking another first rests the
