@@ -88,9 +88,9 @@ public class ShareQRCode : MonoBehaviour
 		_isOpen = true;
 		_tweenA.Play(true);
 		_tweenS.Play(true);
-		// The start transform is converted into the parent's space so the position tween begins
-		// from it.
-		Vector3 pos = transform.parent.InverseTransformPoint(_startPos.position);
+		// The start transform, when given, is converted into the parent's space so the position
+		// tween begins from it; otherwise it begins where the popup is.
+		Vector3 pos = _startPos != null ? transform.parent.InverseTransformPoint(_startPos.position) : transform.localPosition;
 		transform.localPosition = pos;
 		_tweenPos.from = pos;
 		_tweenPos.ResetToBeginning();
