@@ -32,10 +32,11 @@ public class Ipad_ExperienceStoreView : MonoBehaviour
             {
                 var list = kv.Value.list;
 
-                // An empty result returns before the old rows are destroyed, so the previous list
-                // stays on screen.
+                // An empty result clears the old rows too.
                 if (null == list || list.Count < 1)
                 {
+                    for (int i = 0, max = _parent.childCount; i < max; i++)
+                        Destroy(_parent.GetChild(i).gameObject);
                     Loading.Close();
                     PopupManager.Prompt("店铺列表数据为空");
                     return;

@@ -65,17 +65,22 @@ public class ShopList : MonoBehaviour
                     var list = kv.Value.list;
                     if (list == null || list.Count < 1)
                     {
+                        for (int j = 0; j < _parent.childCount; j++)
+                            _parent.GetChild(j).gameObject.SetActive(false);
                         PopupManager.Prompt("店铺列表数据为空", 2f);
                         return;
                     }
                     // Existing rows are reused by index and new ones created only for extra
-                    // entries; rows beyond a shorter list are left as they were.
+                    // entries; rows beyond a shorter list are hidden.
                     int childCount = _parent.childCount;
+                    for (int j = list.Count; j < childCount; j++)
+                        _parent.GetChild(j).gameObject.SetActive(false);
 
                     for (int i = 0, max = list.Count; i < max; i++)
                     {
                         if (i < childCount)
                         {
+                            _parent.GetChild(i).gameObject.SetActive(true);
                             _parent.GetChild(i).GetComponent<Shop>().InfoSet(list[i]);
                         }
                         else
