@@ -550,12 +550,13 @@ public class SingleListView : WrapContent
     }
 
     /// <summary>
-    /// A vertical move of at most 10 units per clip move, or a pending reset, counts as stopped and
-    /// fires falloffAction.
+    /// A move along the scroll axis of at most 10 units per clip move, or a pending reset, counts as
+    /// stopped and fires falloffAction.
     /// </summary>
     private void _SetMoveValue()
     {
-        if ((_ScrollView.moveValue.y <= 10 && _ScrollView.moveValue.y >= -10) || _isRestList)
+        float axisMove = _Horizontal ? _ScrollView.moveValue.x : _ScrollView.moveValue.y;
+        if ((axisMove <= 10 && axisMove >= -10) || _isRestList)
         {
             _isRestList = false;
             if (null != falloffAction)

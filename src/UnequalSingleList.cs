@@ -424,7 +424,8 @@ public class UnequalSingleList : WrapContent
     {
         // Movement within ±10 counts as stopped, and a pending list reset forces one stopped
         // report.
-        if (_ScrollView.moveValue.y <= 10 && _ScrollView.moveValue.y >= -10 || _isRestList)
+        float axisMove = _Horizontal ? _ScrollView.moveValue.x : _ScrollView.moveValue.y;
+        if (axisMove <= 10 && axisMove >= -10 || _isRestList)
         {
             _isRestList = false;
             if (falloffAction != null) { falloffAction(); }
