@@ -82,6 +82,10 @@ public class TextColorBgShowHideBtn : MonoBehaviour
     /// </summary>
     public void SelectUI()
     {
+        if (null != _last)
+        {
+            _last._Rest();
+        }
         _Select();
         _last = this;
     }
