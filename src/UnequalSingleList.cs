@@ -18,6 +18,7 @@ public class UnequalSingleList : WrapContent
     [SerializeField] private MyScrollBar _myScrollBar;
 
     List<Test_ItemBorder> _borderList = new List<Test_ItemBorder>();
+    List<Vector3> _startPosList = new List<Vector3>();
     int _AllItem = 0;
 
     int _AllLine = 0;//列表总行数，有多少行
@@ -85,6 +86,9 @@ public class UnequalSingleList : WrapContent
                 Transform t = _Trans.GetChild(i);
                 _mChildren.Add(t);
                 _borderList.Add(t.GetComponent<Test_ItemBorder>());
+
+                _startPosList.Add(t.localPosition);
+                if (clickEvent != null) { UIEventListener.Get(t.gameObject).onClick = clickEvent; }
 
                 if (startOnce != null) { startOnce(t.gameObject); }
             }
@@ -379,6 +383,12 @@ public class UnequalSingleList : WrapContent
 
         if (!_isRunInStart)
         {
+            for (int i = 0; i < _mChildren.Count && i < _startPosList.Count; i++)
+            {
+                _mChildren[i].localPosition = _startPosList[i];
+            }
+            _topIndex = 0;
+            _bottomIndex = _borderList.Count - 1;
             yield return new WaitForSeconds(0.2f);
             // With fewer rows than slots, the extra slots are hidden. For example, 3 rows and 6
             // slots fill slots 0-2 and hide 3-5.
