@@ -48,9 +48,9 @@ namespace com.sytelor
 					string jsonString = www.text;
 					AddressForQueryIPFromBaidu address = JsonMapper.ToObject<AddressUtility.AddressForQueryIPFromBaidu>(jsonString);
 				
-					// True means only that the request finished without a transport error. The
+					// True means the request finished without a transport error and returned content. The
 					// response status field is not consulted.
-					callback(new KeyValuePair<bool, string>(true, address.content.address));
+					callback(new KeyValuePair<bool, string>(address.content != null, address.content != null ? address.content.address : null));
 				}
 				else
 				{
@@ -112,8 +112,8 @@ namespace com.sytelor
 				yield break;
 			}
 
-			// This asks for 10 m desired accuracy and a 10 m update distance. The service is not
-			// stopped on any path here.
+			// This asks for 10 m desired accuracy and a 10 m update distance. The service is
+			// stopped again once a result is known.
 			Input.location.Start (10f, 10f);
 
 			int maxWait = 20;
@@ -130,6 +130,7 @@ namespace com.sytelor
 			if (maxWait < 1) 
 			{
 				gps_info = "Init GPS service time out";
+				Input.location.Stop ();
 				if (callback != null)
 					callback(new KeyValuePair<bool, string>(false, gps_info));
 				yield break;
@@ -138,6 +139,7 @@ namespace com.sytelor
 			if (Input.location.status == LocationServiceStatus.Failed) 
 			{
 				gps_info = "Unable to determine device location";
+				Input.location.Stop ();
 				if (callback != null)
 					callback(new KeyValuePair<bool, string>(false, gps_info));
 				yield return false;
@@ -147,6 +149,7 @@ namespace com.sytelor
 				// The point is formatted as "latitude,longitude", for example "39.9,116.4".
 				// GetAddressByPoint passes this string unchanged as the location parameter.
 				gps_info = Input.location.lastData.latitude + "," + Input.location.lastData.longitude;
+				Input.location.Stop ();
 
 				if (callback != null)
 					callback(new KeyValuePair<bool, string>(true, gps_info));
