@@ -31,6 +31,11 @@ namespace com.sytelor
         private int _flat = 0;
 
         /// <summary>
+        /// Bumped by Clear so that callbacks from downloads started earlier are ignored.
+        /// </summary>
+        private int _session = 0;
+
+        /// <summary>
         /// 下载所有产品的全部图片，下载所有类型马赛克的全部图片
         /// </summary>
         public void DownloadAllProductsAndPavings()
@@ -39,7 +44,7 @@ namespace com.sytelor
             _currentIndex = 0;
             Progress = 0;
             // Both lists are fetched before any download starts. Paving adds 5 steps per item and
-            // goods add 3 per item, so 2 pavings and 4 goods give 10+12=22 in total.
+            // goods add 5 per item, so 2 pavings and 4 goods give 10+20=30 in total.
             ModelInfo.GetPavingTypeList((kvp) =>
             {
                 if (kvp.Key && kvp.Value.list != null)
@@ -58,10 +63,8 @@ namespace com.sytelor
                     {
                         foreach (var itemGood in kvpGoods.Value.list)
                         {
-                            // Goods run five download cases but add only 3 to the total, so
-                            // _currentIndex can pass _totalCount and the progress can go above 1
-                            // before it is clamped.
-                            _totalCount = _totalCount + 3;
+                            // Goods run five download cases, so they add 5 to the total.
+                            _totalCount = _totalCount + 5;
                             _allGoodList.Add(itemGood);
                         }
                     }
@@ -75,7 +78,8 @@ namespace com.sytelor
         public void Clear()
         {
             // The lists are cleared but the totals reset at the same time, so Update stops. A
-            // download already running may still call back into the counters.
+            // download already running finishes without touching the counters.
+            _session++;
             _totalCount = 0;
             _currentIndex = 0;
             _isPause = false;
@@ -107,6 +111,7 @@ namespace com.sytelor
                 // callback clears it.
                 if (!_isPause)
                 {
+                    int session = _session;
                     // All paving types are downloaded before any products. Items are taken from
                     // the end of each list.
                     if (_allPavingTypeList.Count > 0)
@@ -118,6 +123,7 @@ namespace com.sytelor
                                     _isPause = true;
                                     _pave.DownloadImage(() =>
                                     {
+                                        if (session != _session) return;
                                         _flat--;
                                         _currentIndex++;
                                         _isPause = false;
@@ -129,6 +135,7 @@ namespace com.sytelor
                                     _isPause = true;
                                     _pave.DownloadImage(() =>
                                     {
+                                        if (session != _session) return;
                                         _flat--;
                                         _currentIndex++;
                                         _isPause = false;
@@ -140,6 +147,7 @@ namespace com.sytelor
                                     _isPause = true;
                                     _pave.DownloadImage(() =>
                                     {
+                                        if (session != _session) return;
                                         _flat--;
                                         _currentIndex++;
                                         _isPause = false;
@@ -151,6 +159,7 @@ namespace com.sytelor
                                     _isPause = true;
                                     _pave.DownloadImage(() =>
                                     {
+                                        if (session != _session) return;
                                         _flat--;
                                         _currentIndex++;
                                         _isPause = false;
@@ -162,6 +171,7 @@ namespace com.sytelor
                                     _isPause = true;
                                     _pave.DownloadImage(() =>
                                     {
+                                        if (session != _session) return;
                                         _flat--;
                                         _currentIndex++;
                                         // The item is removed only after its last image finishes.
@@ -191,6 +201,7 @@ namespace com.sytelor
                                     _isPause = true;
                                     _good.DownloadPicture_1024(() =>
                                     {
+                                        if (session != _session) return;
                                         _flat--;
                                         _currentIndex++;
                                         _isPause = false;
@@ -202,6 +213,7 @@ namespace com.sytelor
                                     _isPause = true;
                                     _good.DownloadPicture_256(() =>
                                     {
+                                        if (session != _session) return;
                                         _flat--;
                                         _currentIndex++;
                                         _isPause = false;
@@ -213,6 +225,7 @@ namespace com.sytelor
                                     _isPause = true;
                                     _good.DownloadPicture_128(() =>
                                     {
+                                        if (session != _session) return;
                                         _flat--;
                                         _currentIndex++;
                                         _isPause = false;
@@ -224,6 +237,7 @@ namespace com.sytelor
                                     _isPause = true;
                                     _good.DownloadPicture_512(() =>
                                     {
+                                        if (session != _session) return;
                                         _flat--;
                                         _currentIndex++;
                                         _isPause = false;
@@ -235,6 +249,7 @@ namespace com.sytelor
                                     _isPause = true;
                                     _good.DownloadPicture_Original(() =>
                                     {
+                                        if (session != _session) return;
                                         _flat--;
                                         _currentIndex++;
                                         _allGoodList.RemoveAt(_allGoodList.Count - 1);
