@@ -209,7 +209,19 @@ namespace com.sytelor
                 isWrite = true;
                 if (AssetUtility._urlList.Contains(url))
                 {
-                    yield break;
+                    while (AssetUtility._urlList.Contains(url))
+                    {
+                        yield return null;
+                    }
+                    if (FileUtility.IsCached(localPath))
+                    {
+                        path = FileUtility.AddFileProtocoPrefixTo(localPath);
+                        isWrite = false;
+                    }
+                    else
+                    {
+                        AssetUtility._urlList.Add(url);
+                    }
                 }
                 else
                 {
