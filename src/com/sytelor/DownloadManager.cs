@@ -58,6 +58,8 @@ namespace com.sytelor {
             while(ProcessingTask.Count < DownloadThreadsCount && index < WaitingTask.Count) {
                 Task currentTask = WaitingTask[index];
                 index++;
+                if(ProcessingTask.Contains(currentTask))
+                    continue;
 
                 // The finish handler drops the task from both lists so the next Update can fill
                 // the freed slot.
