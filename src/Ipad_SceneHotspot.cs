@@ -53,11 +53,10 @@ public class Ipad_SceneHotspot : MonoBehaviour
 
         for (int i = 0, len = (null == list ? 0 : list.Count); i < len; i++)
         {
-            // float.Parse throws on null or malformed coordinates and uses the current culture's
-            // decimal separator.
-            float x = float.Parse(list[i].world_position_x);
-            float y = float.Parse(list[i].world_position_y);
-            float z = float.Parse(list[i].world_position_z);
+            // float.Parse throws on null or malformed coordinates; the decimal separator is a point.
+            float x = float.Parse(list[i].world_position_x, System.Globalization.CultureInfo.InvariantCulture);
+            float y = float.Parse(list[i].world_position_y, System.Globalization.CultureInfo.InvariantCulture);
+            float z = float.Parse(list[i].world_position_z, System.Globalization.CultureInfo.InvariantCulture);
             Vector3 pos = new Vector3(x, y, z);
 
             if (list[i].GetHotSpotType() == HotSpotType.Navigation)

@@ -95,11 +95,11 @@ public class SceneHotspot : MonoBehaviour
             _nIndex = 0;
             for (int i = 0, n = list.Count; i < n; i++)
             {
-                // Coordinates arrive as strings. float.Parse uses the current culture and throws
-                // on text it cannot read.
-                float px = float.Parse(list[i].world_position_x);
-                float py = float.Parse(list[i].world_position_y);
-                float pz = float.Parse(list[i].world_position_z);             
+                // Coordinates arrive as strings with a decimal point. float.Parse throws on text it
+                // cannot read.
+                float px = float.Parse(list[i].world_position_x, System.Globalization.CultureInfo.InvariantCulture);
+                float py = float.Parse(list[i].world_position_y, System.Globalization.CultureInfo.InvariantCulture);
+                float pz = float.Parse(list[i].world_position_z, System.Globalization.CultureInfo.InvariantCulture);             
                 Vector3 pos = new Vector3(px, py, pz);
                 if (list[i].GetHotSpotType() == HotSpotType.Navigation)
                 {

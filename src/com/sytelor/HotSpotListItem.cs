@@ -36,11 +36,10 @@ namespace com.sytelor
             }
             // Any language other than "Chinese" gets the English placeholder name.
             name = LeanLocalization.CurrentLanguage == "Chinese" ? "未命名" : "Untitled";
-            // float.ToString uses the current culture, so the decimal separator can vary by
-            // locale.
-            world_position_x = vec.x.ToString();
-            world_position_y = vec.y.ToString();
-            world_position_z = vec.z.ToString();
+            // Written with a decimal point, whatever the device locale is.
+            world_position_x = vec.x.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            world_position_y = vec.y.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            world_position_z = vec.z.ToString(System.Globalization.CultureInfo.InvariantCulture);
             // Requires a current room scene instance, or this throws.
             room_scene_id = AppConfig.CurrentRoomSceneInstance.id;
             hotspot_room_scene_id = string.Empty;

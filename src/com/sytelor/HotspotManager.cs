@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 namespace com.sytelor {
@@ -57,11 +58,11 @@ namespace com.sytelor {
 
         public void AddToHotSpotDict(Transform trans, HotSpotListItem item) {
             if(!dict.ContainsKey(trans)) {
-                // The coordinates are parsed with the current culture, so strings with a decimal
-                // point can fail or misparse where the comma is the separator.
-                float x = float.Parse(item.world_position_x);
-                float y = float.Parse(item.world_position_y);
-                float z = float.Parse(item.world_position_z);
+                // The coordinates are parsed with the invariant culture, so a decimal point is
+                // read the same way whatever the device locale is.
+                float x = float.Parse(item.world_position_x, CultureInfo.InvariantCulture);
+                float y = float.Parse(item.world_position_y, CultureInfo.InvariantCulture);
+                float z = float.Parse(item.world_position_z, CultureInfo.InvariantCulture);
                 dict.Add(trans, new Vector3(x, y, z));
             }
         }
@@ -121,6 +122,9 @@ namespace com.sytelor {
             if(dict.ContainsKey(trans)) {
                 dict[trans] = world_position;
             }
+            item.world_position_x = world_position.x.ToString(CultureInfo.InvariantCulture);
+            item.world_position_y = world_position.y.ToString(CultureInfo.InvariantCulture);
+            item.world_position_z = world_position.z.ToString(CultureInfo.InvariantCulture);
             ModelInfo.AddHotSpot(delegate (KeyValuePair<bool, HotSpotAddResponseModel> kvp) {
                 if(kvp.Key) {
                     callback.Invoke(true, kvp.Value.item);
