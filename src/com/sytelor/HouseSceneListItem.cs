@@ -540,9 +540,9 @@ namespace com.sytelor
 									dict[room] = progress;
 									waitTime++;
 									// Progress is reported only once more callbacks have arrived
-									// than there are rooms, which thins out updates; the counter
-									// then restarts.
-									if (waitTime <= count)
+									// than there are rooms, or when a room finishes, which thins
+									// out updates; the counter then restarts.
+									if (waitTime <= count && progress <= 0.99f)
 									{
 										return;
 									}
@@ -593,7 +593,7 @@ namespace com.sytelor
 									}
 									dict[room] = progress;
 									waitTime++;
-									if (waitTime <= count)
+									if (waitTime <= count && progress <= 0.99f)
 									{
 										return;
 									}
