@@ -78,7 +78,7 @@ namespace com.sytelor
 		{
 			float temp = 0;
 			float.TryParse(total_price, out temp);
-			string str = (temp * 100).ToString();
+			string str = Math.Round((double)temp * 100).ToString("F0", System.Globalization.CultureInfo.InvariantCulture);
 			int price = Int32.Parse(str);
 			return price;
 		}
