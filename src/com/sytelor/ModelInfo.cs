@@ -61,9 +61,10 @@ namespace com.sytelor
         private static KeyValuePair<bool, SceneCardListResponseModel> _sceneCardList = new KeyValuePair<bool, SceneCardListResponseModel>();
         /// <summary>
         /// Guards the token-refresh path so only one refresh request is in flight at a time. It is
-        /// cleared on entry to a refresh and set back to true when the refresh response arrives.
+        /// cleared on entry to a refresh and set back to true when the refresh ends.
         /// </summary>
         private static bool IsRefreshToken = true;
+        private static List<Action<KeyValuePair<bool, TokenResponseModel>>> _pendingTokenCallbacks = new List<Action<KeyValuePair<bool, TokenResponseModel>>>();
         public static event Action<StoreExperienceListItem> onRefreshStoreExEvent;
 
         #region private
@@ -171,18 +172,24 @@ namespace com.sytelor
                 {
                     if(value)
                     {
-                        // If a refresh is already running, this call returns without invoking the
-                        // callback. Callers waiting on an expired token during a refresh get no
-                        // answer.
+                        // If a refresh is already running, the callback is queued and answered
+                        // when that refresh ends.
                         if (IsRefreshToken == true)
                         {
                             IsRefreshToken = false;
                             GetInterfaces((KeyValuePair<bool, InterfacesResponseModel> kvp) =>
                             {
-                                // If the interface directory can't be loaded, IsRefreshToken stays
-                                // false. No later call can then start another refresh.
+                                // If the interface directory can't be loaded, the guard is
+                                // released and every waiting caller gets a failed pair.
                                 if (!kvp.Key)
                                 {
+                                    IsRefreshToken = true;
+                                    KeyValuePair<bool, TokenResponseModel> failKvp = new KeyValuePair<bool, TokenResponseModel>(false, new TokenResponseModel());
+                                    if (callback != null)
+                                    {
+                                        callback(failKvp);
+                                    }
+                                    _AnswerPendingTokenCallbacks(failKvp);
                                     return;
                                 }
 
@@ -207,6 +214,7 @@ namespace com.sytelor
                                         {
                                             callback(tokenKvp);
                                         }
+                                        _AnswerPendingTokenCallbacks(tokenKvp);
                                         return;
                                     }
 
@@ -230,9 +238,14 @@ namespace com.sytelor
                                     // callback that calls GetToken again will not start a second
                                     // refresh.
                                     IsRefreshToken = true;
+                                    _AnswerPendingTokenCallbacks(_token);
 
                                 }, true, false);
                             }, false);
+                        }
+                        else if (callback != null)
+                        {
+                            _pendingTokenCallbacks.Add(callback);
                         }
                     }
                     else
@@ -304,6 +317,16 @@ namespace com.sytelor
                     }, isUpdate);
 
                 }, false);
+            }
+        }
+
+        private static void _AnswerPendingTokenCallbacks(KeyValuePair<bool, TokenResponseModel> kvp)
+        {
+            List<Action<KeyValuePair<bool, TokenResponseModel>>> pending = new List<Action<KeyValuePair<bool, TokenResponseModel>>>(_pendingTokenCallbacks);
+            _pendingTokenCallbacks.Clear();
+            foreach (Action<KeyValuePair<bool, TokenResponseModel>> pendingCallback in pending)
+            {
+                pendingCallback(kvp);
             }
         }
 
@@ -1052,8 +1075,8 @@ namespace com.sytelor
         /// </summary>
         private static void SetAllCategoryIndex(List<GoodsCategoryItem> list)
         {
-            // An empty list returns at once. A null list would throw on Count.
-            if (list.Count <= 0) 
+            // A null or empty list returns at once.
+            if (list == null || list.Count <= 0) 
             {
                 return;
             }
