@@ -324,6 +324,7 @@ public class ModelManager
                         LoginInfo info = LoginInfo.Read();
                         if (string.IsNullOrEmpty(info.Account) || string.IsNullOrEmpty(info.Password))
                         {
+                            AppConfig.IsSyncing = false;
                             if (onSyncFinished != null)
                             {
                                 onSyncFinished();
@@ -383,6 +384,7 @@ public class ModelManager
                                 }
                                 else
                                 {
+                                    AppConfig.IsSyncing = false;
                                     if (onSyncFinished != null)
                                     {
                                         onSyncFinished();
@@ -731,6 +733,7 @@ public class ModelManager
         {
             Debug.Log("账号和密码不能为空");
             callback(null);
+            return;
         }
         ModelInfo.GetToken(account, password, token =>
             {
@@ -761,6 +764,7 @@ public class ModelManager
         {
             Debug.Log("账号和密码不能为空");
             callback(null);
+            return;
         }
         ModelInfo.GetToken(account, password, token =>
             {
@@ -806,6 +810,7 @@ public class ModelManager
         {
             Debug.Log("账号和密码不能为空");
             callback(null);
+            return;
         }
         ModelInfo.GetToken(account, password, token =>
             {
@@ -843,6 +848,7 @@ public class ModelManager
         {
             Debug.Log("账号和密码不能为空");
             callback(null);
+            return;
         }
         ModelInfo.GetToken(account, password, token =>
             {
@@ -873,6 +879,7 @@ public class ModelManager
         {
             Debug.Log("账号和密码不能为空");
             callback(null);
+            return;
         }
         ModelInfo.GetToken(account, password, token =>
             {
@@ -904,6 +911,7 @@ public class ModelManager
         {
             Debug.Log("账号和密码不能为空");
             callback(false);
+            return;
         }
         ModelInfo.GetToken(account, password, token =>
             {
@@ -1838,6 +1846,10 @@ public class ModelManager
                     if (item != null)
                     {
                         item.OpenRoomScene(callback);
+                    }
+                    else if (callback != null)
+                    {
+                        callback(null);
                     }
                 }
                 else
