@@ -18,9 +18,9 @@ namespace com.sytelor
 
         public void Set(Texture2D front, Texture2D back, Texture2D left, Texture2D right, Texture2D up, Texture2D down)
         {
-            // Calls made before Start has run are silently ignored.
+            // Calls made before Start has run fetch the material copy here.
             if (null == _mat)
-                return;
+                _mat = GetComponent<Skybox>().material;
 
             _mat.SetTexture("_FrontTex", front);
             _mat.SetTexture("_BackTex", back);
