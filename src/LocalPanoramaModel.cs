@@ -364,6 +364,10 @@ public class LocalPanoramaModel : ItemModel
                 });
                 callback(allList);
             }
+            else
+            {
+                callback(null);
+            }
         }, false);
 
     }

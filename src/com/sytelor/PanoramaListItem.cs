@@ -129,6 +129,10 @@ namespace com.sytelor
                     });
                     callback(allList);
                 }
+                else
+                {
+                    callback(null);
+                }
             }, false);
 
         }
