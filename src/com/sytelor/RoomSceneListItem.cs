@@ -1532,9 +1532,9 @@ namespace com.sytelor
             _mainCameraOrignalFOV = mainCamera.fieldOfView;
 
 
-            // The lightmap camera is looked up under the main camera node, so a scene without a
-            // "Main Camera" child throws here even though mainCamera fell back to Camera.main.
-            Transform lightnCameraTransform = mainCameraTransform.Find("Lightmap Camera");
+            // The lightmap camera is looked up under the main camera in use, which is Camera.main
+            // when the scene has no "Main Camera" child.
+            Transform lightnCameraTransform = mainCamera.transform.Find("Lightmap Camera");
             if (null != lightnCameraTransform)
             {
                 Camera lightnCamera = lightnCameraTransform.GetComponent<Camera>();
