@@ -18,11 +18,20 @@ namespace com.sytelor
         public static IEnumerator CaptureScreen(string path, Action<Texture2D> callback = null, int superSize = 0)
         {
             yield return new WaitForEndOfFrame();
-            // The file is read straight back below, so this relies on the screenshot existing on
-            // disk by the time this call returns.
+            // The screenshot is written to disk later, so the read below waits until the file
+            // exists.
+            if (File.Exists(path))
+            {
+                File.Delete(path);
+            }
             ScreenCapture.CaptureScreenshot(path, superSize);
             if(null != callback)
             {
+                while (!File.Exists(path))
+                {
+                    yield return null;
+                }
+                yield return null;
                 byte[] datas = File.ReadAllBytes(path);
                 int width = Screen.width, height = Screen.height;
                 // A superSize of 0 or 1 means native resolution. Only values above 1 scale the
@@ -44,9 +53,9 @@ namespace com.sytelor
             yield return new WaitForEndOfFrame();
             if (superSize > 1)
             {
-                // Only the size is scaled and the origin is kept, so with superSize above 1 the
-                // rectangle reaches past the screen.
-                rect = new Rect(rect.x, rect.y, rect.width * superSize, rect.height * superSize);
+                // Only the size is scaled and the origin is kept, and the rectangle is kept
+                // within the screen.
+                rect = new Rect(rect.x, rect.y, Mathf.Min(rect.width * superSize, Screen.width - rect.x), Mathf.Min(rect.height * superSize, Screen.height - rect.y));
             }
             Texture2D tex2D = new Texture2D(Mathf.FloorToInt(rect.width), Mathf.FloorToInt(rect.height), TextureFormat.RGB24, false);
             // ReadPixels copies from the active render target into the texture at its origin, and
@@ -120,12 +129,15 @@ namespace com.sytelor
                 if (AppConfig.IsNewScene)
                 {
                     // The lightmap camera is looked up again from all cameras because it was
-                    // removed from the capture list. If it is missing, this throws.
+                    // removed from the capture list. If it is missing, it is skipped.
                     var lightmapCamera = new List<Camera>(Camera.allCameras).Find(item => item.name == "Lightmap Camera");
-                    lightmapCamera.GetComponent<RenderTextureSetting>().Refresh();
-                    // Keeps the lightmap camera's field of view in step with the first capture
-                    // camera.
-                    lightmapCamera.fieldOfView = cameras[0].fieldOfView;
+                    if (lightmapCamera != null)
+                    {
+                        lightmapCamera.GetComponent<RenderTextureSetting>().Refresh();
+                        // Keeps the lightmap camera's field of view in step with the first capture
+                        // camera.
+                        lightmapCamera.fieldOfView = cameras[0].fieldOfView;
+                    }
                 }
                 callback(tex2D);
             }, 0, ImageFormatType.JPG, isWidescreen));
@@ -375,6 +387,7 @@ namespace com.sytelor
             List<Camera> cameras = new List<Camera>(Camera.allCameras);
             cameras.Remove(UICamera.mainCamera);
             CameraData[] camDatas = new CameraData[cameras.Count];
+            List<Camera> savedCameras = new List<Camera>(cameras);
             for (int i = 0; i < cameras.Count; i++)
             {
                 Camera cam = cameras[i];
@@ -397,8 +410,11 @@ namespace com.sytelor
             {
                 var instance = cameras.Find(item => item.name == "Lightmap Camera");
                 // Resizes the lightmap render texture to the face size before that camera leaves
-                // the list. If the camera is missing, this throws.
-                instance.GetComponent<RenderTextureSetting>().Refresh(imageSize, imageSize);
+                // the list. If the camera is missing, this is skipped.
+                if (instance != null)
+                {
+                    instance.GetComponent<RenderTextureSetting>().Refresh(imageSize, imageSize);
+                }
                 var lightmapCamera = cameras.Find(item => item.name == "Lightmap Camera");
                 if (lightmapCamera != null)
                 {
@@ -449,11 +465,11 @@ namespace com.sytelor
                     onProgress(progress);
                 }
             }
-            for (int i = 0; i < cameras.Count; i++)
+            for (int i = 0; i < savedCameras.Count; i++)
             {
-                Camera cam = cameras[i];
-                // camDatas was filled before the lightmap camera was removed, so these indices
-                // only line up if that camera came last in the list.
+                Camera cam = savedCameras[i];
+                // camDatas was filled in the same order as savedCameras, so these indices line
+                // up.
                 cam.fieldOfView = camDatas[i].FieldOfView;
                 cam.transform.localEulerAngles = camDatas[i].LocalEulerAngles;
                 PanoramaCameraController controller = cam.transform.GetComponent<PanoramaCameraController>();
@@ -466,8 +482,11 @@ namespace com.sytelor
             if (AppConfig.IsNewScene)
             {
                 var lightmapCamera = new List<Camera>(Camera.allCameras).Find(item => item.name == "Lightmap Camera");
-                lightmapCamera.GetComponent<RenderTextureSetting>().Refresh();
-                lightmapCamera.fieldOfView = cameras[0].fieldOfView;
+                if (lightmapCamera != null)
+                {
+                    lightmapCamera.GetComponent<RenderTextureSetting>().Refresh();
+                    lightmapCamera.fieldOfView = cameras[0].fieldOfView;
+                }
             }
 
             if (null != callback)
