@@ -83,8 +83,10 @@ namespace com.sytelor
                     _instance.History.Clear();
                 }
 
-                _instance = null;
             }
+            _instance = new SearchHistory();
+            _instance.History = new List<HistoryItem>();
+            AppConfig.IsUsedSearchHistory = true;
         }
 
         /// <summary>
