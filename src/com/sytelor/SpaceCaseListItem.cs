@@ -61,8 +61,7 @@ namespace com.sytelor
                         return item.id.Equals(room_scene_id);
                     });
 
-                    // When no scene matches the id, nothing happens and the callback is never
-                    // called.
+                    // When no scene matches the id, the callback gets null.
                     if(target != null)
                     {
                         // A scene that needs an update is downloaded again even if a copy is
@@ -96,6 +95,10 @@ namespace com.sytelor
                                 }
                             });
                         }
+                    }
+                    else if(callback != null)
+                    {
+                        callback(null);
                     }
                 }
                 else
