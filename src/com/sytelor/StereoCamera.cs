@@ -10,7 +10,10 @@ namespace com.sytelor {
 		Camera _cameraL;
 		GyroController _gyro;
 
-		bool _isAutoRotateCamera = true;
+		// Shared by every StereoCamera, so the value saved by the first one entering VR is the one
+		// restored when VR ends.
+		static bool _isAutoRotateCamera = true;
+		static bool _hasSavedAutoRotate;
 
 		void Start() {
 			if (cameraR == null) {
@@ -53,7 +56,10 @@ namespace com.sytelor {
 				_SplitScreen(splitScreen);
 				Screen.sleepTimeout = SleepTimeout.NeverSleep;
 				QualitySettingUtility.SetFPS(60);
-				_isAutoRotateCamera = AppConfig.IsAutoRotateCamera;
+				if (!_hasSavedAutoRotate) {
+					_isAutoRotateCamera = AppConfig.IsAutoRotateCamera;
+					_hasSavedAutoRotate = true;
+				}
 				// The previous value is kept in _isAutoRotateCamera.
 				AppConfig.IsAutoRotateCamera = false;
 				// 延时启动，防止抖动过大
@@ -62,6 +68,10 @@ namespace com.sytelor {
 				_SplitScreen(false);
 				Screen.sleepTimeout = SleepTimeout.SystemSetting;
 				QualitySettingUtility.SetFPS(30);
+				if (_hasSavedAutoRotate) {
+					AppConfig.IsAutoRotateCamera = _isAutoRotateCamera;
+					_hasSavedAutoRotate = false;
+				}
 			}
 			_gyro.enabled = isEnabled;
 		}
