@@ -11,6 +11,7 @@ namespace com.sytelor {
         GyroController _gyro;
 
         bool _isAutoRotateCamera = true;
+        bool _hasSavedAutoRotate;
 
         void Start() {
 	        if (cameraR == null) {
@@ -70,7 +71,11 @@ namespace com.sytelor {
                 _SplitScreen(splitScreen);
                 Screen.sleepTimeout = SleepTimeout.NeverSleep;
                 QualitySettingUtility.SetFPS(60);
-                _isAutoRotateCamera = AppConfig.IsAutoRotateCamera;
+                if (!_hasSavedAutoRotate)
+                {
+                    _isAutoRotateCamera = AppConfig.IsAutoRotateCamera;
+                    _hasSavedAutoRotate = true;
+                }
                 // Auto rotation stays off while in stereo; the earlier value is kept in
                 // _isAutoRotateCamera.
                 AppConfig.IsAutoRotateCamera = false;
@@ -82,6 +87,11 @@ namespace com.sytelor {
                 _SplitScreen(false);
                 Screen.sleepTimeout = SleepTimeout.SystemSetting;
                 QualitySettingUtility.SetFPS(30);
+                if (_hasSavedAutoRotate)
+                {
+                    AppConfig.IsAutoRotateCamera = _isAutoRotateCamera;
+                    _hasSavedAutoRotate = false;
+                }
             }
             _gyro.enabled = isEnabled;
         }
