@@ -126,10 +126,10 @@ namespace com.sytelor
             this.id = id;
             this.password = !string.IsNullOrEmpty(password) ? CryptographyUtility.EncryptMD5(password) : string.Empty;
             this.name = name;
-            this.email = string.Empty;
-            this.province_id = string.Empty;
-            this.city_id = string.Empty;
-            this.area_id = string.Empty;
+            this.email = email ?? string.Empty;
+            this.province_id = province_id ?? string.Empty;
+            this.city_id = city_id ?? string.Empty;
+            this.area_id = area_id ?? string.Empty;
             this.address = address;
         }
     } // class end
