@@ -106,7 +106,7 @@ namespace com.sytelor
                         return item.id.Equals(room_scene_id);
                     });
 
-                    // When no scene matches, the callback is never called.
+                    // When no scene matches, the callback gets null.
                     if(target != null)
                     {
                         // A scene that needs an update is downloaded again even if it is already
@@ -140,6 +140,10 @@ namespace com.sytelor
                                 }
                             });
                         }
+                    }
+                    else if(callback != null)
+                    {
+                        callback(null);
                     }
                 }
                 else
