@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The catalogue (jobs 5 and 6): categories, search and its history, product details, favourites and the big picture, and a response file the device keeps.</summary>
+    /// <summary>The catalogue (jobs 5 and 6): categories (back to the root on the iPad), search and its history, product details, favourites and the big picture, and a response file the device keeps.</summary>
     public class Catalogue
     {
         static string[] Products(List<string> screen)
@@ -59,15 +59,18 @@ namespace Tests
                 + "tap Prompt_AddProd(Clone)/Close\ntap ProductView(Clone)/Products/List/Item\nwait 2\ntap ProdDetailsView(Clone)/_image\nwait 2\nscreen\n"
                 + "tap BigPicturePreview(Clone)/Scroll/_tex\nwait 2\nscreen\ntap ProdDetailsView(Clone)/_back\nwait 1\ntap ProductView(Clone)/_add\nwait 2\n"
                 + "type " + add + "_name 平板新砖\ntap " + add + "_openCatagory\nwait 2\ntap " + category + "Scroll/Items/Item(Clone)/_openChild\nwait 2\n"
+                + "tap " + category + "_backLastCategroy\nwait 2\nscreen\ntap " + category + "Scroll/Items/Item(Clone)/_openChild\nwait 2\n"
                 + "tap " + category + "Scroll/Items/Item(Clone)/_select/_selectQuan\ntap " + category + "_confirm\nwait 1\ntap " + add + "_openSize\nwait 1\n"
                 + "tap " + add + "Size/_root/Items/Item(Clone)#4\nwait 1\ntap " + add + "_openUse\nwait 2\ntap " + add + "Use/_root/Items/Item(Clone)\nwait 1\n"
                 + "tap " + add + "Publish\nwait 1\nscreen", ipad: true);
             Assert.Contains("view BigPicturePreview(Clone)", app.Screen(0));
             Assert.DoesNotContain("view BigPicturePreview(Clone)", app.Screen(1));
-            Assert.Contains("label " + add + "_openCatagory/_currentCatogory: 600x600", app.Screen(2));
-            Assert.Contains("label " + add + "_openSize/_currentSize: 600x600", app.Screen(2));
-            Assert.Contains("label " + add + "_openUse/_currentUse: 地砖", app.Screen(2));
-            Assert.Contains("label TitleBtn(Clone)/_title: 请上传产品图片", app.Screen(2));
+            // Back from a category to the root, the title is the root's again.
+            Assert.Contains("label " + category + "_title: 请选择分类", app.Screen(2));
+            Assert.Contains("label " + add + "_openCatagory/_currentCatogory: 600x600", app.Screen(3));
+            Assert.Contains("label " + add + "_openSize/_currentSize: 600x600", app.Screen(3));
+            Assert.Contains("label " + add + "_openUse/_currentUse: 地砖", app.Screen(3));
+            Assert.Contains("label TitleBtn(Clone)/_title: 请上传产品图片", app.Screen(3));
             Assert.DoesNotContain(ServerTables.RowsAsText("goods"), r => r["name"] == "平板新砖");
         }
     }

@@ -18,7 +18,7 @@ namespace Tests
     }
 
     /// <summary>The jobs and rules whose end is the device's or the engine's, run in this process on the stand-ins with the app started once (AppConfig's start-up):
-    /// an own product's upload, paving, schemes, panoramas, sub-accounts, payment, location and reading aloud; the stored sign-in, a forced sign-out and paving by size.</summary>
+    /// an own product's upload, paving, schemes, panoramas, sub-accounts, payment, location and reading aloud; the stored sign-in, an expired token refreshed for two calls at once, a forced sign-out and paving by size.</summary>
     public class InProcessTests
     {
         static List<string> s_StartCalls;
@@ -266,6 +266,19 @@ namespace Tests
                 Assert.False(AppConfig.IsLogined);
             }
             finally { ModelManager.onLogoutEvent -= onLogout; }
+        }
+
+        // Two calls that find the token expired together are both answered by the one refresh.
+        [Fact]
+        public void TwoCallsOnAnExpiredTokenAreBothAnswered()
+        {
+            SignIn();
+            var token = (KeyValuePair<bool, TokenResponseModel>)typeof(ModelInfo).GetField("_token", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            token.Value.expires_in = "0";
+            int answers = 0;
+            ModelInfo.GetToken("demo", "123456", kv => { if (kv.Key) answers++; });
+            ModelInfo.GetToken("demo", "123456", kv => { if (kv.Key) answers++; });
+            Assert.True(Until(() => answers == 2));
         }
 
         static void Near(float x, float y, Vector2 v)

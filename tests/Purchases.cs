@@ -1,10 +1,11 @@
 using System.Linq;
 using System.Text.Json;
+using com.sytelor;
 using Xunit;
 
 namespace Tests
 {
-    /// <summary>Purchases (job 19): an upgrade, renewal and panorama slots ordered and left unpaid, a second order for a pending service refused, the iPad's four packages, and no purchase records shown as no rows.</summary>
+    /// <summary>Purchases (job 19): an upgrade, renewal and panorama slots ordered and left unpaid, a second order for a pending service refused (on the iPad with its reason), the iPad's four packages, the pay amount in fen, and no purchase records shown as no rows.</summary>
     public class Purchases
     {
         [Fact]
@@ -84,6 +85,23 @@ namespace Tests
             Assert.Single(ServerTables.RowsAsText("orders"), o => o["_store"] == "1" && o["grade_id"] == "5" && o["pay_code"] == "alipay");
             // The 4:3 layout pays through the Android activity, which answers unpaid.
             Assert.Contains("label Prompt(Clone)/_content: 订单支付失败", app.Screen(1));
+        }
+
+        // iPad: a renewal ordered again while the first is unpaid is refused with the reason, and can be tried again.
+        [Fact]
+        public void AnIpadRenewalOrderedAgainIsRefusedWithTheReason()
+        {
+            App app = App.Run(SignInScripts.IpadSignIn + "tap My(Clone)/_buyService\nwait 2\ntap BuyServiceView(Clone)/Renewal\nwait 1\ntap RenewalView(Clone)/Alipay\n"
+                + "tap RenewalView(Clone)/_pay\nwait 1.5\ntap RenewalView(Clone)/_pay\nwait 1.5\nscreen\ntap RenewalView(Clone)/_pay\nwait 1.5\nscreen", ipad: true);
+            foreach (int n in new[] { 0, 1 })
+                Assert.Contains("label Prompt(Clone)/_content: 您有一个相同服务的订单尚未处理，不能重复下单哦！", app.Screen(n));
+        }
+
+        // The amount handed to the pay SDK is the price in fen, also for a price with two decimals.
+        [Fact]
+        public void ThePayAmountIsThePriceInFen()
+        {
+            Assert.Equal(123456, new MealOrderListItem { total_price = "1234.56" }.GetPayPrice());
         }
     }
 }
