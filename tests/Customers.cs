@@ -33,9 +33,9 @@ namespace Tests
 
         static string Sex(string phone) { return ServerTables.RowsAsText("guests").Single(g => g["mobile_phone"] == phone)["sex"]; }
 
-        // Item 6: editing a customer keeps the sex, on the phone and on the iPad, where a sex tapped is the one sent and kept.
+        // Editing a customer keeps the sex, on the phone and on the iPad, where a sex tapped is the one sent and kept.
         [Fact]
-        public void Item06_EditingACustomerKeepsOrSetsTheSex()
+        public void EditingACustomerKeepsOrSetsTheSex()
         {
             App.Run(SignInScripts.SignIn + "tap My(Clone)/Members/Function/Guest\nwait 2\ntap Guest(Clone)/_addGuest\nwait 1\n"
                 + "type GuestAdd(Clone)/Name 孙女士\ntype GuestAdd(Clone)/Phone 13916160012\ntap GuestAdd(Clone)/Girl\ntap GuestAdd(Clone)/Confirm\nwait 2\n"

@@ -34,7 +34,7 @@ namespace Tests
         [Fact]
         public void TheTryoutShopsStoreFollowsJoiningAndLeavingItsLogoComesFromTheAlbumAndTheFloorHasAPavingPicker()
         {
-            string dataDir = Path.Combine(Path.GetTempPath(), "tileapp-tests", "app-device18-" + System.Guid.NewGuid().ToString("N"));
+            string dataDir = Path.Combine(Path.GetTempPath(), "tileapp-tests", "app-" + System.Guid.NewGuid().ToString("N"));
             Pictures.Picture(dataDir);
             const string row = "My_ShopList(Clone)/Scroll/Shops/Shop(Clone)/";
             // The editor on the last room of the list: an opened room moves down the list, and RoomScenes.Job08 opens the first.

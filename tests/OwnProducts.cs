@@ -12,7 +12,7 @@ namespace Tests
         [Fact]
         public void ANewShopIsLocatedItsPasswordChangedAndAProductAddedWithAnAlbumPicture()
         {
-            string dataDir = Path.Combine(Path.GetTempPath(), "tileapp-tests", "app-device18-" + System.Guid.NewGuid().ToString("N"));
+            string dataDir = Path.Combine(Path.GetTempPath(), "tileapp-tests", "app-" + System.Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dataDir);
             File.WriteAllText(Path.Combine(dataDir, "location.json"), "{\"error_code\":161,\"latitude\":30.27,\"lontitude\":120.15,\"radius\":40.0," +
                 "\"netWorkInfo\":{\"address\":\"浙江省杭州市西湖区示例路1号\",\"province\":\"浙江省\",\"city\":\"杭州市\",\"district\":\"西湖区\",\"street\":\"示例路\",\"street_number\":\"1号\"}}");
@@ -51,7 +51,7 @@ namespace Tests
         [Fact]
         public void ACroppedAlbumPictureKeepsItsFramedPart()
         {
-            string dataDir = Path.Combine(Path.GetTempPath(), "tileapp-tests", "app-device18-" + System.Guid.NewGuid().ToString("N"));
+            string dataDir = Path.Combine(Path.GetTempPath(), "tileapp-tests", "app-" + System.Guid.NewGuid().ToString("N"));
             Pictures.Picture(dataDir);
             const string ap = "AddProduct(Clone)/";
             App app = App.Run(SignInScripts.SignIn + "tap ViewExchange(Clone)/Product\nwait 1.5\ntap ProductView(Clone)/AddProduct\nwait 1.5\n"

@@ -35,7 +35,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Item4_APhonePanoramaIsListedInMyDesignsOpenedAndDeletedByALongPress()
+        public void APhonePanoramaIsListedInMyDesignsOpenedAndDeletedByALongPress()
         {
             const string pano = "MyDesign(Clone)/Designs/Grid/Pano(Clone)";
             App app = App.Run(SignInScripts.SignIn + "tap ViewExchange(Clone)/Design\nwait 1.5\ntap Design(Clone)/Scenes/List/Item\nwait 2\n"

@@ -8,10 +8,10 @@ namespace Tests
     /// <summary>Pave schemes and my designs (job 10): a restored scheme saved again, the editor's save panel, and my designs filtered by space.</summary>
     public class PaveSchemes
     {
-        // Items 8 and 9 (phone): a scheme saved after restoring one holds the restored area; the editor's save uploads the
+        // Phone: a scheme saved after restoring one holds the restored area; the editor's save uploads the
         // panorama and hands its QR code to the panel, whose save and print act on it.
         [Fact]
-        public void Item08_09_ARestoredSchemeIsSavedAgainAndTheSavePanelHoldsTheNewPanorama()
+        public void ARestoredSchemeIsSavedAgainAndTheSavePanelHoldsTheNewPanorama()
         {
             const string schemes = "scene(Clone)/SchemePanel/Root/Schemes/", qr = "ShareTo_ShowQRCode(Clone)/Root/";
             App app = App.Run(SignInScripts.SignIn + "tap ViewExchange(Clone)/Design\nwait 1.5\ntap Design(Clone)/Scenes/List/Item#3\nwait 2\n"

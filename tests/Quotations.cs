@@ -20,7 +20,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Item1_AStoreQuotationIsBoundToTheCustomerChosenFromTheAccountsCustomers()
+        public void AStoreQuotationIsBoundToTheCustomerChosenFromTheAccountsCustomers()
         {
             const string row = "QuotationGuest(Clone)/Guests/Grid/Guest(Clone)";
             App app = App.Run(SignInScripts.SignIn + "tap My(Clone)/Members/Function/Guest\nwait 2\ntap Guest(Clone)/_addGuest\nwait 1\n"

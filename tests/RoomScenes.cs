@@ -19,7 +19,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Item3_ThePhonesHousesAreFilteredByTheChosenCityAndEstate()
+        public void ThePhonesHousesAreFilteredByTheChosenCityAndEstate()
         {
             const string area = "Design(Clone)/Houses/Area/";
             App app = App.Run(SignInScripts.GuideWithLongerWaits + "tap ViewExchange(Clone)/Design\nwait 1.5\ntap Design(Clone)/House\nwait 1.5\ntap " + area + "Button\nwait 1\n"
@@ -33,7 +33,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Item4And5_AnIpadRoomRowOpensTheIpadSceneViewAndItsPanoramaIsOpenedAndDeletedInMyDesigns()
+        public void AnIpadRoomRowOpensTheIpadSceneViewAndItsPanoramaIsOpenedAndDeletedInMyDesigns()
         {
             const string pano = "MyDesignView(Clone)/Designs/Grid/Pano(Clone)";
             App app = App.Run("wait 2.5\ntap DesignView(Clone)/_openMenu\nwait 0.5\ntap MainMenuPanel(Clone)/Root/My\nwait 0.5\n"

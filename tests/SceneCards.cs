@@ -19,10 +19,10 @@ namespace Tests
             Assert.Equal((1920, 1080), (tex.width, tex.height));
         }
 
-        // Items 4, 5 and 9 (iPad): a style with no case closes the loading over blank cards; a room opened from a space case
+        // iPad: a style with no case closes the loading over blank cards; a room opened from a space case
         // closes it too; the editor's save uploads the panorama and hands its QR code to the panel, which saves it.
         [Fact]
-        public void Item04_05_09_IpadCoversCloseTheLoadingAndTheSavePanelHoldsTheNewPanorama()
+        public void IpadCoversCloseTheLoadingAndTheSavePanelHoldsTheNewPanorama()
         {
             App app = App.Run(SignInScripts.IpadSignIn + "tap My(Clone)/_openMenu\nwait 0.5\ntap MainMenuPanel(Clone)/Root/Cover\nwait 1.5\n"
                 + "tap SceneCardCoverView(Clone)/Covers/Item#2\nwait 2\nscreen\ntap RecommendSceneView(Clone)/_back\nwait 1\n"

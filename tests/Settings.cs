@@ -26,7 +26,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Item2_TheChosenLanguageIsKeptForTheNextStart()
+        public void TheChosenLanguageIsKeptForTheNextStart()
         {
             const string language = "tap ViewExchange(Clone)/My\nwait 1\ntap My(Clone)/_setting\nwait 1\ntap Set(Clone)/_language\nwait 1\n";
             App app = App.Run(SignInScripts.GuideWithLongerWaits + language + "tap Language(Clone)/English\nwait 1\nscreen");

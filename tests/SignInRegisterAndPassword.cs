@@ -76,9 +76,9 @@ namespace Tests
             Assert.DoesNotContain(ServerTables.RowsAsText("accounts"), r => r["phone_number"] == "13900000302");
         }
 
-        // Item 3: the iPad's register panel requests the code, so the right code is taken at once; the finish then makes the account.
+        // The iPad's register panel requests the code, so the right code is taken at once; the finish then makes the account.
         [Fact]
-        public void Item03_TheIpadRegisterPanelRequestsTheCodeAndTheFinishClosesItsLoading()
+        public void TheIpadRegisterPanelRequestsTheCodeAndTheFinishClosesItsLoading()
         {
             App app = App.Run("wait 2.5\ntap DesignView(Clone)/_openMenu\nwait 0.5\ntap MainMenuPanel(Clone)/Root/My\nwait 0.5\n"
                 + "tap My(Clone)/LoginRegister/Register\nwait 1\ntype RegisteredPanel(Clone)/Phone 13916160011\ntap RegisteredPanel(Clone)/GetCode\nwait 2\n"

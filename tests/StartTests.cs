@@ -23,10 +23,10 @@ namespace Tests
             Assert.Contains(Server.Url + "/", interfaces);
         }
 
-        // Items 1, 2 and 7: the guide is recorded as seen; My's header follows the account signed in; a tryout account with
+        // The guide is recorded as seen; My's header follows the account signed in; a tryout account with
         // a store of its own reaches its team from the shop settings and adds, edits and deletes a sub-account.
         [Fact]
-        public void Item01_02_07_TheGuideShowsOnceTheHeaderFollowsTheAccountAndATryoutShopKeepsATeam()
+        public void TheGuideShowsOnceTheHeaderFollowsTheAccountAndATryoutShopKeepsATeam()
         {
             App app = App.Run(SignInScripts.SignIn + "screen\ntap My(Clone)/Members/Info/Personal\nwait 1\ntap My_Personal(Clone)/Quit\nwait 1.5\n"
                 + "tap My(Clone)/Tourists/Logo/Login\nwait 1\ntype My_Login(Clone)/Account trial\ntype My_Login(Clone)/Password 123456\n"
