@@ -146,18 +146,18 @@ public class Guest : MonoBehaviour {
         }
         else if (model.status == "1") {
             _status.text = "已邀请";
-            Color32 _gray =new Color32(108, 187, 119, 255);
-            _status.color = _gray;
-            _statusBorder.color = _gray;
+            Color32 invitedColor =new Color32(108, 187, 119, 255);
+            _status.color = invitedColor;
+            _statusBorder.color = invitedColor;
             _statusBorder.ResetAnchors();
 
             _ShowBackStatus(true);
         }
         else if (model.status == "2") {
             _status.text = "已邀请";
-            Color32 _gray = new Color32(108, 187, 119, 255);
-            _status.color = _gray;
-            _statusBorder.color = _gray;
+            Color32 invitedColor = new Color32(108, 187, 119, 255);
+            _status.color = invitedColor;
+            _statusBorder.color = invitedColor;
             _statusBorder.ResetAnchors();
 
             _ShowBackStatus(false);

@@ -144,9 +144,7 @@ public class Ipad_FinishRegisteredPanel : MonoBehaviour
                 else
                 {
                     Loading.Close();
-                    string errorStr = kv.Value.errmsg;
-                    string str4 = errorStr;
-                    PopupManager.Prompt(str4, 2f, 1f);
+                    PopupManager.Prompt(kv.Value.errmsg, 2f, 1f);
                 }
             });
         }

@@ -127,9 +127,8 @@ public class Ipad_GetVerificationCodeView : MonoBehaviour
 			}
 			else
 			{
-				string str3 = kv.Value.errmsg;
-				string str4 = string.IsNullOrEmpty(str3) ? "获取失败，请稍后重试！" : str3;
-				PopupManager.Prompt(str4, 2f, 1f);
+				string errmsg = kv.Value.errmsg;
+				PopupManager.Prompt(string.IsNullOrEmpty(errmsg) ? "获取失败，请稍后重试！" : errmsg, 2f, 1f);
 			}
         });
     }

@@ -120,8 +120,8 @@ public class LocalGoodsListModel : ItemModel {
             return;
         }
         Debug.Log("写入");
-        string prettyJason = JsonFormatter.PrettyPrint(JsonMapper.ToJson(m));
-        tw.Write(prettyJason);
+        string prettyJson = JsonFormatter.PrettyPrint(JsonMapper.ToJson(m));
+        tw.Write(prettyJson);
         tw.Flush();
         tw.Close();
     }
@@ -161,8 +161,8 @@ public class LocalGoodsListModel : ItemModel {
             return;
         }
         Debug.Log("写入");
-        string prettyJason = JsonFormatter.PrettyPrint(JsonMapper.ToJson(LocalGoodsListModel.Read()));
-        tw.Write(prettyJason);
+        string prettyJson = JsonFormatter.PrettyPrint(JsonMapper.ToJson(LocalGoodsListModel.Read()));
+        tw.Write(prettyJson);
         tw.Flush();
         tw.Close();
         Debug.Log("count : " + LocalGoodsListModel.Read().list.Count);
@@ -184,8 +184,8 @@ public class LocalGoodsListModel : ItemModel {
             return;
         }
         Debug.Log("写入");
-        string prettyJason = JsonFormatter.PrettyPrint(JsonMapper.ToJson(LocalGoodsListModel.Read()));
-        tw.Write(prettyJason);
+        string prettyJson = JsonFormatter.PrettyPrint(JsonMapper.ToJson(LocalGoodsListModel.Read()));
+        tw.Write(prettyJson);
         tw.Flush();
         tw.Close();
         Debug.Log("count : " + LocalGoodsListModel.Read().list.Count);
@@ -254,8 +254,8 @@ public class LocalGoodsListModel : ItemModel {
             return;
         }
         Debug.Log("写入");
-        string prettyJason = JsonFormatter.PrettyPrint(JsonMapper.ToJson(LocalGoodsListModel.Read()));
-        tw.Write(prettyJason);
+        string prettyJson = JsonFormatter.PrettyPrint(JsonMapper.ToJson(LocalGoodsListModel.Read()));
+        tw.Write(prettyJson);
         tw.Flush();
         tw.Close();
         Debug.Log("count : " + LocalGoodsListModel.Read().list.Count);

@@ -230,10 +230,10 @@ public class LocalPanoramaModel : ItemModel
                 }
                 else if (ModelManager.OnGetAccountType() == AccountType.Tryout)
                 {
-                    ModelManager.OnGetPanoramaList(delegate (List<PanoramaListItem> pokv) {
-                        if (pokv != null && pokv.Count > 0)
+                    ModelManager.OnGetPanoramaList(delegate (List<PanoramaListItem> panoramas) {
+                        if (panoramas != null && panoramas.Count > 0)
                         {
-                            // Deletes pokv[0], whatever entry the server lists first, with no
+                            // Deletes panoramas[0], whatever entry the server lists first, with no
                             // confirmation from the user.
                             ModelInfo.DeletePanorama(delegate (KeyValuePair<bool, PanoramaListResponseModel> keyValue)
                             {
@@ -253,7 +253,7 @@ public class LocalPanoramaModel : ItemModel
                                     PopupManager.ShowTitleBtn("您的全景仓位已满，请到“我的-我的设计“，长按删除部分全景，或者购买仓位", "知道了", null, 1, null, true, false);
                                     if (callback != null) callback(null);
                                 }
-                            }, pokv[0].id);
+                            }, panoramas[0].id);
                         }
                         else
                         {

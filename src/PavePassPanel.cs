@@ -55,11 +55,11 @@ public class PavePassPanel : MonoBehaviour
         UIManager.SetPave(pave);
 
         string good_use = product.goods_use;
-        string good_healthuse = String_Expand.Combine(good_use);
+        string groupUse = String_Expand.Combine(good_use);
 
         // Uses 9 and 11 form a three-channel group: 9 and 11 fill channels 0 and 1, 10 and 12 fill
         // channel 2. The fourth channel is always hidden here.
-        if (good_healthuse == "9" || good_healthuse == "11")
+        if (groupUse == "9" || groupUse == "11")
         {
             _OpenBg(int.Parse(pave.display_channel_number));
 

@@ -34,12 +34,12 @@ public class SaveScheme : MonoBehaviour
 	private void OnSureButtonClick(GameObject go)
 	{
 		Debug.Log("Save Scheme");
-		ModelInfo.AddPaveScheme((KVArgument) =>
+		ModelInfo.AddPaveScheme((kv) =>
 		{
-			if (KVArgument.Key)
+			if (kv.Key)
 			{
 				Debug.Log("保存成功");
-				_scheme.Scheme = KVArgument.Value.dictItem.item;
+				_scheme.Scheme = kv.Value.dictItem.item;
 			}
 			else
 			{

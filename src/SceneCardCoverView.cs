@@ -70,14 +70,14 @@ public class SceneCardCoverView : MonoBehaviour
         {
             // An empty category list closes both tabs and loads no cards. With one category only
             // the ground tab is filled, and the first category is always the one loaded.
-            int could = list.Count;
-            if (could == 0)
+            int count = list.Count;
+            if (count == 0)
             {
                 _ground.Close();
                 _wall.Close();
                 return;
             }
-            else if (could == 1)
+            else if (count == 1)
             {
                 _ground.InfoSet(list[0].GetName(),list[0].category_id);
                 _wall.Close();

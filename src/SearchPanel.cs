@@ -191,15 +191,15 @@ public class SearchPanel : MonoBehaviour
 		{
 			for(int i = 0; i < dataCount; i++)
 			{
-				SearchHistoricalItem itape = _cacheItem[_parent.GetChild(i)];
-				itape.InfoSet(i, _searchType, list[i]);
-				itape.Show();
+				SearchHistoricalItem item = _cacheItem[_parent.GetChild(i)];
+				item.InfoSet(i, _searchType, list[i]);
+				item.Show();
 			}
 
 			for(int i = dataCount; i < childCount; i++)
 			{
-				SearchHistoricalItem itape = _cacheItem[_parent.GetChild(i)];
-				itape.Hide();
+				SearchHistoricalItem item = _cacheItem[_parent.GetChild(i)];
+				item.Hide();
 			}
 		}
 		else
@@ -208,9 +208,9 @@ public class SearchPanel : MonoBehaviour
 			{
 				if(i < childCount)
 				{
-					SearchHistoricalItem itape = _cacheItem[_parent.GetChild(i)];
-					itape.InfoSet(i, _searchType, list[i]);
-					itape.Show();
+					SearchHistoricalItem item = _cacheItem[_parent.GetChild(i)];
+					item.InfoSet(i, _searchType, list[i]);
+					item.Show();
 				}
 				else
 				{

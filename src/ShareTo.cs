@@ -227,10 +227,10 @@ public class ShareTo : MonoBehaviour {
                             // types are told to delete panoramas or buy slots.
                             if (ModelManager.OnGetAccountType() == AccountType.Tryout) {
                                 // The list request pulls one entry with "1", "1", and the first
-                                // returned panorama (pokv[0]) is deleted to make room for the
+                                // returned panorama (panoramas[0]) is deleted to make room for the
                                 // upload.
-                                ModelManager.OnGetPanoramaList(pokv => {
-                                    if (pokv != null && pokv.Count > 0) {
+                                ModelManager.OnGetPanoramaList(panoramas => {
+                                    if (panoramas != null && panoramas.Count > 0) {
                                         ModelInfo.DeletePanorama((keyValue) => {
                                             // The loading popup is closed before this second
                                             // Submit, so the upload after a deletion runs without
@@ -245,7 +245,7 @@ public class ShareTo : MonoBehaviour {
                                             } else {
                                                 PopupManager.ShowTitleBtn("您的全景仓位已满，请到“我的-我的设计“，长按删除部分全景，或者购买仓位", "知道了", null);
                                             }
-                                        }, pokv[0].id);
+                                        }, panoramas[0].id);
                                     } else {
                                         Loading.Close();
                                         PopupManager.ShowTitleBtn("您的全景仓位已满，请到“我的-我的设计“，长按删除部分全景，或者购买仓位", "知道了", null);

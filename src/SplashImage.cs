@@ -27,12 +27,12 @@ public class SplashImage : MonoBehaviour
 
                 // Width is scaled to a 2001 height and the height follows the 1125:2436 ratio. For
                 // 1080 x 1920 this gives about 1125 x 2437.
-                float hheight = fWidth * 2001 / fheight;
+                float width = fWidth * 2001 / fheight;
 
-                int wwidth = (int)(hheight * 2436 / 1125);
+                int height = (int)(width * 2436 / 1125);
 
-                splastTexture.width = (int)hheight;
-                splastTexture.height = wwidth;
+                splastTexture.width = (int)width;
+                splastTexture.height = height;
             }
             else
             {

@@ -88,24 +88,24 @@ public class SubaccountInfo : MonoBehaviour
         }
         // An untouched or placeholder field becomes empty, which is sent as no new password; only
         // a non-empty value must reach 6 characters.
-        string pasw = _password.value.Trim();
-        if (pasw == "********")
+        string password = _password.value.Trim();
+        if (password == "********")
         {
-            pasw = string.Empty;
+            password = string.Empty;
         }
-        if (!string.IsNullOrEmpty(pasw) && pasw.Length < 6)
+        if (!string.IsNullOrEmpty(password) && password.Length < 6)
         {
             PopupManager.Prompt("您的密码太短，密码至少是6位！");
             return;
         }
-        string pasws = _passwordAgain.value.Trim();
-        if (pasws == "********")
+        string passwordAgain = _passwordAgain.value.Trim();
+        if (passwordAgain == "********")
         {
-            pasws = string.Empty;
+            passwordAgain = string.Empty;
         }
         // Both fields must normalise to the same string, so one placeholder and one typed value
         // are rejected as a mismatch.
-        if (!pasw.Equals(pasws))
+        if (!password.Equals(passwordAgain))
         {
             PopupManager.Prompt("输入的两次密码不一致，请重新输入！");
             return;
@@ -140,7 +140,7 @@ public class SubaccountInfo : MonoBehaviour
         };
         // The four nulls leave those fields of the seller untouched in this call; only password,
         // name and address are passed.
-        ModelInfo.EditStoreSeller(cb, _model.id, pasw, _name.value, null, null, null, null, _address.value);
+        ModelInfo.EditStoreSeller(cb, _model.id, password, _name.value, null, null, null, null, _address.value);
     }
     #endregion
 

@@ -42,13 +42,13 @@ public class TweenScaleUpdatePanel : MonoBehaviour
     {
         // Widget position in panel space. posBelowDis is how far the widget's height reaches below
         // the lower edge: at 100 above it with height 300, it is 200.
-        float scalePosY = _panelTrans.InverseTransformPoint(_trans.position).y;
+        float widgetPosY = _panelTrans.InverseTransformPoint(_trans.position).y;
 
-        float posBelowDis = _tweenWidget.height - (scalePosY - _panelBelowY);
-        float scrollPosY = _scroll.bounds.size.y;
+        float posBelowDis = _tweenWidget.height - (widgetPosY - _panelBelowY);
+        float listHeight = _scroll.bounds.size.y;
         float panelPosY = _panelTrans.localPosition.y - _scrollStartPosY + _panelHeight * .5f;
 
-        float curDis = 0 - (scrollPosY - panelPosY);
+        float curDis = 0 - (listHeight - panelPosY);
 
         // When the end of the content already sits within the view, the panel is raised by the
         // widget height. The rise is capped at the distance from the widget to the upper edge.
@@ -57,9 +57,9 @@ public class TweenScaleUpdatePanel : MonoBehaviour
             Vector3 startPos = _panelTrans.localPosition;
 
             //否则就是需要向上移动
-            if (scalePosY + _tweenWidget.height > _panelUpperY)
+            if (widgetPosY + _tweenWidget.height > _panelUpperY)
             {
-                _sp.target = new Vector3(startPos.x, startPos.y + (_panelUpperY - scalePosY), 0);
+                _sp.target = new Vector3(startPos.x, startPos.y + (_panelUpperY - widgetPosY), 0);
             }
             else
             {
@@ -75,7 +75,7 @@ public class TweenScaleUpdatePanel : MonoBehaviour
         if (posBelowDis > 0)
         {
 
-            float diff = _panelUpperY - scalePosY;
+            float diff = _panelUpperY - widgetPosY;
             float dis = 0;
             if (diff > posBelowDis)
             {

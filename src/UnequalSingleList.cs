@@ -217,9 +217,9 @@ public class UnequalSingleList : WrapContent
                     // Slots hold consecutive data indices, so the recycled slot takes index + slot
                     // count. With 6 slots and 10 at the top it becomes 16; if 16 >= _DataCount the
                     // list is at its end and stays clamped.
-                    int scaleValue = _borderList[_topIndex].transform.GetComponent<Test_Product>().index;
-                    Debug.LogError(scaleValue + "  " + _borderList.Count + "  " + _DataCount);
-                    if (scaleValue + _borderList.Count >= _DataCount)
+                    int dataIndex = _borderList[_topIndex].transform.GetComponent<Test_Product>().index;
+                    Debug.LogError(dataIndex + "  " + _borderList.Count + "  " + _DataCount);
+                    if (dataIndex + _borderList.Count >= _DataCount)
                     {
                         _ScrollView.restrictWithinPanel = true;
                         _ScrollView.InvalidateBounds();
@@ -232,7 +232,7 @@ public class UnequalSingleList : WrapContent
 
                     // The slot gets its new data before it is placed under the bottom slot's lower
                     // edge.
-                    _UpdateItemInfo(_borderList[_topIndex].transform, scaleValue + _borderList.Count);
+                    _UpdateItemInfo(_borderList[_topIndex].transform, dataIndex + _borderList.Count);
 
 
                     _borderList[_topIndex].SetPos_FormTop(_borderList[_bottomIndex].borderBottom, 70);
@@ -255,22 +255,22 @@ public class UnequalSingleList : WrapContent
                 if (_borderList[_bottomIndex].borderTop < _panelBottom - 20)
                 {
 
-                    int scaleValue = _borderList[_bottomIndex].transform.GetComponent<Test_Product>().index;
+                    int dataIndex = _borderList[_bottomIndex].transform.GetComponent<Test_Product>().index;
 
-                    Debug.Log("name: " + name + "  " + scaleValue + "  prod.index: " + _borderList[_bottomIndex].transform.GetComponent<Test_Product>().index);
+                    Debug.Log("name: " + name + "  " + dataIndex + "  prod.index: " + _borderList[_bottomIndex].transform.GetComponent<Test_Product>().index);
 
 
 
 
                     // A negative index means the first data row is already shown.
-                    if (scaleValue - _borderList.Count < 0)
+                    if (dataIndex - _borderList.Count < 0)
                     {
                         _ScrollView.restrictWithinPanel = true;
                         _ScrollView.InvalidateBounds();
                         return;
                     }
 
-                    _UpdateItemInfo(_borderList[_bottomIndex].transform, scaleValue - _borderList.Count);
+                    _UpdateItemInfo(_borderList[_bottomIndex].transform, dataIndex - _borderList.Count);
                     _borderList[_bottomIndex].SetPos_FormBottom(_borderList[_topIndex].borderTop, 70);
 
                     _topIndex = _bottomIndex;

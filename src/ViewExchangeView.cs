@@ -112,17 +112,17 @@ public class ViewExchangeView : MonoBehaviour
             if (null == sceneRoot)
                 return;
 
-            Transform rootChilds = sceneRoot.transform;
+            Transform rootTrans = sceneRoot.transform;
 
-            if (rootChilds.childCount > 0)
+            if (rootTrans.childCount > 0)
             {
                 com.sytelor.AppConfig.CurrentRoomSceneInstance = null;
 
                 // Unity defers Destroy until the end of the frame, so childCount stays the same
                 // during this loop and every child is visited.
-                for (int i = 0; i < rootChilds.childCount; i++)
+                for (int i = 0; i < rootTrans.childCount; i++)
                 {
-                    Destroy(rootChilds.GetChild(i).gameObject);
+                    Destroy(rootTrans.GetChild(i).gameObject);
                 }
             }
         }

@@ -93,13 +93,13 @@ namespace com.sytelor
                 }
                 if (null != www.texture)
                 {
-                    //将图片赋给Texture2D aa
-                    Texture2D aa = www.texture;
+                    //将图片赋给Texture2D tex
+                    Texture2D tex = www.texture;
 
                     //回调
                     if (GetPhoto != null)
                     {
-                        GetPhoto(aa, aa.width, aa.height);
+                        GetPhoto(tex, tex.width, tex.height);
                     }
                     else
                     {

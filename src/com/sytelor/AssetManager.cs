@@ -28,7 +28,7 @@ namespace com.sytelor
         /// Steps left for the current item. 0 means a new item is picked next frame. Paving items
         /// go 5→1 and products go 5→1.
         /// </summary>
-        private int _flat = 0;
+        private int _stepsLeft = 0;
 
         /// <summary>
         /// Bumped by Clear so that callbacks from downloads started earlier are ignored.
@@ -85,7 +85,7 @@ namespace com.sytelor
             _isPause = false;
             _good = null;
             _pave = null;
-            _flat = 0;
+            _stepsLeft = 0;
             _allGoodList.Clear();
             _allPavingTypeList.Clear();
         }
@@ -116,7 +116,7 @@ namespace com.sytelor
                     // the end of each list.
                     if (_allPavingTypeList.Count > 0)
                     {
-                        switch (_flat)
+                        switch (_stepsLeft)
                         {
                             case 5:
                                 {
@@ -124,7 +124,7 @@ namespace com.sytelor
                                     _pave.DownloadImage(() =>
                                     {
                                         if (session != _session) return;
-                                        _flat--;
+                                        _stepsLeft--;
                                         _currentIndex++;
                                         _isPause = false;
                                     }, PavingType.Gap, 1);
@@ -136,7 +136,7 @@ namespace com.sytelor
                                     _pave.DownloadImage(() =>
                                     {
                                         if (session != _session) return;
-                                        _flat--;
+                                        _stepsLeft--;
                                         _currentIndex++;
                                         _isPause = false;
                                     }, PavingType.Mask, 1);
@@ -148,7 +148,7 @@ namespace com.sytelor
                                     _pave.DownloadImage(() =>
                                     {
                                         if (session != _session) return;
-                                        _flat--;
+                                        _stepsLeft--;
                                         _currentIndex++;
                                         _isPause = false;
                                     }, PavingType.Thumbnail, 1);
@@ -160,7 +160,7 @@ namespace com.sytelor
                                     _pave.DownloadImage(() =>
                                     {
                                         if (session != _session) return;
-                                        _flat--;
+                                        _stepsLeft--;
                                         _currentIndex++;
                                         _isPause = false;
                                     }, PavingType.Gap, 2);
@@ -172,10 +172,10 @@ namespace com.sytelor
                                     _pave.DownloadImage(() =>
                                     {
                                         if (session != _session) return;
-                                        _flat--;
+                                        _stepsLeft--;
                                         _currentIndex++;
                                         // The item is removed only after its last image finishes.
-                                        // The next frame then sees _flat 0 and picks the next
+                                        // The next frame then sees _stepsLeft 0 and picks the next
                                         // item.
                                         _allPavingTypeList.RemoveAt(_allPavingTypeList.Count - 1);
                                         _isPause = false;
@@ -187,14 +187,14 @@ namespace com.sytelor
                                     // Setting a new item uses up one frame without downloading
                                     // anything.
                                     _pave = _allPavingTypeList[_allPavingTypeList.Count - 1];
-                                    _flat = 5;
+                                    _stepsLeft = 5;
                                 }
                                 break;
                         }
                     }
                     else if (_allGoodList.Count > 0)
                     {
-                        switch (_flat)
+                        switch (_stepsLeft)
                         {
                             case 5:
                                 {
@@ -202,7 +202,7 @@ namespace com.sytelor
                                     _good.DownloadPicture_1024(() =>
                                     {
                                         if (session != _session) return;
-                                        _flat--;
+                                        _stepsLeft--;
                                         _currentIndex++;
                                         _isPause = false;
                                     });
@@ -214,7 +214,7 @@ namespace com.sytelor
                                     _good.DownloadPicture_256(() =>
                                     {
                                         if (session != _session) return;
-                                        _flat--;
+                                        _stepsLeft--;
                                         _currentIndex++;
                                         _isPause = false;
                                     });
@@ -226,7 +226,7 @@ namespace com.sytelor
                                     _good.DownloadPicture_128(() =>
                                     {
                                         if (session != _session) return;
-                                        _flat--;
+                                        _stepsLeft--;
                                         _currentIndex++;
                                         _isPause = false;
                                     });
@@ -238,7 +238,7 @@ namespace com.sytelor
                                     _good.DownloadPicture_512(() =>
                                     {
                                         if (session != _session) return;
-                                        _flat--;
+                                        _stepsLeft--;
                                         _currentIndex++;
                                         _isPause = false;
                                     });
@@ -250,7 +250,7 @@ namespace com.sytelor
                                     _good.DownloadPicture_Original(() =>
                                     {
                                         if (session != _session) return;
-                                        _flat--;
+                                        _stepsLeft--;
                                         _currentIndex++;
                                         _allGoodList.RemoveAt(_allGoodList.Count - 1);
                                         _isPause = false;
@@ -260,7 +260,7 @@ namespace com.sytelor
                             case 0:
                                 {
                                     _good = _allGoodList[_allGoodList.Count - 1];
-                                    _flat = 5;
+                                    _stepsLeft = 5;
                                 }
                                 break;
                         }
