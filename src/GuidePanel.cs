@@ -36,7 +36,7 @@ public class GuidePanel : UnityEngine.MonoBehaviour
 
         // On a 1080x1920 screen, w is 1125 and h is 2000. The three pages sit side by side, w
         // apart, so _tex needs at least three entries.
-        int w = (int)((UnityEngine.Screen.width * 2001) / UnityEngine.Screen.height);
+        int w = (UnityEngine.Screen.width * 2001) / UnityEngine.Screen.height;
         int h = (16 * w) / 9;
         
         for (int i = 0; i < 3; i++)

@@ -136,7 +136,7 @@ public class Ipad_HelpView : MonoBehaviour
             
             _faqRoot.SetActive(false);
             _helpRoot.SetActive(true);
-            _background.color = new Color32(240, 240, 240, 255);
+            _background.color = UIManager.F0;
             // The list shows list.Count rows and fills each row from _dataList by index.
             _singleList.SetItemInfo(list.Count, _SetHelpInf, _CacheCompoment);
             _singleList.RestItemPos();

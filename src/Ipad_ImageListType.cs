@@ -47,8 +47,8 @@ public class Ipad_ImageListType : MonoBehaviour
 
     void _Switch(bool isSingle)
     {
-        _single.color = isSingle ? (Color)UIManager.Select : (Color)UIManager.Color47;
-        _house.color = isSingle ? (Color)UIManager.Color47 : (Color)UIManager.Select;
+        _single.color = isSingle ? UIManager.Select : UIManager.Color47;
+        _house.color = isSingle ? UIManager.Color47 : UIManager.Select;
         _singleList.SetActive(isSingle);
         _houseList.SetActive(!isSingle);
     }

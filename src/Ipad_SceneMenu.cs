@@ -64,7 +64,7 @@ public class Ipad_SceneMenu : MonoBehaviour
 
     void _SetSelect(bool isSelect)
     {
-        _name.color = isSelect ? (Color)UIManager.Select : (Color)UIManager.Color47;
+        _name.color = isSelect ? UIManager.Select : UIManager.Color47;
         _bg.color = isSelect ? (Color)UIManager.BgSelect : Color.white;
     }
 

@@ -22,7 +22,7 @@ public class Ipad_SwitchFgBtn : MonoBehaviour {
     // 没选中
     public void Rest() {
         _selectFg.spriteName = "Icon_Quan_54x54";
-        _selectFg.color = new Color32( 161, 161, 161, 255 );
+        _selectFg.color = UIManager.A1;
         _selectFg.width = 36;
         _selectFg.height = 36;
     }

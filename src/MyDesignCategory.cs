@@ -45,7 +45,7 @@ public class MyDesignCategory : MonoBehaviour
         _name.text = name;
         _clickEvent = clickEvent;
         bool isSelect = id == lastId;
-        _name.color = isSelect ? (Color)UIManager.Select : (Color)UIManager.Color102;
+        _name.color = isSelect ? UIManager.Select : UIManager.Color102;
         _bg.color = isSelect ? (Color)UIManager.BgSelect : Color.white;
     }
 

@@ -63,7 +63,7 @@ public class SceneClassification : MonoBehaviour
 
     void _SetUI(bool isOpen)
     {
-        _name.color = isOpen ? (Color)UIManager.Select : (Color)UIManager.Color102;
+        _name.color = isOpen ? UIManager.Select : UIManager.Color102;
         _icon.color = _name.color;
         _icon.transform.localRotation = isOpen ? Quaternion.Euler(180, 0, 0) : Quaternion.identity;
     }

@@ -421,17 +421,17 @@ public class TileGapPanel : MonoBehaviour
 		{
 			textureName += ".png";
 		}
-		if (type == 1 && (!textureName.Contains(AppConfig.Horizon) && !textureName.Contains(AppConfig.Vertical)))
+		if (type == (int) GapDirectionType.Cross && (!textureName.Contains(AppConfig.Horizon) && !textureName.Contains(AppConfig.Vertical)))
 		{
 			Debug.Log("1111111111111111111111");
 			return false;
 		}
-		else if (type == 2 && textureName.Contains(AppConfig.Horizon))
+		else if (type == (int) GapDirectionType.Horizontal && textureName.Contains(AppConfig.Horizon))
 		{
 			Debug.Log("222222222222222222222222222");
 			return false;
 		}
-		else if (type == 3 && textureName.Contains(AppConfig.Vertical))
+		else if (type == (int) GapDirectionType.Vertical && textureName.Contains(AppConfig.Vertical))
 		{
 			Debug.Log("33333333333333333333333333333");
 			return false;
@@ -464,7 +464,7 @@ public class TileGapPanel : MonoBehaviour
 	private string GetGapImageName(int type, string name, string extension)
 	{
 		string reName = string.Empty;
-		if (type == 1)
+		if (type == (int) GapDirectionType.Cross)
 		{
 			Debug.Log("44444444444444444444444444444");
 			if (name.Contains(AppConfig.Horizon))
@@ -476,7 +476,7 @@ public class TileGapPanel : MonoBehaviour
 				reName = name.Replace(AppConfig.Vertical, string.Empty);
 			}
 		}
-		else if (type == 2)
+		else if (type == (int) GapDirectionType.Horizontal)
 		{
 			Debug.Log("5555555555555555555555555555555");
 			if (name.Contains(AppConfig.Vertical))
@@ -493,7 +493,7 @@ public class TileGapPanel : MonoBehaviour
 				Debug.Log("替换后的名称:"+reName);
 			}
 		}
-		else if (type == 3)
+		else if (type == (int) GapDirectionType.Vertical)
 		{
 			Debug.Log("66666666666666666666666666666");
 			if (name.Contains(AppConfig.Horizon))

@@ -148,7 +148,7 @@ namespace com.sytelor
         /// </summary>
         static Transform _CreateMesh(DMGenerator.AreaType type, Vector2 size, string name)
         {
-            GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>(_cPrefab));
+            GameObject go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(_cPrefab));
             Transform mesh = go.transform;
             mesh.SetParent(AppConfig.RoomSceneMeshRoot, false);
             mesh.name = name;

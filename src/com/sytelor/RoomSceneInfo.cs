@@ -425,7 +425,7 @@ namespace com.sytelor
                 if (dirType == 0)
                 {
                     //默认不为0
-                    dirType = 1;
+                    dirType = (int)GapDirectionType.Cross;
                 }
                 Debug.Log("砖缝方向类型:" + dirType);
                 // At most four products are applied; any other count lays no tiles.
@@ -465,7 +465,7 @@ namespace com.sytelor
             {
                 Debug.Log("bbbbbbbbbbbbbbbbbbbbbbbb");
                 //未选择砖有砖缝方向数据进行设置
-                if(dirType==2 || dirType == 3)
+                if(dirType==(int)GapDirectionType.Horizontal || dirType == (int)GapDirectionType.Vertical)
                 {
                     //当前材质的砖缝图名称
                     Material meshMat = mesh.GetComponent<Renderer>().sharedMaterial;
@@ -473,7 +473,7 @@ namespace com.sytelor
                     string imageName = meshTexture.name + ".png";
 
                     //转换为横缝或竖缝名称
-                    string tempName = PavingManager.Instance.ResetGapImageName(imageName, (int)dirType);
+                    string tempName = PavingManager.Instance.ResetGapImageName(imageName, dirType);
 
                     //获取转换为的砖缝图纹理
                     Debug.Log("砖缝图方向名称:" + tempName);
@@ -497,7 +497,7 @@ namespace com.sytelor
             // stored values.
             if (item.GapType == 0)//默认
             {
-                ShaderUtility.SetGapType(renderMat, 1);
+                ShaderUtility.SetGapType(renderMat, (int)GapType.Solid);
             }
             else
             {
@@ -506,7 +506,7 @@ namespace com.sytelor
             //砖缝方向
             if (item.GapType == 0)
             {
-                ShaderUtility.SetGapImageType(renderMat, 3);//默认为竖缝
+                ShaderUtility.SetGapImageType(renderMat, (int)GapDirectionType.Vertical);//默认为竖缝
             }
             else
             {
