@@ -146,7 +146,7 @@ public class LocalPanoramaListModel : ItemModel
 	{
 		// The id is claimed before the panorama is captured, so a failed capture leaves a gap in
 		// the ids.
-		ModelManager.OnAddPanorama1(title, GetCurId(),
+		ModelManager.OnAddLocalPanorama(title, GetCurId(),
 		ScreenShot, OnProgress, (LocalPanoramaModel item) =>
 		{
 			LocalPanoramaListModel listModel = Read();

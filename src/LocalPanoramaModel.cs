@@ -54,7 +54,7 @@ public class LocalPanoramaModel : ItemModel
     /// yet when this returns; the directory is resolved first, on the calling thread. done is called
     /// on the main thread once they are written.
     /// </summary>
-    public void SaveAsset1(byte[] thumbnail, byte[] front, byte[] back, byte[] left, byte[] right, byte[] up, byte[] down, Action done)
+    public void SaveAsset(byte[] thumbnail, byte[] front, byte[] back, byte[] left, byte[] right, byte[] up, byte[] down, Action done)
     {
         string path = _ImagePath();
         Loom.RunAsync(() =>

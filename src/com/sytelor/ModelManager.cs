@@ -1467,7 +1467,7 @@ public class ModelManager
     /// <param name="ScreenShot">Screen shot.</param>
     /// <param name="OnProgress">On progress.</param>
     /// <param name="callback">Callback.</param>
-    public static void OnAddPanorama1(string title, int id, Action<Texture2D> ScreenShot, Action<float> OnProgress, Action<LocalPanoramaModel> callback)
+    public static void OnAddLocalPanorama(string title, int id, Action<Texture2D> ScreenShot, Action<float> OnProgress, Action<LocalPanoramaModel> callback)
     {
         ScreenshotUtility.CaptureScreenWithoutUI(shot =>
             {
@@ -1544,7 +1544,7 @@ public class ModelManager
                         LocalPanoramaModel LocalPano = new LocalPanoramaModel(title,id, create_time, current.room_type_id, current.style_type_id, current.id, current.name,current.square, goodsIdList.ToArray(), gapIdList.ToArray());
 
                         //面写完后（回到主线程）再交出全景，上传时才读得到
-                        LocalPano.SaveAsset1(thumbnailBytes, frontBytes, backBytes, leftBytes, rightBytes, upBytes, downBytes, () =>
+                        LocalPano.SaveAsset(thumbnailBytes, frontBytes, backBytes, leftBytes, rightBytes, upBytes, downBytes, () =>
                         {
                             Debug.Log("完成");
                             if (callback != null)
