@@ -753,9 +753,8 @@ namespace TileServer
             };
 
             // ----- reports the app sends: kept as records -----
-            foreach (string k in new[] { "analysis_product", "analysis_scene", "analysis_login", "location_record", "igetui_record" })
+            foreach (string kind in new[] { "analysis_product", "analysis_scene", "analysis_login", "location_record", "igetui_record" })
             {
-                string kind = k;
                 Api[kind] = c =>
                 {
                     JsonData r = Copy(c.Body);

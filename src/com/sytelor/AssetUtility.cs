@@ -164,7 +164,7 @@ namespace com.sytelor
 
         public static void LoadFromCache(string url, string localPath, Action<WWW> callback)
         {
-            Task task = new Task(AssetUtility._LoadFromCache(url, localPath, callback, null, null), true);
+            new Task(AssetUtility._LoadFromCache(url, localPath, callback, null, null), true);
         }
 
         private static void _CleanUnusedAssetFromCache(string version, string url, string localDir)

@@ -309,8 +309,6 @@ namespace com.sytelor
         {
             QD(mat, maskTexInfo, gapTexInfo, mainTexInfo, redTexInfo, greenTexInfo, blueTexInfo, mesh);
 
-            Vector2 scale = ShaderUtility.GetMaskScale(mat);
-            Vector2 originalOffset = maskTexInfo.Offset;
 
             maskTexInfo.Offset = Vector2.zero;
             _SetMaskInfo(mat, mainTexInfo, maskTexInfo);
@@ -412,7 +410,6 @@ namespace com.sytelor
             // 2 gives an offset of 0.5 - 1 = -0.5, replacing HP's offset of -1.
             HP(mat, maskTexInfo, gapTexInfo, mainTexInfo, redTexInfo, greenTexInfo, blueTexInfo, mesh);
             Vector2 mainScale = mat.mainTextureScale;
-            Vector2 originalMainOffset = mat.mainTextureOffset;       
             mat.mainTextureOffset = new Vector2(0.5f - mainScale.x * 0.5f, 0.5f - mainScale.y * 0.5f);
         }
 
@@ -756,7 +753,6 @@ namespace com.sytelor
         static Vector2 CheckMeshTextureSize(TextureInfo texInfo, float width, float height, int type)
         {
             //1-plane|2border|3-corner|4Plane(3.1 or 3.2)
-            float maxValue = width > height ? width : height;//最长的边
             float edgeWidth = 0;
             float edgeHeight = 0;
             switch (type)

@@ -110,7 +110,6 @@ public partial class UIPanel : UIRect
     {
         if (mClipping == UIDrawCall.Clipping.None) return;
         Transform t = transform;
-        Transform parent = t.parent;
         Vector4 cr = mClipRange;
         Vector3 pos = t.localPosition;
         float lt = pos.x + cr.x + mClipOffset.x - cr.z * 0.5f, rt = lt + cr.z;
