@@ -268,7 +268,7 @@ public static class Host
         return go;
     }
 
-    // Scripts by name, as a scene names them: the app's own may not be in the build yet.
+    // Scripts by name, as a scene names them (a warning when one is missing).
     static Type Find(string name)
     {
         Type t = typeof(UICamera).Assembly.GetType(name) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + name);

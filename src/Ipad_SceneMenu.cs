@@ -28,8 +28,8 @@ public class Ipad_SceneMenu : MonoBehaviour
 
     string _id;
     bool _single;
-    Action<string, string> _action1;
-    Action<List<string>> _action2;
+    Action<string, string> _singleSelect;
+    Action<List<string>> _multiSelect;
 
     void Awake()
     {
@@ -46,14 +46,14 @@ public class Ipad_SceneMenu : MonoBehaviour
         UIEventListener.Get(gameObject).onClick += _OnClick;
     }
 
-    public void InfoSet(string id, string name, string lastId, List<string> idList, bool single, Action<string, string> action1, Action<List<string>> action2)
+    public void InfoSet(string id, string name, string lastId, List<string> idList, bool single, Action<string, string> singleSelect, Action<List<string>> multiSelect)
     {
         gameObject.SetActive(true);
         _id = id;
         _name.text = name;
         _single = single;
-        _action1 = action1;
-        _action2 = action2;
+        _singleSelect = singleSelect;
+        _multiSelect = multiSelect;
         _SetSelect(single ? id == lastId : (null != idList && idList.Contains(id)));
     }
 
@@ -72,9 +72,9 @@ public class Ipad_SceneMenu : MonoBehaviour
     {
         if (_single)
         {
-            if (null != _action1)
+            if (null != _singleSelect)
             {
-                _action1(_id, _name.text);
+                _singleSelect(_id, _name.text);
             }
             return;
         }
@@ -90,9 +90,9 @@ public class Ipad_SceneMenu : MonoBehaviour
             areaIdList.RemoveAt(index);
             _SetSelect(false);
         }
-        if (null != _action2)
+        if (null != _multiSelect)
         {
-            _action2(new List<string>(areaIdList));
+            _multiSelect(new List<string>(areaIdList));
         }
     }
 }

@@ -414,12 +414,12 @@ public class Ipad_SceneMenuPanel : MonoBehaviour {
     /// filled. For example, with a pool of 8 and 3 options, indexes 0 to 2 are reused and items 3
     /// to 7 close at index 2. If the pool is equal or smaller, nothing is closed.
     /// </summary>
-    void _Inst(int dataCount, int index, string id, string name, string lastId, List<string> idList, bool single, Action<string, string> action1 = null, Action<List<string>> action2 = null)
+    void _Inst(int dataCount, int index, string id, string name, string lastId, List<string> idList, bool single, Action<string, string> singleSelect = null, Action<List<string>> multiSelect = null)
     {
 		int listCount = Ipad_SceneMenu.list.Count;
 		if(listCount>dataCount)
 		{
-            Ipad_SceneMenu.list[index].InfoSet(id, name, lastId, idList, single, action1, action2);
+            Ipad_SceneMenu.list[index].InfoSet(id, name, lastId, idList, single, singleSelect, multiSelect);
 			if(index == dataCount - 1)
 			{
 				for(int i = dataCount;i<listCount;i++)
@@ -430,11 +430,11 @@ public class Ipad_SceneMenuPanel : MonoBehaviour {
 		}
         else if (index < listCount)
         {
-            Ipad_SceneMenu.list[index].InfoSet(id, name, lastId, idList, single, action1, action2);
+            Ipad_SceneMenu.list[index].InfoSet(id, name, lastId, idList, single, singleSelect, multiSelect);
         }
 		else
 		{
-            _Inst().InfoSet(id, name, lastId, idList, single, action1, action2);
+            _Inst().InfoSet(id, name, lastId, idList, single, singleSelect, multiSelect);
 		}
     }
 	

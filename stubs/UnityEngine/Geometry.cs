@@ -1,4 +1,4 @@
-// Stand-in for Unity's Rect, Bounds, Ray, Plane and LayerMask.
+// Stand-in for Unity's Rect, Bounds, Ray and LayerMask.
 using System;
 
 namespace UnityEngine
