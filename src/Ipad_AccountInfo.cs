@@ -71,7 +71,7 @@ public class Ipad_AccountInfo : MonoBehaviour
             _type.bottomAnchor.absolute = -44;
             _type.topAnchor.absolute = -20;
         }
-        else if (null != _type && (ModelManager.OnGetAccountType() == AccountType.Child || ModelManager.OnGetAccountType() == AccountType.Main))
+        else if (null != _type)
         {
             _typeTrans.localPosition = new Vector3(_name.transform.localPosition.x + _name.width + 36, 26, 0);
         }
