@@ -360,7 +360,8 @@ public class Ipad_BuyFullViewPosView : MonoBehaviour
         {
             // Success uses ViewManager, not Ipad_ViewManager, to show the purchase-success view.
             ViewManager.ShowVertical(ViewName.My_BuySuccess);
-            ViewManager.Delete(ViewName.My_BuyPostionSubaccount);
+            Ipad_ViewManager.Delete(Ipad_ViewName.BuyFullViewPosView);
+            Ipad_MyView.instance.RemoveChildView(Ipad_ViewName.BuyFullViewPosView);
         }
     }
 }

@@ -399,7 +399,8 @@ public class Ipad_BuySubaccountView : MonoBehaviour
             // Only a successful payment changes screens. A failure leaves this view open with the
             // flag cleared.
             ViewManager.ShowVertical(ViewName.My_BuySuccess, 1f);
-            ViewManager.Delete(ViewName.My_BuyPostionSubaccount);
+            Ipad_ViewManager.Delete(Ipad_ViewName.BuySubaccountView);
+            Ipad_MyView.instance.RemoveChildView(Ipad_ViewName.BuySubaccountView);
         }
     }
 }

@@ -212,7 +212,8 @@ public class Ipad_BuyVipPackageView : MonoBehaviour
         if (isSuccess)
         {
             ViewManager.ShowVertical(ViewName.My_BuySuccess, 1f);
-            ViewManager.Delete(ViewName.My_BuyPackage);
+            Ipad_ViewManager.Delete(Ipad_ViewName.VIPPackageView);
+            Ipad_MyView.instance.RemoveChildView(Ipad_ViewName.VIPPackageView);
         }
     }
 

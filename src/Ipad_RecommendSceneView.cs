@@ -124,7 +124,7 @@ public class Ipad_RecommendSceneView : MonoBehaviour {
 		
 		int index = _centerChild.centeredObject.GetComponent<Ipad_RecommendScene>().index;
 		index++;
-		// Clamp at the last page, _dataCount - 1, and hide the forward arrow there.
+		// Clamp at the last shown page, _dataCount - 1, and hide the forward arrow there.
 		if(index >= _dataCount - 1)
 		{
 			index = _dataCount - 1;
@@ -164,10 +164,12 @@ public class Ipad_RecommendSceneView : MonoBehaviour {
 		if(index == 0)
 		{
 			_ShowHideToLast(false);
+			_ShowHideToNext(true);
 		} 
 		else if(index >= _dataCount - 1)
 		{
 			_ShowHideToNext(false);
+			_ShowHideToLast(true);
 		}
 		else 
 		{
@@ -189,7 +191,7 @@ public class Ipad_RecommendSceneView : MonoBehaviour {
 	private void _SetItem(List<StyleCaseListItem> list,string title,string describe)
 	{
 		_isStyle = true;
-		_dataCount = null == list ? 0 : list.Count;
+		_dataCount = null == list ? 0 : Mathf.Min(list.Count, 5);
 		if (null == list || list.Count < 1)
 		{
 			_HideAllItem();
@@ -228,7 +230,7 @@ public class Ipad_RecommendSceneView : MonoBehaviour {
 	private void _SetItem(List<SpaceCaseListItem> list,string title,string describe)
 	{
 		_isStyle = false;
-		_dataCount = null == list ? 0 : list.Count;
+		_dataCount = null == list ? 0 : Mathf.Min(list.Count, 5);
 		if (null == list || list.Count < 1)
 		{
 			_curSpaceOrStyleId = "1";

@@ -147,7 +147,8 @@ public class Ipad_RenewalView : MonoBehaviour
         if(isSuccess)
         {
             ViewManager.ShowVertical(ViewName.My_BuySuccess, 1f);
-            ViewManager.Delete(ViewName.My_BuyRenew);
+            Ipad_ViewManager.Delete(Ipad_ViewName.RenewalView);
+            Ipad_MyView.instance.RemoveChildView(Ipad_ViewName.RenewalView);
         }
     }
 }

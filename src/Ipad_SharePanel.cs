@@ -35,6 +35,8 @@ public class Ipad_SharePanel : MonoBehaviour {
                 com.sytelor.StoreInfoResponseModel storeInfo = kv.Value;
                 List<com.sytelor.LocalQuotationItem> quotationList = com.sytelor.LocalQuotation.Read().List;
                 int quotationListCount = quotationList.Count;
+                int pieces = 0;
+                quotationList.ForEach(item => pieces += int.Parse(item.number));
                 // 分享详情
                 string shareDetail = "产品名称：";
                 // At most the first two product names go into the detail; an empty quotation
@@ -66,7 +68,7 @@ public class Ipad_SharePanel : MonoBehaviour {
 
                 // 分享
                 Singleton<com.sytelor.ShareManager>.Instance.ShareUrlToWeChatFriend(storeInfo.logo_url, "【报价单】" + storeName, _shareUrl,
-                    (shareDetail + "…\n数量合计：" + quotationListCount + " 片\n金额合计：" + com.sytelor.LocalQuotation.GetTotalPrice() + " 元"));
+                    (shareDetail + "…\n数量合计：" + pieces + " 片\n金额合计：" + com.sytelor.LocalQuotation.GetTotalPrice() + " 元"));
 
                 // 关闭面板
                 Loading.Close();
@@ -92,6 +94,8 @@ public class Ipad_SharePanel : MonoBehaviour {
                 com.sytelor.StoreInfoResponseModel storeInfo = kv.Value;
                 List<com.sytelor.LocalQuotationItem> quotationList = com.sytelor.LocalQuotation.Read().List;
                 int quotationListCount = quotationList.Count;
+                int pieces = 0;
+                quotationList.ForEach(item => pieces += int.Parse(item.number));
 
                 // 分享详情
                 string shareDetail = "产品名称：";
@@ -120,7 +124,7 @@ public class Ipad_SharePanel : MonoBehaviour {
 
                 // 分享
                 Singleton<com.sytelor.ShareManager>.Instance.ShareUrlToQQ(storeInfo.logo_url, "【报价单】" + storeName, _shareUrl,
-                    (shareDetail + "…\n数量合计：" + quotationListCount + " 片\n金额合计：" + com.sytelor.LocalQuotation.GetTotalPrice() + " 元"));
+                    (shareDetail + "…\n数量合计：" + pieces + " 片\n金额合计：" + com.sytelor.LocalQuotation.GetTotalPrice() + " 元"));
 
                 // 关闭面板
                 Loading.Close();

@@ -143,7 +143,7 @@ public class Ipad_StoreInfoView : MonoBehaviour
                 else
                     PopupManager.ShowTitleBtn(kv.Value.errmsg, "知道了");
             },
-            logoImage: (Texture2D)_logo.mainTexture, name: _name.text,
+            logoImage: _logo.alpha > 0f ? (Texture2D)_logo.mainTexture : null, name: _name.text,
             QRImage: null, contact: _phone.text,
             province: string.Empty, city: string.Empty,
             area: string.Empty, address: _address.value, description: _describe.value);
@@ -169,7 +169,8 @@ public class Ipad_StoreInfoView : MonoBehaviour
     }
     private void _OnDeleteLogo(GameObject g)
     {
-        // Only hides the logo with alpha 0 and shows the upload button again.
+        // Only hides the logo with alpha 0 and shows the upload button again; a hidden logo is not
+        // sent, and an empty logo leaves the shop's logo unchanged.
         _logo.alpha = 0f;
 
         _uploadLogo.SetActive(true);

@@ -170,7 +170,8 @@ public class Ipad_TastePackageView : MonoBehaviour {
         _isPay = false;
         if( isSuccess ) {
             ViewManager.ShowVertical( ViewName.My_BuySuccess );
-            ViewManager.Delete( ViewName.My_BuyTryout );
+            Ipad_ViewManager.Delete( Ipad_ViewName.TastePackageView );
+            Ipad_MyView.instance.RemoveChildView( Ipad_ViewName.TastePackageView );
         }
     }
 }

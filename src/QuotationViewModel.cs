@@ -291,6 +291,8 @@ public class QuotationViewModel : MonoBehaviour
 
                 List<LocalQuotationItem> items = LocalQuotation.Read().List;
                 int count = items.Count;
+                int pieces = 0;
+                items.ForEach(item => pieces += int.Parse(item.number));
                 string des = "产品名称：";
 
                 // The description uses at most the first two product names and is then cut to 15
@@ -318,7 +320,7 @@ public class QuotationViewModel : MonoBehaviour
                 }
 
                 Singleton<ShareManager>.Instance.ShareUrlToWeChatFriend(model.logo_url, "【报价单】" + str, _shareUrl,
-                    des + "…\n数量合计：" + count + " 片\n金额合计：" +
+                    des + "…\n数量合计：" + pieces + " 片\n金额合计：" +
                     LocalQuotation.GetTotalPrice() + " 元");
 
                 // The loading overlay is closed only on success; the error path shows a prompt
@@ -343,6 +345,8 @@ public class QuotationViewModel : MonoBehaviour
 
                 List<LocalQuotationItem> items = LocalQuotation.Read().List;
                 int count = items.Count;
+                int pieces = 0;
+                items.ForEach(item => pieces += int.Parse(item.number));
                 string des = "产品名称：";
 
                 if (count > 1)
@@ -368,7 +372,7 @@ public class QuotationViewModel : MonoBehaviour
                 }
 
                 Singleton<ShareManager>.Instance.ShareUrlToQQ(model.logo_url, "【报价单】" + str, _shareUrl,
-                    des + "…\n数量合计：" + count + " 片\n金额合计：" +
+                    des + "…\n数量合计：" + pieces + " 片\n金额合计：" +
                     LocalQuotation.GetTotalPrice() + " 元");
 
                 Loading.Close();

@@ -1,10 +1,11 @@
 using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using Xunit;
 
 namespace Tests
 {
-    /// <summary>Scene cards and the iPad's style covers (job 13): a card captured to the album; covers that close their loading, and the editor's save panel with the new panorama.</summary>
+    /// <summary>Scene cards and the iPad's style covers (job 13): a card captured to the album; covers that close their loading, and the editor's save panel with the new panorama; a style's pages end at the fifth case.</summary>
     public class SceneCards
     {
         [Fact]
@@ -37,6 +38,24 @@ namespace Tests
             Assert.Contains("label Prompt(Clone)/_content: 您的二维码已保存到本地相册", app.Screen(2));
             Assert.Contains(ServerTables.RowsAsText("panoramas"), r => r["name"] == "平板保存全景");
             Assert.StartsWith("平板保存全景_", Path.GetFileName(Directory.GetFiles(Path.Combine(app.DataDir, "Gallery")).Single()));
+        }
+
+        // iPad: a style with seven cases shows five, and the forward arrow goes on the fifth page (an own server).
+        [Fact]
+        public void IpadStylePagesEndAtTheFifthCase()
+        {
+            Server.Launch("server-cases-", d =>
+            {
+                JsonNode styles = JsonNode.Parse(File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "data", "shop.json")))["style_cases"];
+                JsonArray cases = styles[0]["case_list"].AsArray();
+                for (int i = 0; i < 6; i++) cases.Add(cases[0].DeepClone());
+                File.WriteAllText(Path.Combine(d, "style_cases.json"), styles.ToJsonString());
+            }, out string url, out _);
+            string next = "tap RecommendSceneView(Clone)/_toNext\nwait 1\n";
+            App app = App.Run(SignInScripts.IpadSignIn + "tap My(Clone)/_openMenu\nwait 0.5\ntap MainMenuPanel(Clone)/Root/Cover\nwait 1.5\n"
+                + "tap SceneCardCoverView(Clone)/Covers/Item\nwait 1.5\n" + next + next + next + next + "screen", ipad: true, serverUrl: url);
+            Assert.Contains("button RecommendSceneView(Clone)/ToLast", app.Screen());
+            Assert.DoesNotContain("button RecommendSceneView(Clone)/_toNext", app.Screen());
         }
     }
 }

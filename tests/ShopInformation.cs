@@ -1,9 +1,11 @@
+using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using Xunit;
 
 namespace Tests
 {
-    /// <summary>The shop's information (job 17): its name, address and description edited and saved.</summary>
+    /// <summary>The shop's information (job 17): its name, address and description edited and saved, and on the iPad a shop without a logo saved without one.</summary>
     public class ShopInformation
     {
         [Fact]
@@ -26,6 +28,16 @@ namespace Tests
                 "tap My_SetShopInfo(Clone)/_save\nwait 1\ntap TitleBtns(Clone)/Yes\nwait 3");
             var store = ServerTables.Rows("stores").Single(r => ServerTables.S(r, "id") == "3");
             Assert.Equal(("示例路168号", "体验店的描述"), (ServerTables.S(store, "address"), ServerTables.S(store, "description")));
+        }
+
+        // iPad: the hidden gray placeholder of a shop with no logo is not sent as its logo (an own server, the shop's logo emptied).
+        [Fact]
+        public void AnIpadShopWithoutALogoIsSavedWithoutOne()
+        {
+            Server.Launch("server-nologo-", d => File.WriteAllText(Path.Combine(d, "stores.json"), JsonNode.Parse(File.ReadAllText(Path.Combine(
+                System.AppContext.BaseDirectory, "data", "shop.json")))["stores"].ToJsonString().Replace("\"/files/stores/1/logo.jpg\"", "\"\"")), out string url, out string data);
+            App.Run(SignInScripts.IpadSignIn + "tap My(Clone)/_shopSet\nwait 2\ntap StoreSetView(Clone)/_storeInfo\nwait 2\ntap StoreInfoView(Clone)/_save\nwait 3", ipad: true, serverUrl: url);
+            Assert.Equal("", JsonNode.Parse(File.ReadAllText(Path.Combine(data, "stores.json"))).AsArray().Single(s => (string)s["id"] == "1")["logo_url"].ToString());
         }
     }
 }
